@@ -22,6 +22,7 @@ public class DoubleRewardPopup : MonoBehaviour
     {
         doubleRewardButton.onClick.AddListener(() =>
         {
+            MaxSDKManager.Instance.ShowRewarded(OnReward);
         });
     }
 
@@ -31,6 +32,7 @@ public class DoubleRewardPopup : MonoBehaviour
             result = ResultCompleted;
         else
             result = ResultInComplete;
+        if (this != null) Destroy(gameObject);
     }
 
     void Update()

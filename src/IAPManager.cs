@@ -361,44 +361,35 @@ public class IAPManager : UnitySingleton<IAPManager>, IStoreListener
         }
         else if (purchasedProductId == PNDiamonds100)
         {
-            // The 100-diamond pack sends the analytics event only once, below, with the other
-            // products.
             BuyDiamonds(100);
         }
         else if (purchasedProductId == PNDiamonds300)
         {
             BuyDiamonds(300);
-            AnalyticsWrapper.SendPurchaseEvent(purchasedProductId, className, productMetadata);
         }
         else if (purchasedProductId == PNDiamonds750)
         {
             BuyDiamonds(750);
-            AnalyticsWrapper.SendPurchaseEvent(purchasedProductId, className, productMetadata);
         }
         else if (purchasedProductId == PNDiamonds1500)
         {
             BuyDiamonds(1500);
-            AnalyticsWrapper.SendPurchaseEvent(purchasedProductId, className, productMetadata);
         }
         else if (purchasedProductId == PNHint2)
         {
             BuyHints(2);
-            AnalyticsWrapper.SendPurchaseEvent(purchasedProductId, className, productMetadata);
         }
         else if (purchasedProductId == PNHint5)
         {
             BuyHints(5);
-            AnalyticsWrapper.SendPurchaseEvent(purchasedProductId, className, productMetadata);
         }
         else if (purchasedProductId == PNHint12)
         {
             BuyHints(12);
-            AnalyticsWrapper.SendPurchaseEvent(purchasedProductId, className, productMetadata);
         }
         else if (purchasedProductId == PNHint30)
         {
             BuyHints(30);
-            AnalyticsWrapper.SendPurchaseEvent(purchasedProductId, className, productMetadata);
         }
 
         // A remove_ads delivery that this session did not start (a restore, or a redelivery at

@@ -36,7 +36,7 @@ public class Localizer : UnitySingleton<Localizer>
     /// </summary>
     /// <param name="textId">Identifier in texts spreadsheet</param>
     /// <param name="parameters">Optional parameter strings to be replaced with %s's in the text</param>
-    public static string GetText(string textId, string[] parameters = null)
+    public static string GetText(string textId, params string[] parameters)
     {
         // The table is built on first use, so any lookup may trigger the whole load.
         if (UnitySingleton<Localizer>.Instance.lookUp == null)

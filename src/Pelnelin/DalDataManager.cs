@@ -135,22 +135,22 @@ namespace Pelnelin
             Cache.stringListTable[key] = val;
         }
 
-        public static int GetInt(string key, int defVal)
+        public static int GetInt(string key, int defVal = 0)
         {
             return GetVal(Cache.intTable, key, defVal);
         }
 
-        public static bool GetBool(string key, bool defVal)
+        public static bool GetBool(string key, bool defVal = false)
         {
             return GetVal(Cache.boolTable, key, defVal);
         }
 
-        public static long GetLong(string key, long defVal)
+        public static long GetLong(string key, long defVal = 0)
         {
             return GetVal(Cache.longTable, key, defVal);
         }
 
-        public static string GetString(string key, string defVal)
+        public static string GetString(string key, string defVal = "")
         {
             return GetVal(Cache.stringTable, key, defVal);
         }

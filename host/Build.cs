@@ -1,0 +1,164 @@
+using System;
+using System.Reflection;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+/// <summary>
+/// Small builders for what the editor would hold in scene and prefab files: objects, UI pieces,
+/// blank art and fields set by name.
+/// </summary>
+public static class B
+{
+    public static Sprite Art;
+
+    public static GameObject Go(string name, Transform parent = null, params Type[] types)
+    {
+        var go = new GameObject(name, types);
+        if (parent != null)
+            go.transform.SetParent(parent, false);
+        return go;
+    }
+
+    public static T Add<T>(this GameObject go) where T : Component
+    {
+        return go.AddComponent<T>();
+    }
+
+    public static GameObject Ui(string name, Transform parent, float x = 0, float y = 0, float w = 200, float h = 100)
+    {
+        var go = Go(name, parent, typeof(RectTransform));
+        var rt = (RectTransform)go.transform;
+        rt.sizeDelta = new Vector2(w, h);
+        rt.anchoredPosition = new Vector2(x, y);
+        return go;
+    }
+
+    public static RectTransform Rt(this GameObject go)
+    {
+        return (RectTransform)go.transform;
+    }
+
+    public static Canvas Canvas(string name, Transform parent = null)
+    {
+        var go = Ui(name, parent, 0, 0, 1080, 1920);
+        var canvas = go.Add<Canvas>();
+        go.Add<CanvasScaler>();
+        go.Add<GraphicRaycaster>();
+        return canvas;
+    }
+
+    public static Image Img(string name, Transform parent, float x = 0, float y = 0, float w = 100, float h = 100)
+    {
+        var image = Ui(name, parent, x, y, w, h).Add<Image>();
+        image.sprite = Art;
+        return image;
+    }
+
+    /// <summary>
+    /// A Text; with a text id it gets a TextLocalizer that fills it in Start.
+    /// </summary>
+    public static Text Txt(string name, Transform parent, string text = "", string textId = null, float x = 0, float y = 0)
+    {
+        var t = Ui(name, parent, x, y, 400, 80).Add<Text>();
+        t.text = text;
+        if (textId != null)
+            t.gameObject.Add<TextLocalizer>().textId = textId;
+        return t;
+    }
+
+    public static TextMeshProUGUI Tmp(string name, Transform parent, string text = "", string textId = null, float x = 0, float y = 0)
+    {
+        var t = Ui(name, parent, x, y, 400, 80).Add<TextMeshProUGUI>();
+        t.text = text;
+        if (textId != null)
+            t.gameObject.Add<TextMeshUILocalizer>().textId = textId;
+        return t;
+    }
+
+    public static Button Btn(string name, Transform parent, string textId = null, float x = 0, float y = 0)
+    {
+        var image = Img(name, parent, x, y, 300, 120);
+        var button = image.gameObject.Add<Button>();
+        button.targetGraphic = image;
+        if (textId != null)
+            Txt(name + "Label", image.transform, "", textId);
+        return button;
+    }
+
+    /// <summary>
+    /// A close button as the editor wires it: the persistent call hides the popup's object.
+    /// </summary>
+    public static Button CloseButton(string name, GameObject popup)
+    {
+        var button = Btn(name, popup.transform);
+        button.onClick.AddPersistentListener(popup, "SetActive", "false");
+        return button;
+    }
+
+    public static void Set(object target, string field, object value)
+    {
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+    }
+
+    public static T[] Many<T>(int n, Func<int, T> make)
+    {
+        var a = new T[n];
+        for (int i = 0; i < n; i++)
+            a[i] = make(i);
+        return a;
+    }
+
+    public static AudioClip Clip(string name)
+    {
+        var clip = AudioClip.Create(name, 22050, 1, 44100, false);
+        return clip;
+    }
+
+    public static AudioSource Audio(GameObject go, string clipName = null)
+    {
+        var source = go.Add<AudioSource>();
+        if (clipName != null)
+            source.clip = Clip(clipName);
+        return source;
+    }
+
+    /// <summary>
+    /// A prefab (built as an asset: no lifecycle, copied by Instantiate); with a path it is also
+    /// what Resources.Load(path) returns.
+    /// </summary>
+    public static GameObject Prefab(string path, Func<GameObject> build)
+    {
+        var prefab = Simulation.Asset(build);
+        if (path != null)
+            Resources.Register(path, prefab);
+        return prefab;
+    }
+
+    public static Camera Cam()
+    {
+        var go = Go("Main Camera");
+        go.tag = "MainCamera";
+        go.transform.position = new Vector3(0, 0, -10);
+        var cam = go.Add<Camera>();
+        cam.orthographic = true;
+        return cam;
+    }
+
+    public static EventSystem Events()
+    {
+        return Go("EventSystem").Add<EventSystem>();
+    }
+
+    public static ShapeBehaviour ShapeObject(string name, Shape shape, Vector2 pos, ShapeGroup.Id group = ShapeGroup.Id.Default, float scale = 1, Transform parent = null)
+    {
+        var go = Go(name, parent);
+        go.transform.position = pos;
+        go.transform.localScale = new Vector3(scale, scale, 1);
+        var sb = go.Add<ShapeBehaviour>();
+        sb.shape = shape;
+        sb.groupId = group;
+        return sb;
+    }
+}

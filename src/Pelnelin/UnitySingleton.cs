@@ -1,0 +1,122 @@
+using System;
+using UnityEngine;
+
+namespace Pelnelin
+{
+    /// <summary>
+    /// How UnitySingleton finds its one instance: already in the scene, instantiated from the
+    /// prefab at resourcesPath, or added to a new GameObject named after the type. Unless
+    /// destroyOnLoad is set, the instance survives scene loads.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Class, Inherited = true)]
+    public class UnitySingletonAttribute : Attribute
+    {
+        public enum Type
+        {
+            ExistsInScene,
+            LoadedFromResources,
+            CreateOnNewGameObject
+        }
+
+        public readonly Type type;
+        public readonly bool destroyOnLoad;
+        public readonly string resourcesPath;
+
+        public UnitySingletonAttribute(Type type, bool destroyOnLoad = false, string resourcesPath = "")
+        {
+            this.type = type;
+            this.destroyOnLoad = destroyOnLoad;
+            this.resourcesPath = resourcesPath;
+        }
+    }
+
+    /// <summary>
+    /// One live instance of T. A destroyed instance reads as null, so the next Instance call finds
+    /// or creates a new one. A second instance destroys itself in Awake.
+    /// </summary>
+    public abstract class UnitySingleton<T> : MonoBehaviour where T : UnitySingleton<T>
+    {
+        static T instance;
+
+        public static T Instance
+        {
+            get
+            {
+                if (instance == null)
+                {
+                    var found = FindObjectOfType<T>();
+                    if (found == null)
+                        found = Create();
+                    if (found != null && instance == null)
+                        found.MakeInstance();
+                }
+                return instance;
+            }
+        }
+
+        public static void TouchInstance()
+        {
+            var _ = Instance;
+        }
+
+        static UnitySingletonAttribute Attribute
+        {
+            get
+            {
+                var attributes = typeof(T).GetCustomAttributes(typeof(UnitySingletonAttribute), true);
+                return attributes.Length > 0
+                    ? (UnitySingletonAttribute)attributes[0]
+                    : new UnitySingletonAttribute(UnitySingletonAttribute.Type.CreateOnNewGameObject);
+            }
+        }
+
+        /// <summary>
+        /// Awake of the new object runs inside Instantiate or AddComponent, so it has already
+        /// become the instance when this returns.
+        /// </summary>
+        static T Create()
+        {
+            var attribute = Attribute;
+            switch (attribute.type)
+            {
+                case UnitySingletonAttribute.Type.LoadedFromResources:
+                    var prefab = Resources.Load<GameObject>(attribute.resourcesPath);
+                    if (prefab == null)
+                    {
+                        Debug.LogError("UnitySingleton: no prefab at Resources/" + attribute.resourcesPath + " for " + typeof(T).Name);
+                        return null;
+                    }
+                    return Instantiate(prefab).GetComponent<T>();
+                case UnitySingletonAttribute.Type.CreateOnNewGameObject:
+                    return new GameObject(typeof(T).Name).AddComponent<T>();
+                default:
+                    Debug.LogError("UnitySingleton: no " + typeof(T).Name + " in the scene");
+                    return null;
+            }
+        }
+
+        void MakeInstance()
+        {
+            instance = (T)this;
+            if (!Attribute.destroyOnLoad)
+                DontDestroyOnLoad(gameObject);
+        }
+
+        protected virtual void Awake()
+        {
+            if (instance != null && instance != this)
+            {
+                Debug.Log("UnitySingleton: another " + typeof(T).Name + " exists, destroying " + name);
+                Destroy(gameObject);
+                return;
+            }
+            if (instance == null)
+                MakeInstance();
+            OnAwake();
+        }
+
+        protected virtual void OnAwake()
+        {
+        }
+    }
+}

@@ -1,0 +1,32 @@
+// Stand-in for the Adjust SDK's event tracking (com.adjust.sdk): tracked events are logged.
+using System.Collections.Generic;
+using System.Globalization;
+using UnityEngine;
+
+namespace com.adjust.sdk
+{
+    public class AdjustEvent
+    {
+        internal readonly string eventToken;
+        internal double? revenue;
+        internal string currency, transactionId;
+        internal readonly List<string> callbackParameters = new List<string>();
+
+        public AdjustEvent(string eventToken) { this.eventToken = eventToken; }
+        public void setRevenue(double amount, string currency) { revenue = amount; this.currency = currency; }
+        public void setTransactionId(string transactionId) { this.transactionId = transactionId; }
+        public void addCallbackParameter(string key, string value) { callbackParameters.Add(key + "=" + value); }
+    }
+
+    public class Adjust : MonoBehaviour
+    {
+        public static void trackEvent(AdjustEvent adjustEvent)
+        {
+            if (adjustEvent == null) return;
+            string revenue = adjustEvent.revenue.HasValue ? " " + adjustEvent.revenue.Value.ToString(CultureInfo.InvariantCulture) + " " + adjustEvent.currency : "";
+            string extra = (adjustEvent.transactionId != null ? " transaction " + adjustEvent.transactionId : "")
+                + (adjustEvent.callbackParameters.Count > 0 ? " " + string.Join(", ", adjustEvent.callbackParameters) : "");
+            Debug.Log("Adjust event: " + adjustEvent.eventToken + revenue + extra);
+        }
+    }
+}

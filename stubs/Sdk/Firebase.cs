@@ -1,0 +1,43 @@
+// Stand-in for the Firebase SDK (Firebase, Firebase.Analytics): the dependency check is always Available and events are logged.
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Threading.Tasks;
+using UnityEngine;
+
+namespace Firebase
+{
+    public enum DependencyStatus { Available, UnavailableDisabled, UnavailableInvalid, UnavailableMissing, UnavailablePermission, UnavailableUpdaterequired, UnavailableUpdating, UnavailableOther }
+
+    public sealed class FirebaseApp
+    {
+        // Completed at once; like the real SDK, a ContinueWith on it runs on a worker thread.
+        public static Task<DependencyStatus> CheckAndFixDependenciesAsync() { return Task.FromResult(DependencyStatus.Available); }
+    }
+}
+
+namespace Firebase.Analytics
+{
+    public class Parameter
+    {
+        internal readonly string name;
+        internal readonly object value;
+        public Parameter(string parameterName, string parameterValue) { name = parameterName; value = parameterValue; }
+        public Parameter(string parameterName, long parameterValue) { name = parameterName; value = parameterValue; }
+        public Parameter(string parameterName, double parameterValue) { name = parameterName; value = parameterValue; }
+        public override string ToString() { return name + "=" + System.Convert.ToString(value, CultureInfo.InvariantCulture); }
+    }
+
+    public static class FirebaseAnalytics
+    {
+        public static void LogEvent(string name) { LogEvent(name, new Parameter[0]); }
+        public static void LogEvent(string name, string parameterName, string parameterValue) { LogEvent(name, new Parameter(parameterName, parameterValue)); }
+        public static void LogEvent(string name, string parameterName, long parameterValue) { LogEvent(name, new Parameter(parameterName, parameterValue)); }
+        public static void LogEvent(string name, string parameterName, double parameterValue) { LogEvent(name, new Parameter(parameterName, parameterValue)); }
+
+        public static void LogEvent(string name, params Parameter[] parameters)
+        {
+            Debug.Log(("Firebase event: " + name + " " + string.Join(", ", parameters.Select(p => p.ToString()))).TrimEnd());
+        }
+    }
+}

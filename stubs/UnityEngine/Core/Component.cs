@@ -1,0 +1,107 @@
+// Stand-in for UnityEngine.Component, Behaviour, MonoBehaviour and ScriptableObject (Unity engine): component access,
+// enabled state with OnEnable/OnDisable, coroutines, ScriptableObject.CreateInstance.
+using System;
+using System.Collections;
+
+namespace UnityEngine
+{
+    public class Component : Object
+    {
+        internal GameObject go;
+        internal bool awoken, onEnabled, started;
+
+        public GameObject gameObject => go;
+        public Transform transform => go?.transform;
+        public override string name { get => go != null ? go.name : base.name; set { if (go != null) go.name = value; else base.name = value; } }
+        public string tag { get => go.tag; set => go.tag = value; }
+        public bool CompareTag(string t) => go.tag == t;
+        internal virtual bool EnabledForLifecycle => true;
+
+        public Component GetComponent(Type type) => go.GetComponent(type);
+        public T GetComponent<T>() => go.GetComponent<T>();
+        public T[] GetComponents<T>() => go.GetComponents<T>();
+        public Component[] GetComponents(Type type) => go.GetComponents(type);
+        public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
+        public T GetComponentInParent<T>(bool includeInactive = false) => go.GetComponentInParent<T>(includeInactive);
+    }
+
+    public class Behaviour : Component
+    {
+        internal bool enabledRaw = true;
+        internal override bool EnabledForLifecycle => enabledRaw;
+
+        public bool enabled
+        {
+            get => enabledRaw;
+            set
+            {
+                if (enabledRaw == value) return;
+                enabledRaw = value;
+                if (go == null || isAsset || go.held || !go.activeInHierarchy) return;
+                if (value) Simulation.ActivateComponent(this);
+                else Simulation.Disable(this);
+            }
+        }
+        public bool isActiveAndEnabled => enabledRaw && go != null && go.activeInHierarchy;
+    }
+
+    public class MonoBehaviour : Behaviour
+    {
+        public Coroutine StartCoroutine(IEnumerator routine)
+        {
+            if (routine == null) throw new NullReferenceException("routine is null");
+            if (destroyed || isAsset || !go.activeInHierarchy)
+            {
+                Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+                return null;
+            }
+            return Coroutine.Start(this, routine);
+        }
+
+        public void StopCoroutine(Coroutine routine)
+        {
+            if (routine != null && routine.owner == this) routine.Stop();
+        }
+
+        public void StopCoroutine(IEnumerator routine)
+        {
+            foreach (var c in Simulation.coroutines.ToArray())
+                if (c.owner == this && c.root == routine) c.Stop();
+        }
+
+        public void StopAllCoroutines()
+        {
+            foreach (var c in Simulation.coroutines.ToArray())
+                if (c.owner == this) c.Stop();
+        }
+
+        public static void print(object message) => Debug.Log(message);
+    }
+
+    public class ScriptableObject : Object
+    {
+        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
+        public static ScriptableObject CreateInstance(Type type)
+        {
+            var so = Construct(type);
+            so.Created();
+            return so;
+        }
+
+        internal static ScriptableObject Construct(Type type) => (ScriptableObject)Activator.CreateInstance(type, true);
+
+        internal void Created()
+        {
+            if (isAsset) return;
+            Simulation.Call(this, "Awake");
+            Simulation.Call(this, "OnEnable");
+        }
+
+        internal void Destroyed()
+        {
+            Simulation.Call(this, "OnDisable");
+            Simulation.Call(this, "OnDestroy");
+        }
+    }
+}

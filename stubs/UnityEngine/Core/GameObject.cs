@@ -1,0 +1,173 @@
+// Stand-in for UnityEngine.GameObject (Unity engine): components, activation, tags, Find, destruction of a hierarchy.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine
+{
+    public sealed class GameObject : Object
+    {
+        internal readonly List<Component> components = new List<Component>();
+        internal bool activeSelfRaw = true;
+        internal bool dontDestroyOnLoad;
+        internal bool held;     // created during a scene build: lifecycle waits until the build returns
+        readonly Scene createdIn = SceneManager.GetActiveScene();
+
+        public GameObject() : this("New Game Object") { }
+        public GameObject(string name)
+        {
+            this.name = name;
+            Attach(new Transform());
+            Simulation.Created(this);
+        }
+        public GameObject(string name, params Type[] components) : this(name)
+        {
+            foreach (var t in components) AddComponent(t);
+        }
+
+        public Transform transform => (Transform)components[0];
+        public GameObject gameObject => this;
+        public string tag { get; set; } = "Untagged";
+        public int layer { get; set; }
+        public bool activeSelf => activeSelfRaw;
+        public bool activeInHierarchy
+        {
+            get
+            {
+                if (destroyed) return false;
+                for (var t = transform; t != null; t = t.parent) if (!t.gameObject.activeSelfRaw) return false;
+                return true;
+            }
+        }
+        public Scene scene => transform.root.gameObject.dontDestroyOnLoad ? new Scene("DontDestroyOnLoad", -1) : createdIn;
+        public bool CompareTag(string t) => tag == t;
+
+        public void SetActive(bool value)
+        {
+            if (activeSelfRaw == value) return;
+            bool was = activeInHierarchy;
+            activeSelfRaw = value;
+            if (was != activeInHierarchy) Simulation.ActiveChanged(this, !was);
+        }
+
+        // ---- components ----
+        internal void Attach(Component c)
+        {
+            c.go = this;
+            c.isAsset = isAsset;
+            components.Add(c);
+            if (!isAsset) Simulation.components.Add(c);
+        }
+
+        internal void ReplaceTransform(RectTransform rt)
+        {
+            var old = transform;
+            rt.go = this;
+            rt.isAsset = isAsset;
+            rt.CopyLocal(old);
+            rt.parentRaw = old.parentRaw;
+            if (old.parentRaw != null) old.parentRaw.children[old.parentRaw.children.IndexOf(old)] = rt;
+            rt.children.AddRange(old.children);
+            foreach (var ch in rt.children) ch.parentRaw = rt;
+            components[0] = rt;
+            old.destroyed = true;
+        }
+
+        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+        public Component AddComponent(Type type)
+        {
+            if (type == typeof(Transform)) return transform;
+            if (type == typeof(RectTransform))
+            {
+                if (!(transform is RectTransform)) ReplaceTransform(new RectTransform());
+                return transform;
+            }
+            if (type.IsAbstract || !typeof(Component).IsAssignableFrom(type))
+            {
+                Debug.LogError("AddComponent: cannot add " + type.Name + " to " + name);
+                return null;
+            }
+            if (type.IsDefined(typeof(DisallowMultipleComponent), true) && GetComponent(type) != null)
+            {
+                Debug.LogWarning("Can't add component '" + type.Name + "' to " + name + " because such a component is already added to the game object!");
+                return null;
+            }
+            foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
+                foreach (var req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+                    if (req != null && GetComponent(req) == null) AddComponent(req);
+            var c = (Component)Activator.CreateInstance(type, true);
+            Attach(c);
+            Simulation.ActivateComponent(c);
+            return c;
+        }
+
+        public Component GetComponent(Type type)
+        {
+            foreach (var c in components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
+            return null;
+        }
+        public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
+        public Component[] GetComponents(Type type) => components.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray();
+        public T[] GetComponents<T>() => components.Where(c => !c.destroyed && c is T).Cast<T>().ToArray();
+
+        IEnumerable<GameObject> Subtree(bool includeInactive)
+        {
+            if (!includeInactive && !activeInHierarchy) yield break;
+            yield return this;
+            foreach (var ch in transform.children.ToList())
+                foreach (var g in ch.gameObject.Subtree(includeInactive)) yield return g;
+        }
+        public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => Subtree(includeInactive).SelectMany(g => g.GetComponents<T>()).ToArray();
+        public T GetComponentInParent<T>(bool includeInactive = false)
+        {
+            for (var t = transform; t != null; t = t.parent)
+            {
+                if (!includeInactive && !t.gameObject.activeInHierarchy) continue;
+                var c = t.gameObject.GetComponent(typeof(T));
+                if (c != null) return (T)(object)c;
+            }
+            return default;
+        }
+
+        // ---- find ----
+        // By name, or by path ("Parent/Child", "/Root/Child"); active objects only.
+        public static GameObject Find(string name) => Simulation.gameObjects.FirstOrDefault(g => g.activeInHierarchy &&
+            (g.name == name || (name.Contains('/') && (name.StartsWith("/") ? Path(g) == name : Path(g).EndsWith("/" + name)))));
+        static string Path(GameObject g) => (g.transform.parent != null ? Path(g.transform.parent.gameObject) : "") + "/" + g.name;
+
+        // ---- destruction ----
+        internal void DestroyTree()
+        {
+            if (destroyed) return;
+            var all = Subtree(true).ToList();
+            if (!isAsset)
+            {
+                foreach (var g in all) Simulation.Deactivate(g);
+                foreach (var g in all) foreach (var c in g.components.ToList()) if (c.awoken) Simulation.Call(c, "OnDestroy");
+            }
+            var p = transform.parentRaw;
+            if (p != null) p.children.Remove(transform);
+            transform.parentRaw = null;
+            foreach (var g in all)
+            {
+                g.destroyed = true;
+                foreach (var c in g.components) c.destroyed = true;
+            }
+        }
+
+        internal void DestroyComponent(Component c)
+        {
+            if (c.destroyed) return;
+            if (!isAsset)
+            {
+                Simulation.Disable(c);
+                if (c is MonoBehaviour mb) mb.StopAllCoroutines();
+                if (c.awoken) Simulation.Call(c, "OnDestroy");
+            }
+            components.Remove(c);
+            c.destroyed = true;
+        }
+    }
+}
