@@ -81,7 +81,6 @@ public static class B
     {
         var image = Img(name, parent, x, y, 300, 120);
         var button = image.gameObject.Add<Button>();
-        button.targetGraphic = image;
         if (textId != null)
             Txt(name + "Label", image.transform, "", textId);
         return button;
@@ -112,8 +111,7 @@ public static class B
 
     public static AudioClip Clip(string name)
     {
-        var clip = AudioClip.Create(name, 22050, 1, 44100, false);
-        return clip;
+        return AudioClip.Create(name, 22050, 1, 44100, false);
     }
 
     public static AudioSource Audio(GameObject go, string clipName = null)

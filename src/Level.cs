@@ -19,9 +19,20 @@ public class Level : MonoBehaviour
     const float SolverHandleSpeed = 3f;
 
     /// <summary>
-    /// World rectangle the camera shows; move handles stay inside it.
+    /// World rectangle the main camera shows; move handles stay inside it.
     /// </summary>
-    public static Rect LevelBoundRect { get; private set; }
+    public static Rect LevelBoundRect
+    {
+        get
+        {
+            var cam = Camera.main;
+            if (cam == null)
+                return new Rect();
+            float height = cam.orthographicSize * 2;
+            float width = height * cam.aspect;
+            return new Rect(cam.transform.position.x - width / 2, cam.transform.position.y - height / 2, width, height);
+        }
+    }
 
     public FireManager fireManager;
 
@@ -35,16 +46,16 @@ public class Level : MonoBehaviour
         pack = CustomSceneManager.CurrentPack;
         levelNo = CustomSceneManager.CurrentLevel;
 
-        var cam = Camera.main;
-        float height = cam.orthographicSize * 2;
-        float width = height * cam.aspect;
-        LevelBoundRect = new Rect(cam.transform.position.x - width / 2, cam.transform.position.y - height / 2, width, height);
-
         Instantiate(GameThemeManager.Theme.particleControllerPrefab);
         SoundEffectController.ResetCounter();
         shapeGroup = ShapeGroup.GetShapeGroup(ShapeGroup.Id.Default);
 
         var info = CustomSceneManager.LevelList(pack).GetLevelInfo(levelNo);
+        if (info == null)
+        {
+            enabled = false;
+            return;
+        }
         LevelDeserializer.DeserializeLevelParented(info.LevelData, transform);
         if (info.extraPrefabs != null)
             foreach (var prefab in info.extraPrefabs)

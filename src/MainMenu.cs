@@ -10,6 +10,7 @@ public class MainMenu : MonoBehaviour
     private void Awake()
     {
         UnitySingleton<BackgroundParticles>.TouchInstance();
+        UnitySingleton<IAPManager>.TouchInstance();
         Instantiate(GameThemeManager.Theme.particleControllerPrefab);
     }
 
@@ -86,6 +87,7 @@ public class MainMenu : MonoBehaviour
         {
             // Cleared before the transition so the tutorial route runs only once.
             TornevelData.FirstOpen = false;
+            DalDataManager.Save();
             var transitionInfo =
                 new TransitionInfo(TransitionInfo.Direction.LeftToRight,
                                    "MainMenu",

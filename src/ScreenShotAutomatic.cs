@@ -22,7 +22,7 @@ public class ScreenShotAutomatic : UnitySingleton<ScreenShotAutomatic>
     /// </summary>
     IEnumerator LoadNextLevel()
     {
-        for(var i = 1; i < levelList.NumberOfLevels; i++)
+        for(var i = 1; i <= levelList.NumberOfLevels; i++)
         {
             
             SceneManager.LoadScene(SceneManager.GetActiveScene().name);

@@ -32,6 +32,7 @@ public class ShapeBehaviour : MonoBehaviour
     bool cleared;
     int step;
     ShapeGroup group;
+    OneTimeScaleMovement growth;
     Matrix4x4 matrix;
 
     FireType FireType { get { return generatorFlame ? FireType.Generator : FireType.Normal; } }
@@ -39,6 +40,7 @@ public class ShapeBehaviour : MonoBehaviour
     void OnEnable()
     {
         Build();
+        growth = GetComponent<OneTimeScaleMovement>();
         group = ShapeGroup.GetShapeGroup(groupId);
         group.Add(this);
     }
@@ -199,7 +201,7 @@ public class ShapeBehaviour : MonoBehaviour
         }
 
         DalEvent<EventClear, ShapeBehaviour>.Fire(this);
-        Destroy(gameObject);
+        Destroy(this);
     }
 
     /// <summary>
@@ -276,9 +278,15 @@ public class ShapeBehaviour : MonoBehaviour
         return n;
     }
 
+    /// <summary>
+    /// A shape still growing (a generator's ring) can't be reached yet, so its own explosion
+    /// never lights it.
+    /// </summary>
     internal LinePoint GetClosestPoint(Vector2 pos, ref float bestSqr)
     {
         LinePoint best = null;
+        if (growth != null && growth.enabled)
+            return null;
         matrix = transform.localToWorldMatrix;
         foreach (var p in points)
         {

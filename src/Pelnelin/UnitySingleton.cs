@@ -106,7 +106,10 @@ namespace Pelnelin
         {
             if (instance != null && instance != this)
             {
+                // Deactivated first, so it gets no further messages before the destroy at the
+                // end of the frame.
                 Debug.Log("UnitySingleton: another " + typeof(T).Name + " exists, destroying " + name);
+                gameObject.SetActive(false);
                 Destroy(gameObject);
                 return;
             }

@@ -74,7 +74,8 @@ namespace DG.Tweening
                 if (!t.active) continue;
                 // Like DOTween's safe mode: a tween whose target was destroyed dies quietly.
                 if (t.target == null) { t.active = false; tweens.Remove(t); continue; }
-                t.Advance(t.unscaled ? Time.unscaledDeltaTime : Time.deltaTime);
+                try { t.Advance(t.unscaled ? Time.unscaledDeltaTime : Time.deltaTime); }
+                catch (Exception e) { Debug.LogException(e); }
             }
         }
 

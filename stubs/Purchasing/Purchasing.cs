@@ -30,7 +30,6 @@ namespace UnityEngine.Purchasing
         ProductCollection products { get; }
         void InitiatePurchase(Product product);
         void InitiatePurchase(string productId);
-        void ConfirmPendingPurchase(Product product);
     }
 
     public interface IStoreExtension { }
@@ -60,14 +59,11 @@ namespace UnityEngine.Purchasing
     public class ProductMetadata
     {
         public string localizedPriceString { get; }
-        public string localizedTitle { get; }
-        public string localizedDescription { get; }
         public string isoCurrencyCode { get; }
         public decimal localizedPrice { get; }
         public ProductMetadata(string priceString, string title, string description, string currencyCode, decimal localizedPrice)
         {
-            localizedPriceString = priceString; localizedTitle = title; localizedDescription = description;
-            isoCurrencyCode = currencyCode; this.localizedPrice = localizedPrice;
+            localizedPriceString = priceString; isoCurrencyCode = currencyCode; this.localizedPrice = localizedPrice;
         }
     }
 
@@ -87,7 +83,6 @@ namespace UnityEngine.Purchasing
         public Product[] all { get; }
         internal ProductCollection(Product[] all) { this.all = all; }
         public Product WithID(string id) { return all.FirstOrDefault(p => p.definition.id == id); }
-        public Product WithStoreSpecificID(string id) { return all.FirstOrDefault(p => p.definition.storeSpecificId == id); }
     }
 
     public class PurchaseEventArgs
@@ -146,7 +141,7 @@ namespace UnityEngine.Purchasing
             foreach (var a in pending.Where(a => a.Key < Simulation.FrameCount).ToArray())
             {
                 pending.Remove(a);
-                a.Value();
+                try { a.Value(); } catch (Exception e) { Debug.LogException(e); }
             }
         }
 
@@ -211,8 +206,6 @@ namespace UnityEngine.Purchasing
                 }
             });
         }
-
-        public void ConfirmPendingPurchase(Product product) { Debug.Log("Store: confirmed " + product.definition.id); }
 
         public T GetExtension<T>() where T : IStoreExtension { return (T)(object)this; }
 

@@ -1,5 +1,5 @@
 // Stand-in for the Firebase SDK (Firebase, Firebase.Analytics): the dependency check is always Available and events are logged.
-using System.Collections.Generic;
+using System;
 using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
@@ -11,8 +11,28 @@ namespace Firebase
 
     public sealed class FirebaseApp
     {
-        // Completed at once; like the real SDK, a ContinueWith on it runs on a worker thread.
-        public static Task<DependencyStatus> CheckAndFixDependenciesAsync() { return Task.FromResult(DependencyStatus.Available); }
+        public static DependencyTask CheckAndFixDependenciesAsync() { return DependencyTask.Done(); }
+    }
+
+    // A task already completed with Available. Its ContinueWith runs the continuation at once on the
+    // calling thread, so runs are deterministic (a plain Task would run it on a worker thread, some time later).
+    public sealed class DependencyTask : Task<DependencyStatus>
+    {
+        DependencyTask() : base(() => DependencyStatus.Available) { }
+
+        internal static DependencyTask Done()
+        {
+            var t = new DependencyTask();
+            t.RunSynchronously();
+            return t;
+        }
+
+        public new Task ContinueWith(Action<Task<DependencyStatus>> continuationAction)
+        {
+            try { continuationAction(this); }
+            catch (Exception e) { return Task.FromException(e); }
+            return Task.CompletedTask;
+        }
     }
 }
 

@@ -29,8 +29,6 @@ namespace UnityEngine.Events
             persistentCalls.Add(new PersistentCall { target = target, methodName = methodName, argument = argument });
         }
 
-        public int GetPersistentEventCount() { return persistentCalls.Count; }
-
         // Calls each persistent listener whose target still exists, like Unity whatever its enabled state.
         protected void InvokePersistent(object dynamicArg, Type dynamicType)
         {

@@ -73,10 +73,10 @@ namespace UnityEngine
 
     public static class ScreenCapture
     {
-        // Writes a plain black PNG the size of the screen; relative paths are under the current directory.
+        // Writes a plain black PNG the size of the screen; relative paths are under persistentDataPath, as on a phone.
         public static void CaptureScreenshot(string filename, int superSize = 1)
         {
-            string path = System.IO.Path.GetFullPath(filename);
+            string path = System.IO.Path.Combine(Application.persistentDataPath, filename);
             var dir = System.IO.Path.GetDirectoryName(path);
             if (!string.IsNullOrEmpty(dir)) System.IO.Directory.CreateDirectory(dir);
             using var f = System.IO.File.Create(path);

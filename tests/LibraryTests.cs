@@ -1,0 +1,215 @@
+using System.Collections;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Assert = Xunit.Assert;
+using Object = UnityEngine.Object;
+
+/// <summary>
+/// Pieces no scene of the host holds, built here as their prefabs would be, and the sound and
+/// feedback rules.
+/// </summary>
+public class LibraryTests
+{
+    static bool sequenceDone;
+
+    static T Part<T>(GameObject parent, string name) where T : Component
+    {
+        var go = new GameObject(name, typeof(RectTransform));
+        go.transform.SetParent(parent.transform, false);
+        return go.AddComponent<T>();
+    }
+
+    static GameObject InGameFreeHint()
+    {
+        var go = new GameObject("InGameFreeHint");
+        go.SetActive(false);
+        go.AddComponent<Popup>();
+        var popup = go.AddComponent<InGameFreeHintPopup>();
+        popup.button = Part<Image>(go, "WatchButton").gameObject.AddComponent<Button>();
+        popup.bar = Part<Image>(go, "Bar");
+        popup.backgroundImage = Part<Image>(go, "Background");
+        popup.countdownText = Part<Text>(go, "Countdown");
+        go.SetActive(true);
+        return go;
+    }
+
+    static IEnumerator Sequence(DiamondsPopup popup)
+    {
+        yield return popup.GiveDiamonds(true);
+        sequenceDone = true;
+    }
+
+    [Fact]
+    public void FreeHintPopupsGrantAndRemoveThemselves()
+    {
+        Isolated.Run(() =>
+        {
+            G.Start("Game", 1);
+            var free = new GameObject("FreeHint");
+            free.AddComponent<Popup>();
+            var freeHint = free.AddComponent<FreeHintPopup>();
+            freeHint.hintText = Part<TextMeshProUGUI>(free, "FreeHintText");
+            freeHint.Setup(3);
+            Assert.Equal("You got 3 free hints!", freeHint.hintText.text);
+            Assert.Equal(3, TornevelData.NumberOfHints);
+
+            var offer = InGameFreeHint();
+            G.Wait(1.05f);
+            Assert.Equal("4", G.Text("Countdown"));
+            G.Click("WatchButton");
+            G.Click("GiveRewardButton");
+            Assert.True(TornevelData.IsHintUnlocked(TornevelData.PackIdJourney, 1));
+            Assert.True(InGameFreeHintPopup.userUsedARewardedGift);
+            Assert.True(Object.FindObjectOfType<Hint>().Active);
+            G.Wait(0.3f);
+            Assert.True(offer == null);
+
+            // No rewarded ad ready: an interstitial, and the hint all the same; unwatched, it ends.
+            MaxSDKManager.Instance.ShowRewarded(watched => { });
+            TornevelData.UnlockHint(TornevelData.PackIdJourney, 1);
+            CustomSceneManager.CurrentLevel = 2;
+            InGameFreeHint();
+            G.Click("WatchButton");
+            Assert.True(G.Exists("FakeInter(Clone)"));
+            Assert.True(TornevelData.IsHintUnlocked(TornevelData.PackIdJourney, 2));
+            offer = InGameFreeHint();
+            G.Wait(5.3f);
+            Assert.True(offer == null && free == null);
+        });
+    }
+
+    [Fact]
+    public void DiamondsPopupShowsTheLevelDiamondsThenTheChaptersOnes()
+    {
+        Isolated.Run(() =>
+        {
+            G.Start("Game", 1);
+            var go = new GameObject("DiamondsPopup");
+            var popup = go.AddComponent<DiamondsPopup>();
+            popup.levelCompleteContainer = new GameObject("LevelDiamonds");
+            popup.chapterCompleteContainer = new GameObject("ChapterDiamonds");
+            popup.levelCompleteContainer.SetActive(false);
+            popup.chapterCompleteContainer.SetActive(false);
+            popup.levelCompletedText = Part<TextMeshProUGUI>(go, "LevelText");
+            popup.chapterCompletedText = Part<TextMeshProUGUI>(go, "ChapterText");
+            popup.levelCompletedDiamonds = new[] { Part<Image>(go, "L1").rectTransform, Part<Image>(go, "L2").rectTransform };
+            popup.chapterCompletedDiamonds = new[] { Part<Image>(go, "C1").rectTransform, Part<Image>(go, "C2").rectTransform };
+            popup.StartCoroutine(Sequence(popup));
+
+            G.WaitFor(() => popup.levelCompletedDiamonds[1].localScale.x > 1.05f, 1.5f, "the level diamonds");
+            Assert.True(popup.levelCompleteContainer.activeSelf);
+            Assert.False(popup.chapterCompleteContainer.activeSelf);
+            G.WaitFor(() => popup.chapterCompleteContainer.activeSelf, 1, "the chapter diamonds");
+            Assert.Equal(Vector3.zero, popup.levelCompletedDiamonds[0].localScale);
+            G.WaitFor(() => popup.chapterCompletedDiamonds[1].localScale.x > 1.05f, 1, "the chapter diamonds");
+            Assert.False(sequenceDone);
+            G.WaitFor(() => sequenceDone, 1, "the end of the sequence");
+        });
+    }
+
+    [Fact]
+    public void ImageBurnerSpraysAlongTheOpaqueRowsAndDrainsTheFill()
+    {
+        Isolated.Run(() =>
+        {
+            G.Start("Game", 1);
+            var texture = new Texture2D(64, 64);
+            var pixels = new Color[64 * 64];
+            for (int y = 20; y < 40; y++)
+                for (int x = 0; x < 64; x++)
+                    pixels[y * 64 + x] = Color.white;
+            texture.SetPixels(pixels);
+            var canvas = new GameObject("BurnCanvas").AddComponent<Canvas>();
+            canvas.renderMode = RenderMode.WorldSpace;
+            var image = Part<Image>(canvas.gameObject, "Burnt");
+            image.sprite = Sprite.Create(texture, new Rect(0, 0, 64, 64), Vector2.zero);
+            var burner = image.gameObject.AddComponent<ImageBurner>();
+            var fire = ParticleController.Instance.burningParticleSystem;
+
+            burner.Burn();
+            int sprayed = fire.particleCount;
+            Assert.True(sprayed > 0);
+            burner.StartCoroutine(burner.Burn(0.2f));
+            G.Wait(0.05f);
+            Assert.True(image.fillAmount < 1);
+            G.Wait(0.3f);
+            Assert.Equal(0, image.fillAmount);
+            burner.Reset();
+            Assert.Equal(1, image.fillAmount);
+        });
+    }
+
+    [Fact]
+    public void SoundsFollowTheFireAndTheSoundSetting()
+    {
+        Isolated.Run(() =>
+        {
+            TornevelData.UnlockLevel(TornevelData.PackIdJourney, 5);
+            G.Start("Game", 3);
+            var fireSound = G.Find<AudioSource>("FireSound");
+            Assert.False(fireSound.isPlaying);
+            G.TapHint(0);
+            G.Wait(0.1f);
+            Assert.True(fireSound.isPlaying);
+            // Each explosion plays higher; the effects end themselves after two seconds.
+            G.WaitFor(() => G.Count<ExplotionSoundEffect>() >= 3, 6, "three sound effects");
+            G.Wait(0.05f);
+            var pitches = System.Array.ConvertAll(Object.FindObjectsOfType<ExplotionSoundEffect>(), e => e.GetComponent<AudioSource>().pitch);
+            Assert.True(pitches.Length > 2 && System.Linq.Enumerable.Max(pitches) > 1.15f);
+            G.WaitFor(() => G.Shapes().Length == 0, 5, "the level to burn");
+            G.Wait(0.6f);
+            Assert.False(fireSound.isPlaying);
+            G.Wait(2);
+            Assert.Equal(0, G.Count<ExplotionSoundEffect>());
+
+            TornevelData.SoundOn = false;
+            SoundManager.Instance.PlaySuccess();
+            Assert.False(SoundManager.Instance.GetComponent<AudioSource>().isPlaying);
+            TornevelData.SoundOn = true;
+            SoundManager.Instance.PlaySuccess();
+            Assert.True(SoundManager.Instance.GetComponent<AudioSource>().isPlaying);
+
+            TornevelData.VibrationOn = false;
+            VibrationManager.Instance.TriggerSuccess();
+            Assert.False(G.Logged("Vibration: success"));
+
+            // The level button click outlives the menu for two seconds.
+            G.WaitFor(() => !CustomSceneManager.TransitionFlag, 3, "the next level");
+            G.Do("scene LevelMenu");
+            G.Click("1");
+            var click = G.Find<AudioSource>("LevelButtonSound");
+            Assert.True(click.isPlaying);
+            G.WaitFor(() => G.Scene == "Game", 3, "the Game scene");
+            Assert.True(click != null);
+            G.Wait(2);
+            Assert.True(click == null);
+        });
+    }
+
+    [Fact]
+    public void DiamondButtonShakesUntilTheCountChangesAndPunchesBack()
+    {
+        Isolated.Run(() =>
+        {
+            G.Start();
+            var button = G.Find("DiamondButton").transform;
+            DiamondMenuButton.NotEnoughDiamondsEvent.Fire();
+            G.Wait(0.05f);
+            Assert.NotEqual(Quaternion.identity, button.rotation);
+            G.Wait(1);
+            Assert.NotEqual(Quaternion.identity, button.rotation);
+            TornevelData.NumberOfDiamonds = 5;
+            G.Wait(0.05f);
+            Assert.Equal(Quaternion.identity, button.rotation);
+
+            DiamondMenuButton.PunchDiamondButton.Fire();
+            G.Wait(0.05f);
+            Assert.NotEqual(Vector3.one, button.localScale);
+            DiamondMenuButton.PunchDiamondButton.Fire();
+            G.Wait(0.3f);
+            Assert.Equal(Vector3.one, button.localScale);
+        });
+    }
+}
