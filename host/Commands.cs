@@ -62,6 +62,8 @@ public static class Commands
 
     static string Scene(string[] args)
     {
+        if (CustomSceneManager.TransitionFlag)
+            return "in transition: wait, or click ContinueButton, first";
         if (args.Length > 2)
             CustomSceneManager.CurrentPack = args[2];
         if (args.Length > 3)

@@ -32,7 +32,7 @@ public class DoubleRewardPopup : MonoBehaviour
             result = ResultCompleted;
         else
             result = ResultInComplete;
-        if (this != null) Destroy(gameObject);
+        Destroy(gameObject);
     }
 
     void Update()

@@ -11,6 +11,7 @@ public class MainMenu : MonoBehaviour
     {
         UnitySingleton<BackgroundParticles>.TouchInstance();
         UnitySingleton<IAPManager>.TouchInstance();
+        DalDay.Init();
         Instantiate(GameThemeManager.Theme.particleControllerPrefab);
     }
 
