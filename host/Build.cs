@@ -43,10 +43,7 @@ public static class B
     public static Canvas Canvas(string name, Transform parent = null)
     {
         var go = Ui(name, parent, 0, 0, 1080, 1920);
-        var canvas = go.Add<Canvas>();
-        go.Add<CanvasScaler>();
-        go.Add<GraphicRaycaster>();
-        return canvas;
+        return go.Add<Canvas>();
     }
 
     public static Image Img(string name, Transform parent, float x = 0, float y = 0, float w = 100, float h = 100)
@@ -139,9 +136,7 @@ public static class B
         var go = Go("Main Camera");
         go.tag = "MainCamera";
         go.transform.position = new Vector3(0, 0, -10);
-        var cam = go.Add<Camera>();
-        cam.orthographic = true;
-        return cam;
+        return go.Add<Camera>();
     }
 
     public static EventSystem Events()

@@ -75,8 +75,7 @@ public static class Commands
 
     static Vector3 Screen(float x, float y)
     {
-        var cam = Camera.main;
-        return cam == null ? Vector3.zero : cam.WorldToScreenPoint(new Vector3(x, y, 0));
+        return Camera.main.WorldToScreenPoint(new Vector3(x, y, 0));
     }
 
     static string Tap(float x, float y)
@@ -107,7 +106,7 @@ public static class Commands
 
     static string Click(string name)
     {
-        var button = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == name && b.IsActive() && b.IsInteractable());
+        var button = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == name && b.IsActive() && b.interactable);
         if (button == null || !EventSystem.SimulateClick(button))
             return "no active, enabled, interactable button " + name + "; " + Buttons();
         Frames(2);
@@ -120,7 +119,6 @@ public static class Commands
         if (field == null)
             return "no active input field " + name;
         field.text = text;
-        field.onEndEdit.Invoke(text);
         return "";
     }
 
@@ -145,11 +143,11 @@ public static class Commands
 
     static string Buttons()
     {
-        var names = UnityEngine.Object.FindObjectsOfType<Button>().Where(b => b.IsActive() && b.IsInteractable()).Select(b => b.name);
+        var names = UnityEngine.Object.FindObjectsOfType<Button>().Where(b => b.IsActive() && b.interactable).Select(b => b.name);
         return "buttons: " + string.Join(", ", names);
     }
 
-    public static string Look()
+    static string Look()
     {
         var sb = new StringBuilder();
         sb.AppendLine("scene " + SceneManager.GetActiveScene().name + ", theme " + GameThemeManager.Theme.name + ", pack " + CustomSceneManager.CurrentPack

@@ -37,8 +37,6 @@ public static class Scenes
         return s;
     }
 
-    public static readonly Vector2 PlayShapePos = new Vector2(0, -1);
-
     static void MainMenu()
     {
         B.Cam();
@@ -48,7 +46,7 @@ public static class Scenes
         var ct = canvas.transform;
         var title = B.Txt("Title", ct, "Burn", null, 0, 600);
 
-        var play = B.ShapeObject("PlayShape", PlayShape(), PlayShapePos);
+        var play = B.ShapeObject("PlayShape", PlayShape(), new Vector2(0, -1));
         B.Go("FireManager").Add<FireManager>().groupId = ShapeGroup.Id.Default;
         var giftFires = B.Go("DailyRewardFireManager").Add<FireManager>();
         giftFires.groupId = ShapeGroup.Id.DailyReward;
@@ -96,8 +94,6 @@ public static class Scenes
         dr.dayTexts = B.Many(7, i => B.Txt("Day" + (i + 1) + "Text", dr.dayImages[i].transform, "" + (i + 1)));
         dr.numberOfDiamondTexts = B.Many(7, i => B.Txt("Day" + (i + 1) + "Diamonds", dr.dayImages[i].transform));
         dr.dayDiamondImages = B.Many(7, i => B.Img("Day" + (i + 1) + "DiamondIcon", dr.dayImages[i].transform));
-        foreach (var fill in dr.dayFilledImages)
-            fill.type = Image.Type.Filled;
         dr.backArrowButton = B.Btn("BackArrowButton", rt, null, -400, 850);
         dr.backArrowImage = dr.backArrowButton.GetComponent<Image>();
         dr.backArrowImage.enabled = false;
@@ -134,7 +130,6 @@ public static class Scenes
         menu.chapterContainer.gameObject.Add<ContentSizeFitter>();
         menu.scrollRect.content = menu.chapterContainer;
         menu.scrollbar = B.Img("Scrollbar", ct, 520, 0, 20, 1600).gameObject.Add<Scrollbar>();
-        menu.scrollRect.verticalScrollbar = menu.scrollbar;
         menu.mainMenuButton = B.Btn("BackButton", ct, null, -400, 850);
         var sound = B.Go("LevelButtonSound").Add<LevelButtonSoundEffect>();
         sound.audioSource = B.Audio(sound.gameObject);

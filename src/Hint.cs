@@ -77,9 +77,7 @@ public class Hint : MonoBehaviour
 
     void SetVisible(bool visible)
     {
-        if (hintBorder != null && hintBorder.activeSelf != visible)
-            hintBorder.SetActive(visible);
-        if (hintCenter != null && hintCenter.activeSelf != visible)
-            hintCenter.SetActive(visible);
+        hintBorder.SetActive(visible);
+        hintCenter.SetActive(visible);
     }
 }

@@ -11,12 +11,7 @@ public class ImageColorThemeListener : MonoBehaviour
     public enum ThemeColor
     {
         Hint,
-        HintCircle,
-        NavigationIcon,
-        Diamond,
-        ButtonBorder,
-        ButtonText,
-        Background
+        HintCircle
     }
 
     public ThemeColor themeColor;
@@ -35,17 +30,6 @@ public class ImageColorThemeListener : MonoBehaviour
     void OnThemeChanged()
     {
         var theme = GameThemeManager.Theme;
-        Color color;
-        switch (themeColor)
-        {
-            case ThemeColor.Hint: color = theme.hintColor; break;
-            case ThemeColor.HintCircle: color = theme.hintCircleColor; break;
-            case ThemeColor.NavigationIcon: color = theme.navigationIconColor; break;
-            case ThemeColor.Diamond: color = theme.diamondColor; break;
-            case ThemeColor.ButtonBorder: color = theme.buttonBorderColor; break;
-            case ThemeColor.ButtonText: color = theme.buttonTextColor; break;
-            default: color = theme.backgroundColor; break;
-        }
-        GetComponent<Image>().color = color;
+        GetComponent<Image>().color = themeColor == ThemeColor.Hint ? theme.hintColor : theme.hintCircleColor;
     }
 }

@@ -26,8 +26,6 @@ public class Level : MonoBehaviour
         get
         {
             var cam = Camera.main;
-            if (cam == null)
-                return new Rect();
             float height = cam.orthographicSize * 2;
             float width = height * cam.aspect;
             return new Rect(cam.transform.position.x - width / 2, cam.transform.position.y - height / 2, width, height);
@@ -51,18 +49,17 @@ public class Level : MonoBehaviour
         shapeGroup = ShapeGroup.GetShapeGroup(ShapeGroup.Id.Default);
 
         var info = CustomSceneManager.LevelList(pack).GetLevelInfo(levelNo);
+        // A number past the pack's last level (the solver's run goes on to 600) builds nothing and
+        // must not count as completed.
         if (info == null)
         {
             enabled = false;
             return;
         }
         LevelDeserializer.DeserializeLevelParented(info.LevelData, transform);
-        if (info.extraPrefabs != null)
-            foreach (var prefab in info.extraPrefabs)
-                Instantiate(prefab);
+        foreach (var prefab in info.extraPrefabs)
+            Instantiate(prefab);
 
-        if (fireManager == null)
-            fireManager = FindObjectOfType<FireManager>();
         fireManager.numberOfFires = info.LevelData.numberOfFires;
     }
 

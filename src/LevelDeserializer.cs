@@ -15,7 +15,7 @@ public static class LevelDeserializer
             var shape = new Shape();
             foreach (var pos in sd.nodes)
                 shape.AddNode(pos);
-            if (sd.edges != null && sd.edges.Count > 0)
+            if (sd.edges.Count > 0)
                 shape.edges.AddRange(sd.edges);
             else
                 for (int i = 0; i < shape.nodes.Count; i++)

@@ -4,8 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// Ads through the project's editor ad manager, which shows the FakeInter, FakeBanner and
-/// FakeRewarded prefabs from Resources. An ad is ready when its prefab is there and none of its
-/// kind is showing. The banner shows on start unless ads are removed.
+/// FakeRewarded prefabs from Resources. An ad is ready when none of its kind is showing. The
+/// banner shows on start unless ads are removed.
 /// </summary>
 [UnitySingleton(UnitySingletonAttribute.Type.CreateOnNewGameObject, false)]
 public class MaxSDKManager : UnitySingleton<MaxSDKManager>
@@ -19,7 +19,7 @@ public class MaxSDKManager : UnitySingleton<MaxSDKManager>
 
     public bool IsInterReady()
     {
-        return Resources.Load("FakeInter") != null && !ads.IsInterstitialShowing();
+        return !ads.IsInterstitialShowing();
     }
 
     public void ShowInter()
@@ -31,7 +31,7 @@ public class MaxSDKManager : UnitySingleton<MaxSDKManager>
 
     void ShowBanner()
     {
-        if (!TornevelData.AdsRemoved && Resources.Load("FakeBanner") != null)
+        if (!TornevelData.AdsRemoved)
             ads.ShowBanner();
     }
 
@@ -42,7 +42,7 @@ public class MaxSDKManager : UnitySingleton<MaxSDKManager>
 
     public bool IsRewardedReady()
     {
-        return Resources.Load("FakeRewarded") != null && !ads.IsRewardedShowing();
+        return !ads.IsRewardedShowing();
     }
 
     /// <summary>

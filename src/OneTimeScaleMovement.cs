@@ -25,8 +25,8 @@ public class OneTimeScaleMovement : MonoBehaviour
     void FixedUpdate()
     {
         timer += Time.fixedDeltaTime;
-        float t = duration > 0 ? Mathf.Clamp01(timer / duration) : 1;
-        transform.localScale = Vector3.LerpUnclamped(start, end, curve != null ? curve.Evaluate(t) : t);
+        float t = Mathf.Clamp01(timer / duration);
+        transform.localScale = Vector3.LerpUnclamped(start, end, curve.Evaluate(t));
         if (t >= 1)
             enabled = false;
     }

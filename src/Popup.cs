@@ -8,7 +8,7 @@ using UnityEngine;
 /// </summary>
 public class Popup : MonoBehaviour
 {
-    public float closeDuration = 0.2f;
+    const float CloseDuration = 0.2f;
     bool removing;
 
     /// <summary>
@@ -29,7 +29,7 @@ public class Popup : MonoBehaviour
         for (int i = 0; i < scales.Length; i++)
             scales[i] = transform.GetChild(i).localScale;
 
-        yield return DalCoroutines.PlayAnimationLoop(closeDuration, nTime =>
+        yield return DalCoroutines.PlayAnimationLoop(CloseDuration, nTime =>
         {
             for (int i = 0; i < scales.Length; i++)
                 transform.GetChild(i).localScale = scales[i] * (1 - DalEasing.SmoothStart2(nTime));

@@ -17,7 +17,7 @@ public class ShapeBehaviour : MonoBehaviour
     /// <summary>
     /// World units per second, stepped in FixedUpdate.
     /// </summary>
-    public const float FireSpeed = 2f;
+    const float FireSpeed = 2f;
 
     public Shape shape;
     public ShapeGroup.Id groupId;
@@ -159,8 +159,6 @@ public class ShapeBehaviour : MonoBehaviour
         if (GetNumberOfBurningPoints() == 0)
             return;
         var particles = ParticleController.Instance;
-        if (particles == null)
-            return;
         foreach (var s in alive)
         {
             Vector2 a = World(s.a), b = World(s.b);
@@ -192,13 +190,9 @@ public class ShapeBehaviour : MonoBehaviour
         cleared = true;
         enabled = false;
 
-        var prefab = Resources.Load("Explosion") as GameObject;
-        if (prefab != null)
-        {
-            var explosion = Instantiate(prefab);
-            explosion.transform.position = transform.position;
-            explosion.GetComponent<Explosion>().Setup(FireType, group);
-        }
+        var explosion = Instantiate(Resources.Load("Explosion") as GameObject);
+        explosion.transform.position = transform.position;
+        explosion.GetComponent<Explosion>().Setup(FireType, group);
 
         DalEvent<EventClear, ShapeBehaviour>.Fire(this);
         Destroy(this);

@@ -25,8 +25,7 @@ public class ShapeGroup
 
     internal void Add(ShapeBehaviour shape)
     {
-        if (!shapes.Contains(shape))
-            shapes.Add(shape);
+        shapes.Add(shape);
     }
 
     internal void Remove(ShapeBehaviour shape)

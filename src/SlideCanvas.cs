@@ -51,7 +51,6 @@ public class SlideCanvas : MonoBehaviour
     /// </summary>
     IEnumerator Slide(TransitionInfo info, bool slideIn)
     {
-        Sliding = true;
         yield return null;
 
         float width = ((RectTransform)transform).rect.width;

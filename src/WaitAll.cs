@@ -17,8 +17,6 @@ public class WaitAll : CustomYieldInstruction
         this.owner = owner;
     }
 
-    public int Running => running;
-
     public override bool keepWaiting => running > 0;
 
     public void Add(IEnumerator routine)

@@ -145,7 +145,7 @@ public static class G
     }
 
     /// <summary>
-    /// Firebase answers its dependency check on a worker thread; events are dropped until then.
+    /// Firebase events are dropped until its dependency check has answered.
     /// </summary>
     public static void WaitForFirebase()
     {

@@ -282,7 +282,7 @@ public class RuleTests
             var shapeObject = ShapeGeneration.CreateShapeObject(new Vector2(1, 2), circle);
             Assert.True(shapeObject.activeInHierarchy);
             Assert.Equal(new Vector3(1, 2, 0), shapeObject.transform.position);
-            Assert.Equal(4 * Mathf.Sqrt(2), shapeObject.GetComponent<ShapeBehaviour>().GetLength(), 3);
+            Assert.Equal(4 * (float)Math.Sqrt(2), shapeObject.GetComponent<ShapeBehaviour>().GetLength(), 3);
         });
     }
 

@@ -61,13 +61,7 @@ namespace Pelnelin
 
         static UnitySingletonAttribute Attribute
         {
-            get
-            {
-                var attributes = typeof(T).GetCustomAttributes(typeof(UnitySingletonAttribute), true);
-                return attributes.Length > 0
-                    ? (UnitySingletonAttribute)attributes[0]
-                    : new UnitySingletonAttribute(UnitySingletonAttribute.Type.CreateOnNewGameObject);
-            }
+            get { return (UnitySingletonAttribute)typeof(T).GetCustomAttributes(typeof(UnitySingletonAttribute), true)[0]; }
         }
 
         /// <summary>
@@ -80,13 +74,7 @@ namespace Pelnelin
             switch (attribute.type)
             {
                 case UnitySingletonAttribute.Type.LoadedFromResources:
-                    var prefab = Resources.Load<GameObject>(attribute.resourcesPath);
-                    if (prefab == null)
-                    {
-                        Debug.LogError("UnitySingleton: no prefab at Resources/" + attribute.resourcesPath + " for " + typeof(T).Name);
-                        return null;
-                    }
-                    return Instantiate(prefab).GetComponent<T>();
+                    return Instantiate(Resources.Load<GameObject>(attribute.resourcesPath)).GetComponent<T>();
                 case UnitySingletonAttribute.Type.CreateOnNewGameObject:
                     return new GameObject(typeof(T).Name).AddComponent<T>();
                 default:

@@ -5,57 +5,35 @@ using UnityEngine;
 
 namespace DG.Tweening
 {
-    public enum Ease { Unset, Linear, InQuad, OutQuad, InOutQuad, InBack, OutBack, InOutBack }
-    public enum LoopType { Restart, Yoyo }
+    public enum Ease { Linear, OutQuad, OutBack }
     public delegate void TweenCallback();
 
     public abstract class Tween
     {
         internal UnityEngine.Object target;
-        internal float duration, delay, elapsed;
+        internal float duration, elapsed;
         internal Ease ease = Ease.OutQuad;
-        internal int loops = 1;
-        internal LoopType loopType;
-        internal bool unscaled, started, active = true;
-        internal TweenCallback onComplete, onKill;
+        internal bool started, active = true;
+        internal TweenCallback onComplete;
         internal Action startup;
         internal Action<float> apply;
 
         internal void Advance(float dt)
         {
-            if (delay > 0)
-            {
-                delay -= dt;
-                if (delay > 0) return;
-                dt = -delay;
-                delay = 0;
-            }
             if (!started) { started = true; startup(); }
             elapsed += dt;
-            if (loops >= 0 && elapsed >= duration * Math.Max(1, loops)) { Finish(); return; }
-            int loop = duration > 0 ? (int)(elapsed / duration) : 0;
-            float p = duration > 0 ? (elapsed - loop * duration) / duration : 1f;
-            Set(loopType == LoopType.Yoyo && loop % 2 == 1 ? 1f - p : p);
+            if (elapsed >= duration) Finish();
+            else apply(DOTween.Evaluate(ease, elapsed / duration));
         }
 
-        void Set(float p) { apply(DOTween.Evaluate(ease, p)); }
-
-        // Sets the end value of the last loop, then OnComplete and OnKill, as DOTween's auto-kill does.
+        // Sets the end value, then OnComplete, as DOTween's auto-kill does.
         internal void Finish()
         {
             if (!started) { started = true; startup(); }
-            Set(loopType == LoopType.Yoyo && Math.Max(1, loops) % 2 == 0 ? 0f : 1f);
+            apply(DOTween.Evaluate(ease, 1f));
             active = false;
             DOTween.tweens.Remove(this);
             onComplete?.Invoke();
-            onKill?.Invoke();
-        }
-
-        internal void KillNow()
-        {
-            active = false;
-            DOTween.tweens.Remove(this);
-            onKill?.Invoke();
         }
     }
 
@@ -74,7 +52,7 @@ namespace DG.Tweening
                 if (!t.active) continue;
                 // Like DOTween's safe mode: a tween whose target was destroyed dies quietly.
                 if (t.target == null) { t.active = false; tweens.Remove(t); continue; }
-                try { t.Advance(t.unscaled ? Time.unscaledDeltaTime : Time.deltaTime); }
+                try { t.Advance(Time.deltaTime); }
                 catch (Exception e) { Debug.LogException(e); }
             }
         }
@@ -88,19 +66,11 @@ namespace DG.Tweening
 
         internal static float Evaluate(Ease ease, float t)
         {
-            const float s = 1.70158f, s2 = s * 1.525f;
+            const float s = 1.70158f;
             switch (ease)
             {
                 case Ease.Linear: return t;
-                case Ease.InQuad: return t * t;
-                case Ease.InOutQuad: return t < 0.5f ? 2f * t * t : -1f + (4f - 2f * t) * t;
-                case Ease.InBack: return t * t * ((s + 1f) * t - s);
                 case Ease.OutBack: t -= 1f; return t * t * ((s + 1f) * t + s) + 1f;
-                case Ease.InOutBack:
-                    t *= 2f;
-                    if (t < 1f) return 0.5f * (t * t * ((s2 + 1f) * t - s2));
-                    t -= 2f;
-                    return 0.5f * (t * t * ((s2 + 1f) * t + s2) + 2f);
                 default: return -t * (t - 2f); // OutQuad, DOTween's default
             }
         }
@@ -109,24 +79,15 @@ namespace DG.Tweening
     public static class TweenSettingsExtensions
     {
         public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease; return t; }
-        public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
-        public static T SetLoops<T>(this T t, int loops, LoopType loopType = LoopType.Restart) where T : Tween { t.loops = loops; t.loopType = loopType; return t; }
-        public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { t.unscaled = isIndependentUpdate; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
-        public static T OnKill<T>(this T t, TweenCallback action) where T : Tween { t.onKill = action; return t; }
     }
 
     public static class TweenExtensions
     {
         public static bool IsActive(this Tween t) { return t != null && t.active; }
         public static bool IsPlaying(this Tween t) { return t != null && t.active; }
-        // Jumps to the end value and kills the tween (an infinitely looping tween is left running).
-        public static void Complete(this Tween t) { if (t != null && t.active && t.loops >= 0) t.Finish(); }
-        public static void Kill(this Tween t, bool complete = false)
-        {
-            if (t == null || !t.active) return;
-            if (complete && t.loops >= 0) t.Finish(); else t.KillNow();
-        }
+        // Jumps to the end value and kills the tween.
+        public static void Complete(this Tween t) { if (t != null && t.active) t.Finish(); }
     }
 
     public static class ShortcutExtensions

@@ -8,14 +8,10 @@ using Newtonsoft.Json;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
+    public enum ProductType { Consumable, NonConsumable }
     public enum PurchaseProcessingResult { Complete, Pending }
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
-    public enum PurchaseFailureReason
-    {
-        PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled,
-        PaymentDeclined, DuplicateTransaction, Unknown
-    }
+    public enum InitializationFailureReason { PurchasingUnavailable }
+    public enum PurchaseFailureReason { PaymentDeclined = 5, DuplicateTransaction }
 
     public interface IStoreListener
     {
@@ -29,7 +25,6 @@ namespace UnityEngine.Purchasing
     {
         ProductCollection products { get; }
         void InitiatePurchase(Product product);
-        void InitiatePurchase(string productId);
     }
 
     public interface IStoreExtension { }
@@ -52,8 +47,8 @@ namespace UnityEngine.Purchasing
     {
         public string id { get; }
         public string storeSpecificId { get; }
-        public ProductType type { get; }
-        public ProductDefinition(string id, string storeSpecificId, ProductType type) { this.id = id; this.storeSpecificId = storeSpecificId; this.type = type; }
+        internal ProductType type;
+        internal ProductDefinition(string id, string storeSpecificId, ProductType type) { this.id = id; this.storeSpecificId = storeSpecificId; this.type = type; }
     }
 
     public class ProductMetadata
@@ -71,9 +66,8 @@ namespace UnityEngine.Purchasing
     {
         public ProductDefinition definition { get; }
         public ProductMetadata metadata { get; }
-        public bool availableToPurchase { get; internal set; } = true;
+        public bool availableToPurchase => true;
         public string receipt { get; internal set; }
-        public string transactionID { get; internal set; }
         public bool hasReceipt { get { return !string.IsNullOrEmpty(receipt); } }
         internal Product(ProductDefinition definition, ProductMetadata metadata) { this.definition = definition; this.metadata = metadata; }
     }
@@ -114,16 +108,14 @@ namespace UnityEngine.Purchasing
     {
         internal readonly List<ProductDefinition> products = new List<ProductDefinition>();
         ConfigurationBuilder() { }
-        public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest) { return new ConfigurationBuilder(); }
+        public static ConfigurationBuilder Instance(IPurchasingModule module) { return new ConfigurationBuilder(); }
 
-        public ConfigurationBuilder AddProduct(string id, ProductType type) { return AddProduct(id, type, null); }
-
+        // The stand-in store is a GooglePlay one.
         public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
         {
             string storeId = id;
-            if (storeIDs != null)
-                foreach (var kv in storeIDs)
-                    if (kv.Key == GooglePlay.Name) storeId = kv.Value;
+            foreach (var kv in storeIDs)
+                if (kv.Key == GooglePlay.Name) storeId = kv.Value;
             products.Add(new ProductDefinition(id, storeId, type));
             return this;
         }
@@ -138,7 +130,7 @@ namespace UnityEngine.Purchasing
 
         static void Update()
         {
-            foreach (var a in pending.Where(a => a.Key < Simulation.FrameCount).ToArray())
+            foreach (var a in pending.Where(a => a.Key < Simulation.frame).ToArray())
             {
                 pending.Remove(a);
                 try { a.Value(); } catch (Exception e) { Debug.LogException(e); }
@@ -148,7 +140,7 @@ namespace UnityEngine.Purchasing
         internal static void Later(IStoreListener listener, Action answer)
         {
             // A listener destroyed meanwhile (e.g. by a test reset) gets nothing.
-            pending.Add(new KeyValuePair<int, Action>(Simulation.FrameCount, () =>
+            pending.Add(new KeyValuePair<int, Action>(Simulation.frame, () =>
             {
                 if (listener is Object o && o == null) return;
                 answer();
@@ -173,8 +165,6 @@ namespace UnityEngine.Purchasing
 
         public FakeStore(IStoreListener listener, ProductCollection products) { this.listener = listener; this.products = products; }
 
-        public void InitiatePurchase(string productId) { InitiatePurchase(products.WithID(productId)); }
-
         public void InitiatePurchase(Product product)
         {
             bool paid = StandardPurchasingModule.pays;
@@ -190,11 +180,10 @@ namespace UnityEngine.Purchasing
                     listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
                 else
                 {
-                    product.transactionID = "fake." + (++transactions);
                     product.receipt = receiptOverride ?? JsonConvert.SerializeObject(new
                     {
                         Store = "fake",
-                        TransactionID = product.transactionID,
+                        TransactionID = "fake." + (++transactions),
                         Payload = JsonConvert.SerializeObject(new
                         {
                             productId = product.definition.id,

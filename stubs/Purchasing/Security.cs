@@ -6,12 +6,8 @@ namespace UnityEngine.Purchasing.Security
 {
     public class IAPSecurityException : Exception
     {
-        public IAPSecurityException() { }
         public IAPSecurityException(string message) : base(message) { }
     }
-    public class InvalidReceiptDataException : IAPSecurityException { public InvalidReceiptDataException(string m) : base(m) { } }
-    public class StoreNotSupportedException : IAPSecurityException { public StoreNotSupportedException(string m) : base(m) { } }
-    public class InvalidBundleIdException : IAPSecurityException { public InvalidBundleIdException(string m) : base(m) { } }
 
     public interface IPurchaseReceipt
     {
@@ -41,27 +37,30 @@ namespace UnityEngine.Purchasing.Security
         // Anything else, or a receipt for another app, throws an IAPSecurityException.
         public IPurchaseReceipt[] Validate(string unityIAPReceipt)
         {
-            string productId, transactionId, packageName;
-            DateTime date;
+            StoreReceipt result;
+            string packageName;
             try
             {
                 var receipt = JObject.Parse(unityIAPReceipt);
-                if ((string)receipt["Store"] != "fake") throw new StoreNotSupportedException("Store not supported: " + receipt["Store"]);
                 var payload = JObject.Parse((string)receipt["Payload"]);
-                productId = (string)payload["productId"];
-                transactionId = (string)receipt["TransactionID"];
+                if ((string)receipt["Store"] != "fake") throw new Exception("store not supported: " + receipt["Store"]);
+                result = new StoreReceipt
+                {
+                    productID = (string)payload["productId"],
+                    transactionID = (string)receipt["TransactionID"],
+                    purchaseDate = payload["purchaseTime"].ToObject<DateTime>(),
+                };
                 packageName = (string)payload["packageName"];
-                date = payload["purchaseTime"].ToObject<DateTime>();
             }
-            catch (Exception e) when (!(e is IAPSecurityException))
+            catch (Exception e)
             {
-                throw new InvalidReceiptDataException("Unreadable receipt: " + e.Message);
+                throw new IAPSecurityException("Unreadable receipt: " + e.Message);
             }
-            if (string.IsNullOrEmpty(productId) || string.IsNullOrEmpty(transactionId))
-                throw new InvalidReceiptDataException("Receipt without product or transaction");
+            if (string.IsNullOrEmpty(result.productID) || string.IsNullOrEmpty(result.transactionID))
+                throw new IAPSecurityException("Receipt without product or transaction");
             if (packageName != appId)
-                throw new InvalidBundleIdException("Receipt for another app: " + packageName);
-            return new IPurchaseReceipt[] { new StoreReceipt { productID = productId, transactionID = transactionId, purchaseDate = date } };
+                throw new IAPSecurityException("Receipt for another app: " + packageName);
+            return new IPurchaseReceipt[] { result };
         }
     }
 }

@@ -9,23 +9,20 @@ namespace com.adjust.sdk
     {
         internal readonly string eventToken;
         internal double? revenue;
-        internal string currency, transactionId;
+        internal string currency;
         internal readonly List<string> callbackParameters = new List<string>();
 
         public AdjustEvent(string eventToken) { this.eventToken = eventToken; }
         public void setRevenue(double amount, string currency) { revenue = amount; this.currency = currency; }
-        public void setTransactionId(string transactionId) { this.transactionId = transactionId; }
         public void addCallbackParameter(string key, string value) { callbackParameters.Add(key + "=" + value); }
     }
 
-    public class Adjust : MonoBehaviour
+    public static class Adjust
     {
         public static void trackEvent(AdjustEvent adjustEvent)
         {
-            if (adjustEvent == null) return;
             string revenue = adjustEvent.revenue.HasValue ? " " + adjustEvent.revenue.Value.ToString(CultureInfo.InvariantCulture) + " " + adjustEvent.currency : "";
-            string extra = (adjustEvent.transactionId != null ? " transaction " + adjustEvent.transactionId : "")
-                + (adjustEvent.callbackParameters.Count > 0 ? " " + string.Join(", ", adjustEvent.callbackParameters) : "");
+            string extra = adjustEvent.callbackParameters.Count > 0 ? " " + string.Join(", ", adjustEvent.callbackParameters) : "";
             Debug.Log("Adjust event: " + adjustEvent.eventToken + revenue + extra);
         }
     }

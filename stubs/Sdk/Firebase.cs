@@ -7,7 +7,7 @@ using UnityEngine;
 
 namespace Firebase
 {
-    public enum DependencyStatus { Available, UnavailableDisabled, UnavailableInvalid, UnavailableMissing, UnavailablePermission, UnavailableUpdaterequired, UnavailableUpdating, UnavailableOther }
+    public enum DependencyStatus { Available }
 
     public sealed class FirebaseApp
     {
@@ -50,11 +50,6 @@ namespace Firebase.Analytics
 
     public static class FirebaseAnalytics
     {
-        public static void LogEvent(string name) { LogEvent(name, new Parameter[0]); }
-        public static void LogEvent(string name, string parameterName, string parameterValue) { LogEvent(name, new Parameter(parameterName, parameterValue)); }
-        public static void LogEvent(string name, string parameterName, long parameterValue) { LogEvent(name, new Parameter(parameterName, parameterValue)); }
-        public static void LogEvent(string name, string parameterName, double parameterValue) { LogEvent(name, new Parameter(parameterName, parameterValue)); }
-
         public static void LogEvent(string name, params Parameter[] parameters)
         {
             Debug.Log(("Firebase event: " + name + " " + string.Join(", ", parameters.Select(p => p.ToString()))).TrimEnd());

@@ -4,10 +4,10 @@ using UnityEngine;
 
 namespace GameAnalyticsSDK
 {
-    public enum GAResourceFlowType { Undefined = 0, Source = 1, Sink = 2 }
-    public enum GAProgressionStatus { Undefined = 0, Start = 1, Complete = 2, Fail = 3 }
+    public enum GAResourceFlowType { Source = 1, Sink = 2 }
+    public enum GAProgressionStatus { Start = 1, Complete = 2 }
 
-    public class GameAnalytics : MonoBehaviour
+    public static class GameAnalytics
     {
         static void Log(string kind, params object[] fields)
         {
@@ -15,8 +15,6 @@ namespace GameAnalyticsSDK
             for (int i = 0; i < fields.Length; i++) parts[i] = System.Convert.ToString(fields[i], CultureInfo.InvariantCulture);
             Debug.Log("GameAnalytics " + kind + ": " + string.Join(" ", parts));
         }
-
-        public static void Initialize() { Log("initialize"); }
 
         public static void NewBusinessEvent(string currency, int amount, string itemType, string itemId, string cartType)
         {
@@ -34,7 +32,6 @@ namespace GameAnalyticsSDK
             Log("progression", progressionStatus, progression01, progression02);
         }
 
-        public static void NewDesignEvent(string eventName) { Log("design", eventName); }
         public static void NewDesignEvent(string eventName, float eventValue) { Log("design", eventName, eventValue); }
     }
 }

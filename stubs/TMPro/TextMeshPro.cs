@@ -1,18 +1,12 @@
-// Stand-in for TMPro (TextMesh Pro): UI text components holding their text, with no mesh behind them.
-using UnityEngine;
+// Stand-in for TMPro (TextMesh Pro): a UI text component holding its text, with no mesh behind it.
 using UnityEngine.UI;
 
 namespace TMPro
 {
-    public abstract class TMP_Text : MaskableGraphic
+    public class TextMeshProUGUI : Graphic
     {
-        [SerializeField] protected string m_text = string.Empty;
-        public float fontSize = 36f;
+        string m_text = string.Empty;
 
-        public virtual string text { get { return m_text; } set { m_text = value ?? string.Empty; } }
-        public float alpha { get { return color.a; } set { var c = color; c.a = value; color = c; } }
-        public void SetText(string sourceText) { text = sourceText; }
+        public string text { get { return m_text; } set { m_text = value ?? string.Empty; } }
     }
-
-    public class TextMeshProUGUI : TMP_Text { }
 }

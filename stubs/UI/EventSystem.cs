@@ -15,24 +15,19 @@ namespace UnityEngine.EventSystems
         // The frame during which the pointer counts as over UI (the one after a simulated click).
         static int pointerOverFrame = -1;
 
-        public static EventSystem current
-        {
-            get { return systems.Count > 0 ? systems[0] : null; }
-            set { systems.Remove(value); if (value != null) systems.Insert(0, value); }
-        }
+        public static EventSystem current => systems.Count > 0 ? systems[0] : null;
 
-        protected virtual void OnEnable() { if (!systems.Contains(this)) systems.Add(this); }
-        protected virtual void OnDisable() { systems.Remove(this); }
+        void OnEnable() { systems.Add(this); }
+        void OnDisable() { systems.Remove(this); }
 
-        public bool IsPointerOverGameObject() { return IsPointerOverGameObject(-1); }
-        public bool IsPointerOverGameObject(int pointerId) { return Simulation.FrameCount == pointerOverFrame; }
+        public bool IsPointerOverGameObject(int pointerId = -1) { return Simulation.frame == pointerOverFrame; }
 
         // The stand-in's own click, as a pointer press and release on the button: only an active, enabled
         // and interactable button takes it. The pointer then counts as over UI during the next Step().
         public static bool SimulateClick(Button button)
         {
-            if (button == null || !button.IsActive() || !button.IsInteractable()) return false;
-            pointerOverFrame = Simulation.FrameCount + 1;
+            if (!button.IsActive() || !button.interactable) return false;
+            pointerOverFrame = Simulation.frame + 1;
             button.onClick.Invoke();
             return true;
         }

@@ -5,15 +5,14 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17 }
+    public enum RuntimePlatform { OSXPlayer = 1, IPhonePlayer = 8, LinuxPlayer = 13 }
 
     public enum SystemLanguage
     {
-        Arabic = 1, Chinese = 6, Dutch = 9, English = 10, French = 14, German = 15, Italian = 21, Japanese = 22, Korean = 23,
-        Polish = 27, Portuguese = 28, Russian = 30, Spanish = 34, Turkish = 37, Unknown = 42
+        Arabic = 1, Dutch = 9, English = 10, French = 14, German = 15, Japanese = 22, Korean = 23, Portuguese = 28, Russian = 30, Spanish = 34, Turkish = 37
     }
 
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { Error, Warning = 2, Log, Exception }
 
     public static class Application
     {
@@ -37,11 +36,8 @@ namespace UnityEngine
         }
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
         public static bool isMobilePlatform => false;
-        public static bool isEditor => false;
         public static string identifier => "com.example.game";
-        public static string version => "1.0";
         public static SystemLanguage systemLanguage => SystemLanguage.English;
-        public static int targetFrameRate { get; set; } = -1;
 
         public static void OpenURL(string url)
         {
@@ -64,8 +60,6 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static bool isDebugBuild => false;
-
         static void Write(LogType type, string message, string stackTrace = "")
         {
             Console.WriteLine(type == LogType.Log ? message : "[" + type + "] " + message);
@@ -76,11 +70,7 @@ namespace UnityEngine
         public static void Log(object message, Object context = null) => Write(LogType.Log, Text(message));
         public static void LogWarning(object message, Object context = null) => Write(LogType.Warning, Text(message));
         public static void LogError(object message, Object context = null) => Write(LogType.Error, Text(message));
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-        public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
-        public static void LogException(Exception e, Object context = null) => Write(LogType.Exception, e.GetType().Name + ": " + e.Message, e.StackTrace ?? "");
-        public static void Assert(bool condition, object message = null) { if (!condition) Write(LogType.Assert, Text(message ?? "Assertion failed")); }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0f) { }
+        internal static void LogException(Exception e, Object context = null) => Write(LogType.Exception, e.GetType().Name + ": " + e.Message, e.StackTrace ?? "");
     }
 
     public static class Screen

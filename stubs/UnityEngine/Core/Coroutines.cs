@@ -1,5 +1,5 @@
 // Stand-in for Unity's coroutines and yield instructions (Unity engine): Coroutine, WaitForSeconds(Realtime),
-// WaitForFixedUpdate, WaitForEndOfFrame, WaitUntil/WaitWhile, CustomYieldInstruction; resumed by Simulation's frame loop.
+// WaitForFixedUpdate, CustomYieldInstruction; resumed by Simulation's frame loop.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -9,7 +9,6 @@ namespace UnityEngine
     public class YieldInstruction { }
     public sealed class WaitForSeconds : YieldInstruction { internal readonly float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
     public sealed class WaitForFixedUpdate : YieldInstruction { }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
 
     // Like Unity's, an IEnumerator: a yielded one runs as a nested routine, polled once a frame.
     public abstract class CustomYieldInstruction : IEnumerator
@@ -37,26 +36,11 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => !predicate();
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => predicate();
-    }
-
     public sealed class Coroutine : YieldInstruction
     {
-        internal enum Wait { None, Frame, Seconds, Fixed, EndOfFrame, Routine }
+        internal enum Wait { None, Frame, Seconds, Fixed, Routine }
 
         internal MonoBehaviour owner;
-        internal IEnumerator root;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal bool done;
         internal Wait wait;
@@ -69,7 +53,7 @@ namespace UnityEngine
 
         internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
-            var c = new Coroutine { owner = owner, root = routine };
+            var c = new Coroutine { owner = owner };
             c.stack.Push(routine);
             Simulation.coroutines.Add(c);
             c.Advance();
@@ -122,7 +106,6 @@ namespace UnityEngine
                 {
                     case WaitForSeconds w: wait = Wait.Seconds; until = Time.timeAsDouble + w.seconds; return;
                     case WaitForFixedUpdate _: wait = Wait.Fixed; stamp = Simulation.fixedStep; return;
-                    case WaitForEndOfFrame _: wait = Wait.EndOfFrame; return;
                     case Coroutine co when !co.done: wait = Wait.Routine; waitingOn = co; co.waiters.Add(this); return;
                     case IEnumerator e: stack.Push(e); continue;
                     default: wait = Wait.Frame; return;

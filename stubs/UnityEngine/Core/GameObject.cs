@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -12,9 +11,7 @@ namespace UnityEngine
         internal bool activeSelfRaw = true;
         internal bool dontDestroyOnLoad;
         internal bool held;     // created during a scene build: lifecycle waits until the build returns
-        readonly Scene createdIn = SceneManager.GetActiveScene();
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -27,9 +24,7 @@ namespace UnityEngine
         }
 
         public Transform transform => (Transform)components[0];
-        public GameObject gameObject => this;
         public string tag { get; set; } = "Untagged";
-        public int layer { get; set; }
         public bool activeSelf => activeSelfRaw;
         public bool activeInHierarchy
         {
@@ -40,8 +35,6 @@ namespace UnityEngine
                 return true;
             }
         }
-        public Scene scene => transform.root.gameObject.dontDestroyOnLoad ? new Scene("DontDestroyOnLoad", -1) : createdIn;
-        public bool CompareTag(string t) => tag == t;
 
         public void SetActive(bool value)
         {
@@ -94,8 +87,7 @@ namespace UnityEngine
                 return null;
             }
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-                    if (req != null && GetComponent(req) == null) AddComponent(req);
+                if (GetComponent(rc.m_Type0) == null) AddComponent(rc.m_Type0);
             var c = (Component)Activator.CreateInstance(type, true);
             Attach(c);
             Simulation.ActivateComponent(c);
@@ -108,7 +100,6 @@ namespace UnityEngine
             return null;
         }
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
-        public Component[] GetComponents(Type type) => components.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray();
         public T[] GetComponents<T>() => components.Where(c => !c.destroyed && c is T).Cast<T>().ToArray();
 
         IEnumerable<GameObject> Subtree(bool includeInactive)
@@ -118,24 +109,12 @@ namespace UnityEngine
             foreach (var ch in transform.children.ToList())
                 foreach (var g in ch.gameObject.Subtree(includeInactive)) yield return g;
         }
-        public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+        public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => Subtree(includeInactive).SelectMany(g => g.GetComponents<T>()).ToArray();
-        public T GetComponentInParent<T>(bool includeInactive = false)
-        {
-            for (var t = transform; t != null; t = t.parent)
-            {
-                if (!includeInactive && !t.gameObject.activeInHierarchy) continue;
-                var c = t.gameObject.GetComponent(typeof(T));
-                if (c != null) return (T)(object)c;
-            }
-            return default;
-        }
 
         // ---- find ----
-        // By name, or by path ("Parent/Child", "/Root/Child"); active objects only.
-        public static GameObject Find(string name) => Simulation.gameObjects.FirstOrDefault(g => g.activeInHierarchy &&
-            (g.name == name || (name.Contains('/') && (name.StartsWith("/") ? Path(g) == name : Path(g).EndsWith("/" + name)))));
-        static string Path(GameObject g) => (g.transform.parent != null ? Path(g.transform.parent.gameObject) : "") + "/" + g.name;
+        // By name; active objects only.
+        public static GameObject Find(string name) => Simulation.gameObjects.FirstOrDefault(g => g.activeInHierarchy && g.name == name);
 
         // ---- destruction ----
         internal void DestroyTree()

@@ -9,8 +9,6 @@ using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
-    [Flags] public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 52, HideAndDontSave = 61 }
-
     public class Object
     {
         static int nextId;
@@ -26,8 +24,6 @@ namespace UnityEngine
         }
 
         public virtual string name { get => objName; set => objName = value; }
-        public HideFlags hideFlags { get; set; }
-        public int GetInstanceID() => id;
         public override string ToString() => name + " (" + GetType().FullName + ")";
 
         // ---- destroyed equals null ----
@@ -45,15 +41,10 @@ namespace UnityEngine
         public override int GetHashCode() => id;
 
         // ---- Instantiate ----
-        public static Object Instantiate(Object original) => Clone(original, null, false, null, default);
-        public static Object Instantiate(Object original, Transform parent) => Clone(original, parent, false, null, default);
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Clone(original, parent, instantiateInWorldSpace, null, default);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent = null) => Clone(original, parent, true, position, rotation);
-        public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays = false) where T : Object => (T)Instantiate((Object)original, parent, worldPositionStays);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent = null) where T : Object => (T)Instantiate((Object)original, position, rotation, parent);
+        public static T Instantiate<T>(T original, Transform parent = null) where T : Object => (T)Clone(original, parent, null, default);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent = null) where T : Object => (T)Clone(original, parent, position, rotation);
 
-        static Object Clone(Object original, Transform parent, bool worldStays, Vector3? pos, Quaternion rot)
+        static Object Clone(Object original, Transform parent, Vector3? pos, Quaternion rot)
         {
             if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
@@ -66,7 +57,7 @@ namespace UnityEngine
                     if (pair.Key is Component sc && !(sc is Transform)) CopyFields(sc, pair.Value, sc.GetType(), map, 0);
                 rt.name = srcGo.name + "(Clone)";
                 if (parent != null) rt.SetParentRaw(parent);
-                if (pos.HasValue || parent == null || worldStays)
+                if (pos.HasValue || parent == null)
                 {
                     rt.position = pos ?? srcGo.transform.position;
                     rt.rotation = pos.HasValue ? rot : srcGo.transform.rotation;
@@ -74,20 +65,12 @@ namespace UnityEngine
                 foreach (var go in clones) Simulation.ActivateComponents(go);
                 return (Object)map[original];
             }
-            if (original is ScriptableObject)
-            {
-                var so = ScriptableObject.Construct(original.GetType());
-                map[original] = so;
-                CopyFields(original, so, original.GetType(), map, 0);
-                so.name = original.name + "(Clone)";
-                so.Created();
-                return so;
-            }
-            var copy = (Object)original.MemberwiseClone();
-            copy.id = ++nextId;
-            copy.isAsset = Simulation.assetDepth > 0;
-            copy.name = original.name + "(Clone)";
-            return copy;
+            var so = ScriptableObject.Construct(original.GetType());
+            map[original] = so;
+            CopyFields(original, so, original.GetType(), map, 0);
+            so.name = original.name + "(Clone)";
+            so.Created();
+            return so;
         }
 
         static GameObject CloneTree(GameObject src, Dictionary<object, object> map, List<GameObject> clones)
@@ -96,7 +79,6 @@ namespace UnityEngine
             clones.Add(go);
             go.activeSelfRaw = src.activeSelf;
             go.tag = src.tag;
-            go.layer = src.layer;
             map[src] = go;
             var st = src.transform;
             if (st is RectTransform) go.ReplaceTransform(new RectTransform());
@@ -191,8 +173,7 @@ namespace UnityEngine
             if (!obj || AssetGuard(obj)) return;
             Simulation.pendingDestroys.Add((obj, Time.timeAsDouble + t));
         }
-        public static void DestroyImmediate(Object obj) => DestroyImmediate(obj, false);
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { if (allowDestroyingAssets || !AssetGuard(obj)) DestroyNow(obj); }
+        public static void DestroyImmediate(Object obj) { if (!AssetGuard(obj)) DestroyNow(obj); }
 
         static bool AssetGuard(Object obj)
         {
@@ -220,9 +201,7 @@ namespace UnityEngine
         }
 
         // ---- Find ----
-        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
-        public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
-        public static Object FindObjectOfType(Type type) => Simulation.FindLive(type).FirstOrDefault();
-        public static Object[] FindObjectsOfType(Type type) => Simulation.FindLive(type).ToArray();
+        public static T FindObjectOfType<T>() where T : Object => (T)Simulation.FindLive(typeof(T)).FirstOrDefault();
+        public static T[] FindObjectsOfType<T>() where T : Object => Simulation.FindLive(typeof(T)).Cast<T>().ToArray();
     }
 }

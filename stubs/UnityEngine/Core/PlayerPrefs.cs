@@ -3,44 +3,29 @@
 using System.Collections.Generic;
 using System.IO;
 using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
 
 namespace UnityEngine
 {
     public static class PlayerPrefs
     {
-        static Dictionary<string, object> values;
+        static Dictionary<string, string> values;
         static string loadedFrom;
 
         static string FilePath => Path.Combine(Application.persistentDataPath, "playerprefs.json");
 
-        static Dictionary<string, object> Values
+        static Dictionary<string, string> Values
         {
             get
             {
                 var path = FilePath;
                 if (values != null && loadedFrom == path) return values;
-                values = new Dictionary<string, object>();
                 loadedFrom = path;
-                if (File.Exists(path))
-                    foreach (var p in JObject.Parse(File.ReadAllText(path)).Properties())
-                        values[p.Name] = p.Value.Type == JTokenType.Integer ? (int)p.Value : p.Value.Type == JTokenType.Float ? (float)p.Value : (object)(string)p.Value;
-                return values;
+                return values = File.Exists(path) ? JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(path)) : new Dictionary<string, string>();
             }
         }
 
-        static void Set(string key, object value) { Values[key] = value; Save(); }
-        static T Get<T>(string key, T defaultValue) => Values.TryGetValue(key, out var v) && v is T t ? t : defaultValue;
-
-        public static void SetInt(string key, int value) => Set(key, value);
-        public static void SetFloat(string key, float value) => Set(key, value);
-        public static void SetString(string key, string value) => Set(key, value ?? "");
-        public static int GetInt(string key, int defaultValue = 0) => Get(key, defaultValue);
-        public static float GetFloat(string key, float defaultValue = 0f) => Get(key, defaultValue);
-        public static string GetString(string key, string defaultValue = "") => Get(key, defaultValue);
-        public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
+        public static void SetString(string key, string value) { Values[key] = value ?? ""; Save(); }
+        public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out var v) ? v : defaultValue;
         public static void Save() => File.WriteAllText(FilePath, JsonConvert.SerializeObject(Values, Formatting.Indented));
 
         internal static void Drop() { values = null; loadedFrom = null; }

@@ -6,16 +6,11 @@ using System.Linq;
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
-
     public struct Scene
     {
         readonly string sceneName;
-        readonly int index;
-        internal Scene(string name, int buildIndex) { sceneName = name; index = buildIndex; }
+        internal Scene(string name) { sceneName = name; }
         public string name => sceneName;
-        public int buildIndex => index;
-        public bool IsValid() => sceneName != null;
     }
 
     public static class SceneManager
@@ -41,8 +36,6 @@ namespace UnityEngine.SceneManagement
             }
             pending = sceneName;
         }
-        public static void LoadScene(string sceneName, LoadSceneMode mode) => LoadScene(sceneName);
-        public static void LoadScene(int sceneBuildIndex) => LoadScene(scenes[sceneBuildIndex].name);
 
         internal static void LoadPending()
         {
@@ -52,8 +45,7 @@ namespace UnityEngine.SceneManagement
             foreach (var g in Simulation.gameObjects.ToArray())
                 if (!g.destroyed && g.transform.parent == null && !g.dontDestroyOnLoad) Object.DestroyNow(g);
             int index = scenes.FindIndex(s => s.name == name);
-            active = new Scene(name, index);
-            Time.levelLoadD = Time.timeD;
+            active = new Scene(name);
             Simulation.Build(scenes[index].build);
         }
 

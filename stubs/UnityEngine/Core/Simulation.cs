@@ -13,8 +13,7 @@ namespace UnityEngine
     public static class Simulation
     {
         public const float FrameTime = 1f / 60f;
-        public static event Action OnFrame;
-        public static int FrameCount => frame;
+        internal static event Action OnFrame;
 
         internal static int frame, fixedStep, assetDepth, buildDepth;
         internal static readonly List<GameObject> gameObjects = new List<GameObject>();
@@ -66,7 +65,6 @@ namespace UnityEngine
             Resume(Coroutine.Wait.Seconds);
             try { OnFrame?.Invoke(); } catch (Exception e) { Debug.LogException(e); }
             Broadcast("LateUpdate");
-            Resume(Coroutine.Wait.EndOfFrame);
             for (int guard = 0; guard < 100; guard++)
             {
                 var due = pendingDestroys.Where(p => p.at <= Time.timeD + 1e-6).ToList();
@@ -196,34 +194,28 @@ namespace UnityEngine
 
     public static class Time
     {
-        internal static double timeD, unscaledTimeD, fixedTimeD, levelLoadD;
+        internal static double timeD, unscaledTimeD, fixedTimeD;
         internal static bool inFixed;
-        static float frameDelta, unscaledDelta;
+        static float frameDelta;
 
         public static float time => inFixed ? (float)fixedTimeD : (float)timeD;
-        public static double timeAsDouble => inFixed ? fixedTimeD : timeD;
+        internal static double timeAsDouble => inFixed ? fixedTimeD : timeD;
         public static float deltaTime => inFixed ? fixedDeltaTime : frameDelta;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedTime => (float)fixedTimeD;
         public static float unscaledTime => (float)unscaledTimeD;
-        public static float unscaledDeltaTime => unscaledDelta;
         public static float timeScale { get; set; } = 1f;
-        public static float realtimeSinceStartup => (float)unscaledTimeD;
-        public static float timeSinceLevelLoad => (float)(timeD - levelLoadD);
-        public static int frameCount => Simulation.frame;
 
         internal static void Advance(float dt)
         {
             frameDelta = dt * timeScale;
-            unscaledDelta = dt;
             timeD += frameDelta;
             unscaledTimeD += dt;
         }
 
         internal static void Clear()
         {
-            timeD = unscaledTimeD = fixedTimeD = levelLoadD = 0;
-            frameDelta = unscaledDelta = 0;
+            timeD = unscaledTimeD = fixedTimeD = 0;
+            frameDelta = 0;
             inFixed = false;
             fixedDeltaTime = 0.02f;
             timeScale = 1f;
