@@ -121,10 +121,10 @@ public class Level : MonoBehaviour
         CustomSceneManager.Instance.ShowLevelNoTransition(
             newLevel ? LevelTransition.Type.NewLevelComplete : LevelTransition.Type.LevelComplete, levelNo);
 
-        if (levelNo >= CustomSceneManager.LevelList(pack).NumberOfLevels)
-            CustomSceneManager.DoTransition(new TransitionInfo(TransitionInfo.Direction.LeftToRight, "Game", "LevelMenu", -1, pack));
-        else
-            CustomSceneManager.DoTransition(new TransitionInfo(TransitionInfo.Direction.LeftToRight, "Game", "Game", levelNo + 1, pack));
+        // After the pack's last level the level menu opens; CurrentLevel moves past the finished
+        // level either way, since the share text counts back one from it.
+        string nextScene = levelNo >= CustomSceneManager.LevelList(pack).NumberOfLevels ? "LevelMenu" : "Game";
+        CustomSceneManager.DoTransition(new TransitionInfo(TransitionInfo.Direction.LeftToRight, "Game", nextScene, levelNo + 1, pack));
     }
 
     IEnumerator GameOver()

@@ -88,7 +88,6 @@ public class MainMenu : MonoBehaviour
         {
             // Cleared before the transition so the tutorial route runs only once.
             TornevelData.FirstOpen = false;
-            DalDataManager.Save();
             var transitionInfo =
                 new TransitionInfo(TransitionInfo.Direction.LeftToRight,
                                    "MainMenu",

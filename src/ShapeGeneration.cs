@@ -143,7 +143,7 @@ public static class ShapeGeneration
 
                 insideR -= radiusLinearDec;
                 outsideR -= radiusLinearDec;
-                angle += degreePerPoint;
+                angle += degreePerPoint * Mathf.Deg2Rad;
             }
 
         // Cap edges close the two ends of the band. The inner and outer chains themselves stay

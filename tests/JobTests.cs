@@ -54,6 +54,9 @@ public class JobTests
             Assert.Equal(TornevelData.PackIdJourney, CustomSceneManager.CurrentPack);
             Assert.Equal(1, CustomSceneManager.CurrentLevel);
             Assert.Equal("1", G.Text("LevelNo"));
+            // FirstOpen reaches the disk with the game's next save: here, the finished level.
+            G.TapHint(0);
+            G.WaitFor(() => G.Exists("ContinueButton"), 6, "the transition screen");
         }, path);
         Isolated.Run(() =>
         {
@@ -104,18 +107,18 @@ public class JobTests
     {
         Isolated.Run(() =>
         {
-            TornevelData.UnlockLevel(TornevelData.PackIdJourney, 5);
-            G.Start("Game", 5);
-            G.Do("drag 1.2 -1.5 -1 0 0.5");
-            G.Tap(-1, 2);
-            G.WaitFor(() => G.Exists("TransitionChapterTitle"), 6, "the transition screen");
-            Assert.Equal("Beginnings", G.Text("TransitionChapterTitle"));
+            TornevelData.UnlockLevel(TornevelData.PackIdJourney, 10);
+            G.Start("Game", 10);
+            G.Do("drag 1.4 -2.2 -1.2 0.9 0.5");
+            G.Tap(-1.2f, 2.7f);
+            G.WaitFor(() => G.Exists("TransitionChapterTitle"), 10, "the transition screen");
+            Assert.Equal("Sparks", G.Text("TransitionChapterTitle"));
             Assert.Equal("4/5", G.Text("TransitionChapterProgress"));
-            Assert.Equal("5", G.Text("TransitionLevelNo"));
+            Assert.Equal("10", G.Text("TransitionLevelNo"));
 
             // The chapter is complete: cascade, then the theme gift, unlocked and saved at once.
             G.WaitFor(() => G.Exists("ClaimButton"), 8, "the gift's claim button");
-            Assert.Equal("6", G.Text("TransitionLevelNo"));
+            Assert.Equal("11", G.Text("TransitionLevelNo"));
             Assert.Equal("5/5", G.Text("TransitionChapterProgress"));
             Assert.True(TornevelData.IsThemeUnlocked(1));
             Assert.Contains("unlocked_themes", File.ReadAllText(DalDataManager.FilePath));
@@ -124,7 +127,7 @@ public class JobTests
             G.WaitFor(() => !G.Exists("ClaimButton"), 1, "the popup to close");
 
             G.Click("ShareButton");
-            Assert.True(G.Logged("Share: I burned level 5! Can you?"));
+            Assert.True(G.Logged("Share: I burned level 10! Can you?"));
             G.Click("ThemeButton");
             Assert.True(G.Exists("ThemeMenu(Clone)"));
             Assert.Equal("Game", G.Scene);
@@ -132,8 +135,8 @@ public class JobTests
             Assert.True(CustomSceneManager.TransitionFlag);
 
             G.Click("ContinueButton");
-            G.WaitFor(() => !CustomSceneManager.TransitionFlag, 3, "the next level");
-            Assert.Equal(6, CustomSceneManager.CurrentLevel);
+            G.WaitFor(() => !CustomSceneManager.TransitionFlag, 3, "the level menu after the pack's last level");
+            Assert.Equal("LevelMenu", G.Scene);
             Assert.False(G.Exists("LevelTransition(Clone)"));
         });
     }

@@ -272,6 +272,9 @@ public class RuleTests
             var spiral = ShapeGeneration.CreateSpiral(2, 10);
             Assert.Equal(40, spiral.nodes.Count);
             Assert.Equal(2 * 40, spiral.edges.Count);
+            // Each ring's first ten nodes step by 36 degrees (inner and outer nodes alternate).
+            for (int i = 0; i < 20; i++)
+                Assert.True(Vector3.Angle(Quaternion.Euler(0, 0, i / 2 * 36f) * Vector2.right, spiral.nodes[i].pos) < 0.1f);
 
             var star = ShapeGeneration.CreateStar(0.5f, 5);
             Assert.Equal(10, star.nodes.Count);
