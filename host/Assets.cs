@@ -22,15 +22,15 @@ public static class Assets
         var themes = ScriptableObject.CreateInstance<GameThemeList>();
         themes.themes.Add(Theme(0, "Classic", GameTheme.PriceTier.Free, new Color(0.95f, 0.95f, 0.9f), new Color(0.1f, 0.12f, 0.2f), new Color(1f, 0.55f, 0.1f)));
         themes.themes.Add(Theme(1, "Ember", GameTheme.PriceTier.Tier1, new Color(1f, 0.85f, 0.6f), new Color(0.25f, 0.05f, 0.05f), new Color(1f, 0.3f, 0.2f)));
-        B.Prefab("GameThemeManager", () =>
+        Builder.Prefab("GameThemeManager", () =>
         {
-            var gtm = B.Go("GameThemeManager").Add<GameThemeManager>();
+            var gtm = Builder.NewObject("GameThemeManager").Add<GameThemeManager>();
             gtm.themeList = themes;
             return gtm.gameObject;
         });
-        B.Prefab("Localizer", () =>
+        Builder.Prefab("Localizer", () =>
         {
-            var loc = B.Go("Localizer").Add<Localizer>();
+            var loc = Builder.NewObject("Localizer").Add<Localizer>();
             loc.textAsset = Resources.Load<TextAsset>("texts");
             return loc.gameObject;
         });
@@ -74,14 +74,14 @@ public static class Assets
         var themeGift = ScriptableObject.CreateInstance<ChapterGift>();
         themeGift.type = ChapterGift.Type.Theme;
         themeGift.themeId = 1;
-        themeGift.previewSprite = B.Art;
+        themeGift.previewSprite = Builder.Art;
         var packGift = ScriptableObject.CreateInstance<ChapterGift>();
         packGift.type = ChapterGift.Type.Pack;
         packGift.packId = TornevelData.PackIdExpert;
-        packGift.previewSprite = B.Art;
-        B.Prefab("ChapterGiftManager", () =>
+        packGift.previewSprite = Builder.Art;
+        Builder.Prefab("ChapterGiftManager", () =>
         {
-            var cgm = B.Go("ChapterGiftManager").Add<ChapterGiftManager>();
+            var cgm = Builder.NewObject("ChapterGiftManager").Add<ChapterGiftManager>();
             cgm.chapterGifts = new[] { themeGift, packGift };
             return cgm.gameObject;
         });
@@ -89,7 +89,7 @@ public static class Assets
 
     static ChapterList.Chapter Chapter(string name, int first, int last)
     {
-        return new ChapterList.Chapter { chapterName = name, firstLevel = first, lastLevel = last, chapterIcon = B.Art };
+        return new ChapterList.Chapter { chapterName = name, firstLevel = first, lastLevel = last, chapterIcon = Builder.Art };
     }
 
     /// <summary>
@@ -108,7 +108,7 @@ public static class Assets
             if (f.FieldType == typeof(Color))
                 f.SetValue(t, accent);
             else if (f.FieldType == typeof(Sprite))
-                f.SetValue(t, B.Art);
+                f.SetValue(t, Builder.Art);
         }
         t.normalLineColor = line;
         t.secondaryLineColor = Color.Lerp(line, background, 0.5f);
@@ -119,8 +119,8 @@ public static class Assets
         t.lineWidth = 0.05f;
         t.lineMesh = new Mesh();
         t.lineIntersectionMesh = new Mesh();
-        B.Set(t, "lineMaterial", new Material(Shader.Find("Line")));
-        B.Set(t, "generatorLineMaterial", new Material(Shader.Find("GeneratorLine")));
+        Builder.Set(t, "lineMaterial", new Material(Shader.Find("Line")));
+        Builder.Set(t, "generatorLineMaterial", new Material(Shader.Find("GeneratorLine")));
         t.particleControllerPrefab = Prefabs.ParticleController(name, accent);
         t.backgroundPrefab = Prefabs.Background(name, background);
         return t;

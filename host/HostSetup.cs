@@ -14,8 +14,8 @@ public static class HostSetup
         Simulation.Asset(() =>
         {
             var texture = new Texture2D(4, 4);
-            B.Art = Sprite.Create(texture, new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
-            B.Art.name = "Blank";
+            Builder.Art = Sprite.Create(texture, new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
+            Builder.Art.name = "Blank";
             Prefabs.Register();
             Assets.Register();
             return 0;

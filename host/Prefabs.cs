@@ -15,81 +15,81 @@ public static class Prefabs
 
     public static void Register()
     {
-        B.Prefab("ExplotionSoundEffect", () =>
+        Builder.Prefab("ExplotionSoundEffect", () =>
         {
-            var go = B.Go("ExplotionSoundEffect");
-            B.Audio(go);
+            var go = Builder.NewObject("ExplotionSoundEffect");
+            Builder.Audio(go);
             var effect = go.Add<ExplotionSoundEffect>();
-            effect.explotionClip = B.Clip("explosion");
-            effect.reversedExplotionClip = B.Clip("explosion_reversed");
+            effect.explotionClip = Builder.Clip("explosion");
+            effect.reversedExplotionClip = Builder.Clip("explosion_reversed");
             return go;
         });
-        B.Prefab("SoundManager", () =>
+        Builder.Prefab("SoundManager", () =>
         {
-            var sm = B.Go("SoundManager").Add<SoundManager>();
-            sm.transitionInClip = B.Clip("transition_in");
-            sm.transitionOutClip = B.Clip("transition_out");
-            sm.burnShortClip = B.Clip("burn_short");
-            sm.successClip = B.Clip("success");
+            var sm = Builder.NewObject("SoundManager").Add<SoundManager>();
+            sm.transitionInClip = Builder.Clip("transition_in");
+            sm.transitionOutClip = Builder.Clip("transition_out");
+            sm.burnShortClip = Builder.Clip("burn_short");
+            sm.successClip = Builder.Clip("success");
             return sm.gameObject;
         });
-        B.Prefab("Explosion", () =>
+        Builder.Prefab("Explosion", () =>
         {
-            var e = B.Go("Explosion").Add<Explosion>();
+            var e = Builder.NewObject("Explosion").Add<Explosion>();
             e.explosionCurve = AnimationCurve.EaseInOut(0, 0, 1, 1);
             return e.gameObject;
         });
-        B.Prefab("Hint", () =>
+        Builder.Prefab("Hint", () =>
         {
-            var canvas = B.Canvas("Hint");
+            var canvas = Builder.Canvas("Hint");
             canvas.renderMode = RenderMode.WorldSpace;
             var hint = canvas.gameObject.Add<Hint>();
             hint.hintBorder = ThemedImage("HintBorder", canvas.transform, ImageColorThemeListener.ThemeColor.Hint);
             hint.hintCenter = ThemedImage("HintCenter", canvas.transform, ImageColorThemeListener.ThemeColor.HintCircle);
             return canvas.gameObject;
         });
-        B.Prefab("ShapeTransformController", () =>
+        Builder.Prefab("ShapeTransformController", () =>
         {
-            var go = B.Go("ShapeTransformController");
+            var go = Builder.NewObject("ShapeTransformController");
             var c = go.Add<ShapeTransformController>();
-            c.touchSpriteRenderer = B.Go("Touch", go.transform).Add<SpriteRenderer>();
-            c.iconSprites = B.Many(3, i => B.Art);
+            c.touchSpriteRenderer = Builder.NewObject("Touch", go.transform).Add<SpriteRenderer>();
+            c.iconSprites = Builder.Many(3, i => Builder.Art);
             var h = go.Add<ShapeTransformControllerHint>();
-            h.hintObject = B.Go("HandleHint", go.transform);
-            h.hintArrowContainer = B.Go("ArrowContainer", h.hintObject.transform).transform;
-            h.hintArrow = B.Go("Arrow", h.hintArrowContainer).transform;
-            h.hintArrow.gameObject.Add<SpriteRenderer>().sprite = B.Art;
+            h.hintObject = Builder.NewObject("HandleHint", go.transform);
+            h.hintArrowContainer = Builder.NewObject("ArrowContainer", h.hintObject.transform).transform;
+            h.hintArrow = Builder.NewObject("Arrow", h.hintArrowContainer).transform;
+            h.hintArrow.gameObject.Add<SpriteRenderer>().sprite = Builder.Art;
             h.hintArrowContainer.gameObject.SetActive(false);
             h.hintObject.SetActive(false);
             return go;
         });
 
-        FingerTutorial = B.Prefab(null, () =>
+        FingerTutorial = Builder.Prefab(null, () =>
         {
-            var go = B.Go("FingerTutorial");
-            go.Add<SpriteRenderer>().sprite = B.Art;
-            go.Add<DalSpriteAnimation>().sprites = B.Many(2, i => B.Art);
+            var go = Builder.NewObject("FingerTutorial");
+            go.Add<SpriteRenderer>().sprite = Builder.Art;
+            go.Add<DalSpriteAnimation>().sprites = Builder.Many(2, i => Builder.Art);
             return go;
         });
-        DiamondImage = B.Prefab(null, () => B.Img("Diamond", null).gameObject);
-        LevelNoLabel = B.Prefab(null, () =>
+        DiamondImage = Builder.Prefab(null, () => Builder.Image("Diamond", null).gameObject);
+        LevelNoLabel = Builder.Prefab(null, () =>
         {
-            var canvas = B.Canvas("LevelNoLabel");
+            var canvas = Builder.Canvas("LevelNoLabel");
             canvas.renderMode = RenderMode.WorldSpace;
-            B.Txt("ShowcaseLevelNo", canvas.transform);
+            Builder.Text("ShowcaseLevelNo", canvas.transform);
             return canvas.gameObject;
         });
-        LevelCompleteMessage = B.Prefab(null, () =>
+        LevelCompleteMessage = Builder.Prefab(null, () =>
         {
-            var canvas = B.Canvas("LevelCompleteMessage");
-            B.Txt("LevelCompleteText", canvas.transform, "", "LEVEL_COMPLETE");
+            var canvas = Builder.Canvas("LevelCompleteMessage");
+            Builder.Text("LevelCompleteText", canvas.transform, "", "LEVEL_COMPLETE");
             return canvas.gameObject;
         });
-        FireCanSpread = B.Prefab(null, () =>
+        FireCanSpread = Builder.Prefab(null, () =>
         {
-            var canvas = B.Canvas("FireCanSpread");
+            var canvas = Builder.Canvas("FireCanSpread");
             var fcs = canvas.gameObject.Add<FireCanSpread>();
-            fcs.message = B.Txt("FireCanSpreadText", canvas.transform, "", "FIRE_CAN_SPREAD").gameObject;
+            fcs.message = Builder.Text("FireCanSpreadText", canvas.transform, "", "FIRE_CAN_SPREAD").gameObject;
             fcs.message.Add<TextRevealEffect>();
             return canvas.gameObject;
         });
@@ -103,7 +103,7 @@ public static class Prefabs
 
     static GameObject ThemedImage(string name, Transform parent, ImageColorThemeListener.ThemeColor color)
     {
-        var image = B.Img(name, parent, 0, 0, 1, 1);
+        var image = Builder.Image(name, parent, 0, 0, 1, 1);
         image.gameObject.Add<ImageColorThemeListener>().themeColor = color;
         return image.gameObject;
     }
@@ -113,9 +113,9 @@ public static class Prefabs
     /// </summary>
     public static GameObject ParticleController(string theme, Color color)
     {
-        return B.Prefab(null, () =>
+        return Builder.Prefab(null, () =>
         {
-            var go = B.Go("ParticleController " + theme);
+            var go = Builder.NewObject("ParticleController " + theme);
             var pc = go.Add<ParticleController>();
             pc.burningParticleSystem = Particles("Burning", go.transform, color, 90);
             pc.generatorParticleSystem = Particles("Generator", go.transform, color * 0.8f, 90);
@@ -126,7 +126,7 @@ public static class Prefabs
 
     static ParticleSystem Particles(string name, Transform parent, Color color, float arc)
     {
-        var ps = B.Go(name, parent).Add<ParticleSystem>();
+        var ps = Builder.NewObject(name, parent).Add<ParticleSystem>();
         var main = ps.main;
         main.startColor = color;
         main.maxParticles = 5000;
@@ -137,9 +137,9 @@ public static class Prefabs
 
     public static GameObject Background(string theme, Color color)
     {
-        return B.Prefab(null, () =>
+        return Builder.Prefab(null, () =>
         {
-            var go = B.Go("Background " + theme, null, typeof(MeshFilter), typeof(MeshRenderer));
+            var go = Builder.NewObject("Background " + theme, null, typeof(MeshFilter), typeof(MeshRenderer));
             var bg = go.Add<Background>();
             bg.backgroundMaterial = new Material(Shader.Find("Background")) { color = color };
             go.GetComponent<MeshRenderer>().material = bg.backgroundMaterial;
@@ -149,184 +149,184 @@ public static class Prefabs
 
     static void Ads()
     {
-        B.Prefab("FakeInter", () =>
+        Builder.Prefab("FakeInter", () =>
         {
-            var canvas = B.Canvas("FakeInter");
-            B.Txt("FakeInterText", canvas.transform, "Interstitial ad");
-            canvas.gameObject.Add<DalFakeInter>().closeButton = B.Btn("CloseInterButton", canvas.transform);
+            var canvas = Builder.Canvas("FakeInter");
+            Builder.Text("FakeInterText", canvas.transform, "Interstitial ad");
+            canvas.gameObject.Add<DalFakeInter>().closeButton = Builder.Button("CloseInterButton", canvas.transform);
             return canvas.gameObject;
         });
-        B.Prefab("FakeBanner", () =>
+        Builder.Prefab("FakeBanner", () =>
         {
-            var canvas = B.Canvas("FakeBanner");
-            B.Txt("FakeBannerText", canvas.transform, "Banner ad");
+            var canvas = Builder.Canvas("FakeBanner");
+            Builder.Text("FakeBannerText", canvas.transform, "Banner ad");
             canvas.gameObject.Add<DalFakeBanner>();
             return canvas.gameObject;
         });
-        B.Prefab("FakeRewarded", () =>
+        Builder.Prefab("FakeRewarded", () =>
         {
-            var canvas = B.Canvas("FakeRewarded");
-            B.Txt("FakeRewardedText", canvas.transform, "Rewarded ad");
+            var canvas = Builder.Canvas("FakeRewarded");
+            Builder.Text("FakeRewardedText", canvas.transform, "Rewarded ad");
             var ad = canvas.gameObject.Add<DalFakeRewarded>();
-            ad.closeButton = B.Btn("CloseRewardedButton", canvas.transform);
-            ad.giveRewardButton = B.Btn("GiveRewardButton", canvas.transform);
+            ad.closeButton = Builder.Button("CloseRewardedButton", canvas.transform);
+            ad.giveRewardButton = Builder.Button("GiveRewardButton", canvas.transform);
             return canvas.gameObject;
         });
     }
 
     static void Store()
     {
-        B.Prefab("LoadingPopup", () =>
+        Builder.Prefab("LoadingPopup", () =>
         {
-            var canvas = B.Canvas("LoadingPopup");
+            var canvas = Builder.Canvas("LoadingPopup");
             var lp = canvas.gameObject.Add<LoadingPopup>();
-            lp.backgroundImage = B.Img("LoadingBackground", canvas.transform, 0, 0, 1080, 1920);
-            lp.loadingCircle = B.Img("LoadingCircle", canvas.transform).rectTransform;
+            lp.backgroundImage = Builder.Image("LoadingBackground", canvas.transform, 0, 0, 1080, 1920);
+            lp.loadingCircle = Builder.Image("LoadingCircle", canvas.transform).rectTransform;
             return canvas.gameObject;
         });
-        HintMenu = B.Prefab(null, () =>
+        HintMenu = Builder.Prefab(null, () =>
         {
-            var canvas = B.Canvas("HintMenu");
+            var canvas = Builder.Canvas("HintMenu");
             var go = canvas.gameObject;
             go.Add<Popup>();
             var menu = go.Add<HintMenu>();
-            menu.numberOfHintText = B.Tmp("HintMenuCount", go.transform);
-            menu.useHintButton = B.Btn("UseHintButton", go.transform, "USE_HINT");
+            menu.numberOfHintText = Builder.TextMesh("HintMenuCount", go.transform);
+            menu.useHintButton = Builder.Button("UseHintButton", go.transform, "USE_HINT");
             foreach (BuyHintButton.Type type in System.Enum.GetValues(typeof(BuyHintButton.Type)))
             {
-                var button = B.Btn("BuyHint" + (int)type + "Button", go.transform);
+                var button = Builder.Button("BuyHint" + (int)type + "Button", go.transform);
                 var buy = button.gameObject.Add<BuyHintButton>();
                 buy.type = type;
-                buy.priceTextMesh = B.Txt("BuyHint" + (int)type + "Price", button.transform);
-                buy.hintsTextMesh = B.Tmp("BuyHint" + (int)type + "Hints", button.transform);
+                buy.priceTextMesh = Builder.Text("BuyHint" + (int)type + "Price", button.transform);
+                buy.hintsTextMesh = Builder.TextMesh("BuyHint" + (int)type + "Hints", button.transform);
             }
-            B.Btn("RewardedHintButton", go.transform, "WATCH_AD").gameObject.Add<RewardedHintButton>();
-            B.CloseButton("CloseHintMenuButton", go);
+            Builder.Button("RewardedHintButton", go.transform, "WATCH_AD").gameObject.Add<RewardedHintButton>();
+            Builder.CloseButton("CloseHintMenuButton", go);
             return go;
         });
-        DiamondMenu = B.Prefab(null, () =>
+        DiamondMenu = Builder.Prefab(null, () =>
         {
-            var canvas = B.Canvas("DiamondMenu");
+            var canvas = Builder.Canvas("DiamondMenu");
             var go = canvas.gameObject;
             go.Add<Popup>();
             foreach (BuyDiamondsButton.Type type in System.Enum.GetValues(typeof(BuyDiamondsButton.Type)))
             {
-                var button = B.Btn("BuyDiamonds" + (int)type + "Button", go.transform);
+                var button = Builder.Button("BuyDiamonds" + (int)type + "Button", go.transform);
                 var buy = button.gameObject.Add<BuyDiamondsButton>();
                 buy.type = type;
-                buy.priceText = B.Txt("BuyDiamonds" + (int)type + "Price", button.transform);
-                buy.diamondsNumberText = B.Txt("BuyDiamonds" + (int)type + "Number", button.transform);
+                buy.priceText = Builder.Text("BuyDiamonds" + (int)type + "Price", button.transform);
+                buy.diamondsNumberText = Builder.Text("BuyDiamonds" + (int)type + "Number", button.transform);
             }
-            B.CloseButton("CloseDiamondMenuButton", go);
+            Builder.CloseButton("CloseDiamondMenuButton", go);
             return go;
         });
-        DoubleRewardPopup = B.Prefab(null, () =>
+        DoubleRewardPopup = Builder.Prefab(null, () =>
         {
-            var canvas = B.Canvas("DoubleRewardPopup");
-            canvas.gameObject.Add<DoubleRewardPopup>().doubleRewardButton = B.Btn("DoubleRewardButton", canvas.transform, "DOUBLE_REWARD");
+            var canvas = Builder.Canvas("DoubleRewardPopup");
+            canvas.gameObject.Add<DoubleRewardPopup>().doubleRewardButton = Builder.Button("DoubleRewardButton", canvas.transform, "DOUBLE_REWARD");
             return canvas.gameObject;
         });
     }
 
     static void Menus()
     {
-        B.Prefab("DevWindow", () =>
+        Builder.Prefab("DevWindow", () =>
         {
-            var canvas = B.Canvas("DevWindow");
+            var canvas = Builder.Canvas("DevWindow");
             var dev = canvas.gameObject.Add<DevWindow>();
-            dev.sendButton = B.Btn("SendButton", canvas.transform);
-            dev.clearButton = B.Btn("ClearButton", canvas.transform);
-            dev.closeButton = B.Btn("CloseDevButton", canvas.transform);
-            dev.commandField = B.Img("CommandField", canvas.transform, 0, 0, 800, 100).gameObject.Add<InputField>();
-            dev.outputText = B.Txt("DevOutput", canvas.transform);
+            dev.sendButton = Builder.Button("SendButton", canvas.transform);
+            dev.clearButton = Builder.Button("ClearButton", canvas.transform);
+            dev.closeButton = Builder.Button("CloseDevButton", canvas.transform);
+            dev.commandField = Builder.Image("CommandField", canvas.transform, 0, 0, 800, 100).gameObject.Add<InputField>();
+            dev.outputText = Builder.Text("DevOutput", canvas.transform);
             return canvas.gameObject;
         });
-        ThemeMenu = B.Prefab(null, () =>
+        ThemeMenu = Builder.Prefab(null, () =>
         {
-            var canvas = B.Canvas("ThemeMenu");
+            var canvas = Builder.Canvas("ThemeMenu");
             canvas.gameObject.Add<Popup>();
-            B.Tmp("ThemeMenuTitle", canvas.transform, "", "THEMES");
-            B.CloseButton("CloseThemeMenuButton", canvas.gameObject);
+            Builder.TextMesh("ThemeMenuTitle", canvas.transform, "THEMES");
+            Builder.CloseButton("CloseThemeMenuButton", canvas.gameObject);
             return canvas.gameObject;
         });
-        LevelButton = B.Prefab(null, () =>
+        LevelButton = Builder.Prefab(null, () =>
         {
-            var button = B.Btn("LevelButton", null);
+            var button = Builder.Button("LevelButton", null);
             var lb = button.gameObject.Add<LevelButton>();
             lb.button = button;
-            lb.unlockedStroked = B.Img("UnlockedStroked", button.transform);
-            lb.currentDashed = B.Img("CurrentDashed", button.transform);
-            lb.currentStroked = B.Img("CurrentStroked", button.transform);
-            lb.completedFilled = B.Img("CompletedFilled", button.transform);
-            lb.levelNoText = B.Txt("LevelButtonNo", button.transform);
+            lb.unlockedStroked = Builder.Image("UnlockedStroked", button.transform);
+            lb.currentDashed = Builder.Image("CurrentDashed", button.transform);
+            lb.currentStroked = Builder.Image("CurrentStroked", button.transform);
+            lb.completedFilled = Builder.Image("CompletedFilled", button.transform);
+            lb.levelNoText = Builder.Text("LevelButtonNo", button.transform);
             foreach (var g in new Graphic[] { lb.unlockedStroked, lb.currentDashed, lb.currentStroked, lb.completedFilled, lb.levelNoText })
                 g.gameObject.SetActive(false);
             return button.gameObject;
         });
-        B.Prefab("LevelButtonPool", () =>
+        Builder.Prefab("LevelButtonPool", () =>
         {
-            var pool = B.Go("LevelButtonPool").Add<LevelButtonPool>();
+            var pool = Builder.NewObject("LevelButtonPool").Add<LevelButtonPool>();
             pool.levelButtonPrefab = LevelButton;
             return pool.gameObject;
         });
-        Chapter = B.Prefab(null, () =>
+        Chapter = Builder.Prefab(null, () =>
         {
-            var canvas = B.Canvas("Chapter");
-            canvas.gameObject.Rt().sizeDelta = new Vector2(1080, 600);
+            var canvas = Builder.Canvas("Chapter");
+            canvas.gameObject.GetRectTransform().sizeDelta = new Vector2(1080, 600);
             canvas.gameObject.Add<GridLayoutGroup>();
             var ch = canvas.gameObject.Add<Chapter>();
-            ch.chapterIcon = B.Img("ChapterIcon", canvas.transform);
-            ch.title = B.Tmp("ChapterTitle", canvas.transform);
-            ch.progressTextMesh = B.Tmp("ChapterProgress", canvas.transform);
+            ch.chapterIcon = Builder.Image("ChapterIcon", canvas.transform);
+            ch.title = Builder.TextMesh("ChapterTitle", canvas.transform);
+            ch.progressTextMesh = Builder.TextMesh("ChapterProgress", canvas.transform);
             return canvas.gameObject;
         });
     }
 
     static void Transition()
     {
-        ChapterGiftPopup = B.Prefab(null, () =>
+        ChapterGiftPopup = Builder.Prefab(null, () =>
         {
-            var canvas = B.Canvas("ChapterGiftPopup");
+            var canvas = Builder.Canvas("ChapterGiftPopup");
             canvas.gameObject.Add<Popup>();
             var popup = canvas.gameObject.Add<ChapterGiftPopup>();
-            popup.giftCardImage = B.Img("GiftCard", canvas.transform, 0, 0, 400, 600);
-            popup.claimButton = B.Btn("ClaimButton", canvas.transform, "CLAIM");
+            popup.giftCardImage = Builder.Image("GiftCard", canvas.transform, 0, 0, 400, 600);
+            popup.claimButton = Builder.Button("ClaimButton", canvas.transform, "CLAIM");
             return canvas.gameObject;
         });
-        LevelTransition = B.Prefab(null, () =>
+        LevelTransition = Builder.Prefab(null, () =>
         {
-            var canvas = B.Canvas("LevelTransition");
+            var canvas = Builder.Canvas("LevelTransition");
             var go = canvas.gameObject;
             var lt = go.Add<LevelTransition>();
-            var container = B.Ui("TransitionContainer", go.transform, 0, 0, 1080, 1920);
+            var container = Builder.Element("TransitionContainer", go.transform, 0, 0, 1080, 1920);
             var ct = container.transform;
-            lt.containerTransform = container.Rt();
-            lt.chapterIconImage = B.Img("TransitionChapterIcon", ct, 0, 600);
-            lt.chapterTitleText = B.Tmp("TransitionChapterTitle", ct, "", null, 0, 500);
-            lt.chapterProgressText = B.Tmp("TransitionChapterProgress", ct, "", null, 0, 400);
-            lt.filledCircleImage = B.Img("FilledCircle", ct, 0, 0, 300, 300);
+            lt.containerTransform = container.GetRectTransform();
+            lt.chapterIconImage = Builder.Image("TransitionChapterIcon", ct, 0, 600);
+            lt.chapterTitleText = Builder.TextMesh("TransitionChapterTitle", ct, null, 0, 500);
+            lt.chapterProgressText = Builder.TextMesh("TransitionChapterProgress", ct, null, 0, 400);
+            lt.filledCircleImage = Builder.Image("FilledCircle", ct, 0, 0, 300, 300);
             lt.filledCircleImage.material = new Material(Shader.Find("UI/FilledCircle"));
-            lt.dashedCircleImage = B.Img("DashedCircle", ct, 0, 0, 300, 300);
-            lt.levelNoText = B.Txt("TransitionLevelNo", ct);
-            var icons = B.Ui("TransitionLevelIcons", ct, 0, -500, 600, 300);
+            lt.dashedCircleImage = Builder.Image("DashedCircle", ct, 0, 0, 300, 300);
+            lt.levelNoText = Builder.Text("TransitionLevelNo", ct);
+            var icons = Builder.Element("TransitionLevelIcons", ct, 0, -500, 600, 300);
             lt.gridLayoutGroup = icons.Add<GridLayoutGroup>();
-            lt.levelIconImages = B.Many(10, i => B.Img("TransitionLevelIcon" + i, icons.transform, i * 60 - 270, 0, 50, 50));
+            lt.levelIconImages = Builder.Many(10, i => Builder.Image("TransitionLevelIcon" + i, icons.transform, i * 60 - 270, 0, 50, 50));
             lt.completedLevelTransform = lt.levelIconImages[0].rectTransform;
-            lt.lockedLevelSprite = B.Art;
-            lt.completedLevelSprite = B.Art;
+            lt.lockedLevelSprite = Builder.Art;
+            lt.completedLevelSprite = Builder.Art;
             lt.chapterCompleteGiftPrefab = ChapterGiftPopup;
             var menu = go.Add<LevelTransitionMenu>();
             menu.levelTransition = lt;
-            menu.continueButton = B.Btn("ContinueButton", ct, "CONTINUE", 0, -700);
-            menu.shareButton = B.Btn("ShareButton", ct, null, -300, -800);
-            menu.themeMenuButton = B.Btn("ThemeButton", ct, null, 300, -800);
+            menu.continueButton = Builder.Button("ContinueButton", ct, "CONTINUE", 0, -700);
+            menu.shareButton = Builder.Button("ShareButton", ct, null, -300, -800);
+            menu.themeMenuButton = Builder.Button("ThemeButton", ct, null, 300, -800);
             menu.themeMenuPrefab = ThemeMenu;
             go.Add<SlideCanvas>();
             return go;
         });
-        B.Prefab("CustomSceneManager", () =>
+        Builder.Prefab("CustomSceneManager", () =>
         {
-            var csm = B.Go("CustomSceneManager").Add<CustomSceneManager>();
+            var csm = Builder.NewObject("CustomSceneManager").Add<CustomSceneManager>();
             csm.levelTransitionPrefab = LevelTransition;
             return csm.gameObject;
         });
@@ -334,25 +334,25 @@ public static class Prefabs
 
     static void Tutorials()
     {
-        HintTutorial = B.Prefab(null, () =>
+        HintTutorial = Builder.Prefab(null, () =>
         {
-            var canvas = B.Canvas("HintTutorial");
+            var canvas = Builder.Canvas("HintTutorial");
             var go = canvas.gameObject;
             var ht = go.Add<HintTutorial>();
-            ht.showHintMenuStage = B.Ui("ShowHintMenuStage", go.transform, 0, 0, 1080, 1920);
-            ht.useHintStage = B.Ui("UseHintStage", go.transform, 0, 0, 1080, 1920);
-            ht.giveFreeHintStage = B.Ui("GiveFreeHintStage", go.transform, 0, 0, 1080, 1920);
+            ht.showHintMenuStage = Builder.Element("ShowHintMenuStage", go.transform, 0, 0, 1080, 1920);
+            ht.useHintStage = Builder.Element("UseHintStage", go.transform, 0, 0, 1080, 1920);
+            ht.giveFreeHintStage = Builder.Element("GiveFreeHintStage", go.transform, 0, 0, 1080, 1920);
             var dims = new List<Image>();
-            dims.Add(B.Img("TutorialDim1", ht.showHintMenuStage.transform, 0, 0, 1080, 1920));
-            B.Txt("HintTutorialText", ht.showHintMenuStage.transform, "", "HINT_TUTORIAL");
-            ht.showHintMenuButton = B.Btn("TutorialHintButton", ht.showHintMenuStage.transform);
-            ht.hintNumberText = B.Txt("TutorialHintCount", ht.showHintMenuButton.transform);
-            ht.hintMenuBackground = B.Img("TutorialHintMenu", ht.useHintStage.transform, 0, 0, 800, 800);
-            ht.hintNumberText2 = B.Tmp("TutorialHintCount2", ht.useHintStage.transform);
-            ht.useHintButton = B.Btn("TutorialUseHintButton", ht.useHintStage.transform, "USE_HINT");
-            dims.Add(B.Img("TutorialDim2", ht.giveFreeHintStage.transform, 0, 0, 1080, 1920));
-            B.Tmp("TutorialFreeHintText", ht.giveFreeHintStage.transform, "", "FREE_HINT").GetComponent<TextMeshUILocalizer>().parameters = new[] { "2" };
-            ht.thanksforHintsButton = B.Btn("ThanksButton", ht.giveFreeHintStage.transform, "THANKS");
+            dims.Add(Builder.Image("TutorialDim1", ht.showHintMenuStage.transform, 0, 0, 1080, 1920));
+            Builder.Text("HintTutorialText", ht.showHintMenuStage.transform, "", "HINT_TUTORIAL");
+            ht.showHintMenuButton = Builder.Button("TutorialHintButton", ht.showHintMenuStage.transform);
+            ht.hintNumberText = Builder.Text("TutorialHintCount", ht.showHintMenuButton.transform);
+            ht.hintMenuBackground = Builder.Image("TutorialHintMenu", ht.useHintStage.transform, 0, 0, 800, 800);
+            ht.hintNumberText2 = Builder.TextMesh("TutorialHintCount2", ht.useHintStage.transform);
+            ht.useHintButton = Builder.Button("TutorialUseHintButton", ht.useHintStage.transform, "USE_HINT");
+            dims.Add(Builder.Image("TutorialDim2", ht.giveFreeHintStage.transform, 0, 0, 1080, 1920));
+            Builder.TextMesh("TutorialFreeHintText", ht.giveFreeHintStage.transform, "FREE_HINT").GetComponent<TextMeshUILocalizer>().parameters = new[] { "2" };
+            ht.thanksforHintsButton = Builder.Button("ThanksButton", ht.giveFreeHintStage.transform, "THANKS");
             ht.dimBackgroundImages = dims.ToArray();
             ht.fingerTutorialPrefab = FingerTutorial;
             ht.useHintStage.SetActive(false);

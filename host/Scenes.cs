@@ -12,7 +12,7 @@ public static class Scenes
     public static void Register()
     {
         SceneManager.Register("MainMenu", MainMenu);
-        SceneManager.Register("PackMenu", () => { B.Cam(); B.Events(); });
+        SceneManager.Register("PackMenu", () => { Builder.Camera(); Builder.Events(); });
         SceneManager.Register("LevelMenu", LevelMenu);
         SceneManager.Register("Game", Game);
         SceneManager.Register("BackgroundPreview", BackgroundPreview);
@@ -39,62 +39,62 @@ public static class Scenes
 
     static void MainMenu()
     {
-        B.Cam();
-        B.Events();
-        var canvas = B.Canvas("MainMenuCanvas");
+        Builder.Camera();
+        Builder.Events();
+        var canvas = Builder.Canvas("MainMenuCanvas");
         canvas.gameObject.Add<SlideCanvas>();
         var ct = canvas.transform;
-        var title = B.Txt("Title", ct, "Burn", null, 0, 600);
+        var title = Builder.Text("Title", ct, "Burn", null, 0, 600);
 
-        var play = B.ShapeObject("PlayShape", PlayShape(), new Vector2(0, -1));
-        B.Go("FireManager").Add<FireManager>().groupId = ShapeGroup.Id.Default;
-        var giftFires = B.Go("DailyRewardFireManager").Add<FireManager>();
+        var play = Builder.ShapeObject("PlayShape", PlayShape(), new Vector2(0, -1));
+        Builder.NewObject("FireManager").Add<FireManager>().groupId = ShapeGroup.Id.Default;
+        var giftFires = Builder.NewObject("DailyRewardFireManager").Add<FireManager>();
         giftFires.groupId = ShapeGroup.Id.DailyReward;
         giftFires.numberOfFires = 1;
 
-        var menu = B.Go("MainMenu").Add<MainMenu>();
-        menu.firstTutorial = B.Ui("FirstTutorial", ct, 0, -300);
-        B.Txt("FirstTutorialText", menu.firstTutorial.transform, "", "TAP_TO_BURN");
-        B.Go("Finger", menu.firstTutorial.transform).Add<SpriteRenderer>().sprite = B.Art;
+        var menu = Builder.NewObject("MainMenu").Add<MainMenu>();
+        menu.firstTutorial = Builder.Element("FirstTutorial", ct, 0, -300);
+        Builder.Text("FirstTutorialText", menu.firstTutorial.transform, "", "TAP_TO_BURN");
+        Builder.NewObject("Finger", menu.firstTutorial.transform).Add<SpriteRenderer>().sprite = Builder.Art;
 
         // The settings panel opens and closes through the buttons' persistent calls.
-        var buttons = B.Ui("MenuButtons", ct, 0, -800, 1080, 200);
-        var panel = B.Ui("SettingsPanel", ct, 0, 0, 800, 800);
-        B.Btn("SettingsButton", buttons.transform).onClick.AddPersistentListener(panel, "SetActive", "true");
+        var buttons = Builder.Element("MenuButtons", ct, 0, -800, 1080, 200);
+        var panel = Builder.Element("SettingsPanel", ct, 0, 0, 800, 800);
+        Builder.Button("SettingsButton", buttons.transform).onClick.AddPersistentListener(panel, "SetActive", "true");
         var settings = panel.Add<SettingsMenu>();
-        settings.supportButton = B.Btn("SupportButton", panel.transform, "SUPPORT", 0, 100);
-        settings.restorePurchasesButton = B.Btn("RestorePurchasesButton", panel.transform, "RESTORE_PURCHASES", 0, -100);
-        B.CloseButton("CloseSettingsButton", panel);
+        settings.supportButton = Builder.Button("SupportButton", panel.transform, "SUPPORT", 0, 100);
+        settings.restorePurchasesButton = Builder.Button("RestorePurchasesButton", panel.transform, "RESTORE_PURCHASES", 0, -100);
+        Builder.CloseButton("CloseSettingsButton", panel);
         panel.SetActive(false);
 
-        var diamondButton = B.Btn("DiamondButton", ct, null, 400, 850);
+        var diamondButton = Builder.Button("DiamondButton", ct, null, 400, 850);
         var dmb = diamondButton.gameObject.Add<DiamondMenuButton>();
         dmb.diamondMenuButton = diamondButton;
-        dmb.diamondCountText = B.Txt("DiamondCount", diamondButton.transform);
+        dmb.diamondCountText = Builder.Text("DiamondCount", diamondButton.transform);
         dmb.diamondMenuPrefab = Prefabs.DiamondMenu;
-        var diamondIcon = B.Img("DiamondIcon", diamondButton.transform, -100, 0, 60, 60);
+        var diamondIcon = Builder.Image("DiamondIcon", diamondButton.transform, -100, 0, 60, 60);
 
-        var rewardCanvas = B.Canvas("DailyRewardCanvas");
+        var rewardCanvas = Builder.Canvas("DailyRewardCanvas");
         var rt = rewardCanvas.transform;
         var dr = rewardCanvas.gameObject.Add<DailyReward>();
         dr.doubleRewardPopupPrefab = Prefabs.DoubleRewardPopup;
         dr.diamondImagePrefab = Prefabs.DiamondImage;
-        dr.dailyRewardButton = B.Btn("RewardButton", rt, null, -400, 850);
+        dr.dailyRewardButton = Builder.Button("RewardButton", rt, null, -400, 850);
         dr.dailyRewardButtonImage = dr.dailyRewardButton.GetComponent<Image>();
         dr.titleRectTransform = title.rectTransform;
-        dr.buttonRectTransform = buttons.Rt();
+        dr.buttonRectTransform = buttons.GetRectTransform();
         dr.playShapeTransform = play.transform;
         dr.diamondButtonDiamondImageTransform = diamondIcon.rectTransform;
-        dr.dailyRewardText = B.Txt("DailyRewardText", rt, "", null, 0, 700);
-        dr.dayContainer = B.Ui("Days", rt, 0, -500, 1000, 150).Rt();
+        dr.dailyRewardText = Builder.Text("DailyRewardText", rt, "", null, 0, 700);
+        dr.dayContainer = Builder.Element("Days", rt, 0, -500, 1000, 150).GetRectTransform();
         dr.dayContainer.localScale = Vector3.zero;
         var days = dr.dayContainer.transform;
-        dr.dayImages = B.Many(7, i => B.Img("Day" + (i + 1), days, i * 140 - 420, 0));
-        dr.dayFilledImages = B.Many(7, i => B.Img("Day" + (i + 1) + "Fill", dr.dayImages[i].transform));
-        dr.dayTexts = B.Many(7, i => B.Txt("Day" + (i + 1) + "Text", dr.dayImages[i].transform, "" + (i + 1)));
-        dr.numberOfDiamondTexts = B.Many(7, i => B.Txt("Day" + (i + 1) + "Diamonds", dr.dayImages[i].transform));
-        dr.dayDiamondImages = B.Many(7, i => B.Img("Day" + (i + 1) + "DiamondIcon", dr.dayImages[i].transform));
-        dr.backArrowButton = B.Btn("BackArrowButton", rt, null, -400, 850);
+        dr.dayImages = Builder.Many(7, i => Builder.Image("Day" + (i + 1), days, i * 140 - 420, 0));
+        dr.dayFilledImages = Builder.Many(7, i => Builder.Image("Day" + (i + 1) + "Fill", dr.dayImages[i].transform));
+        dr.dayTexts = Builder.Many(7, i => Builder.Text("Day" + (i + 1) + "Text", dr.dayImages[i].transform, "" + (i + 1)));
+        dr.numberOfDiamondTexts = Builder.Many(7, i => Builder.Text("Day" + (i + 1) + "Diamonds", dr.dayImages[i].transform));
+        dr.dayDiamondImages = Builder.Many(7, i => Builder.Image("Day" + (i + 1) + "DiamondIcon", dr.dayImages[i].transform));
+        dr.backArrowButton = Builder.Button("BackArrowButton", rt, null, -400, 850);
         dr.backArrowImage = dr.backArrowButton.GetComponent<Image>();
         dr.backArrowImage.enabled = false;
         dr.backArrowButton.gameObject.SetActive(false);
@@ -106,9 +106,9 @@ public static class Scenes
             ShapeGeneration.CreateRectangular(1.5f, 1.5f), ShapeGeneration.CreateCircle(6),
             ShapeGeneration.CreateStar(0.5f, 6), ShapeGeneration.CreateCircle(8)
         };
-        dr.giftShapeTransforms = B.Many(7, i =>
+        dr.giftShapeTransforms = Builder.Many(7, i =>
         {
-            var gift = B.ShapeObject("GiftShape" + (i + 1), gifts[i], new Vector2(0, -7), ShapeGroup.Id.DailyReward, 0.8f);
+            var gift = Builder.ShapeObject("GiftShape" + (i + 1), gifts[i], new Vector2(0, -7), ShapeGroup.Id.DailyReward, 0.8f);
             gift.gameObject.SetActive(false);
             return gift.transform;
         });
@@ -116,93 +116,93 @@ public static class Scenes
 
     static void LevelMenu()
     {
-        B.Cam();
-        B.Events();
-        var canvas = B.Canvas("LevelMenuCanvas");
+        Builder.Camera();
+        Builder.Events();
+        var canvas = Builder.Canvas("LevelMenuCanvas");
         canvas.gameObject.Add<SlideCanvas>();
         var ct = canvas.transform;
-        var menu = B.Go("LevelMenu").Add<LevelMenu>();
+        var menu = Builder.NewObject("LevelMenu").Add<LevelMenu>();
         menu.chapterPrefab = Prefabs.Chapter;
-        var view = B.Ui("ScrollView", ct, 0, 0, 1080, 1600);
+        var view = Builder.Element("ScrollView", ct, 0, 0, 1080, 1600);
         menu.scrollRect = view.Add<ScrollRect>();
-        menu.chapterContainer = B.Ui("Content", view.transform, 0, 0, 1080, 1800).Rt();
+        menu.chapterContainer = Builder.Element("Content", view.transform, 0, 0, 1080, 1800).GetRectTransform();
         menu.chapterContainer.gameObject.Add<VerticalLayoutGroup>();
         menu.chapterContainer.gameObject.Add<ContentSizeFitter>();
         menu.scrollRect.content = menu.chapterContainer;
-        menu.scrollbar = B.Img("Scrollbar", ct, 520, 0, 20, 1600).gameObject.Add<Scrollbar>();
-        menu.mainMenuButton = B.Btn("BackButton", ct, null, -400, 850);
-        var sound = B.Go("LevelButtonSound").Add<LevelButtonSoundEffect>();
-        sound.audioSource = B.Audio(sound.gameObject);
-        sound.clickClip = B.Clip("click");
-        B.Go("LevelMenuUIOptimizer").Add<LevelMenuUIOptimizer>();
+        menu.scrollbar = Builder.Image("Scrollbar", ct, 520, 0, 20, 1600).gameObject.Add<Scrollbar>();
+        menu.mainMenuButton = Builder.Button("BackButton", ct, null, -400, 850);
+        var sound = Builder.NewObject("LevelButtonSound").Add<LevelButtonSoundEffect>();
+        sound.audioSource = Builder.Audio(sound.gameObject);
+        sound.clickClip = Builder.Clip("click");
+        Builder.NewObject("LevelMenuUIOptimizer").Add<LevelMenuUIOptimizer>();
     }
 
     static void Game()
     {
-        B.Cam();
-        B.Events();
-        var fm = B.Go("FireManager").Add<FireManager>();
-        B.Go("Level").Add<Level>().fireManager = fm;
+        Builder.Camera();
+        Builder.Events();
+        var fm = Builder.NewObject("FireManager").Add<FireManager>();
+        Builder.NewObject("Level").Add<Level>().fireManager = fm;
 
-        var canvas = B.Canvas("GameUI");
+        var canvas = Builder.Canvas("GameUI");
         canvas.gameObject.Add<GameUI>();
         canvas.gameObject.Add<SlideCanvas>();
         var ct = canvas.transform;
 
-        var hints = B.Go("HintManager", ct).Add<HintManager>();
+        var hints = Builder.NewObject("HintManager", ct).Add<HintManager>();
         hints.hintMenuPrefab = Prefabs.HintMenu;
-        hints.showHintButton = B.Btn("HintButton", ct, null, 400, 850);
-        hints.hintNumberText = B.Txt("HintCount", hints.showHintButton.transform);
-        B.Go("HintHighlight", ct).Add<HintHighlight>().hintContainer = hints.showHintButton.GetComponent<RectTransform>();
+        hints.showHintButton = Builder.Button("HintButton", ct, null, 400, 850);
+        hints.hintNumberText = Builder.Text("HintCount", hints.showHintButton.transform);
+        Builder.NewObject("HintHighlight", ct).Add<HintHighlight>().hintContainer = hints.showHintButton.GetComponent<RectTransform>();
 
-        var levelNo = B.Go("LevelNoUI", ct).Add<LevelNoUI>();
-        levelNo.levelText = B.Txt("LevelNo", ct, "", null, 0, 850);
-        levelNo.levelIcon = B.Img("LevelIcon", ct, -100, 850);
+        var levelNo = Builder.NewObject("LevelNoUI", ct).Add<LevelNoUI>();
+        levelNo.levelText = Builder.Text("LevelNo", ct, "", null, 0, 850);
+        levelNo.levelIcon = Builder.Image("LevelIcon", ct, -100, 850);
         levelNo.chapterList = Assets.JourneyChapters;
 
-        var progress = B.Ui("ChapterProgressPanel", ct, 0, 700, 1000, 200).Add<ChapterProgress>();
+        var progress = Builder.Element("ChapterProgressPanel", ct, 0, 700, 1000, 200).Add<ChapterProgress>();
         var pt = progress.transform;
-        progress.chapterIconImage = B.Img("ChapterIcon", pt, -400, 0);
-        progress.chapterTitleText = B.Tmp("ChapterTitle", pt, "", null, 0, 50);
-        progress.chapterProgressText = B.Tmp("ChapterProgress", pt, "", null, 0, -50);
-        var icons = B.Ui("ChapterLevelIcons", pt, 300, 0, 400, 200);
+        progress.chapterIconImage = Builder.Image("ChapterIcon", pt, -400, 0);
+        progress.chapterTitleText = Builder.TextMesh("ChapterTitle", pt, null, 0, 50);
+        progress.chapterProgressText = Builder.TextMesh("ChapterProgress", pt, null, 0, -50);
+        var icons = Builder.Element("ChapterLevelIcons", pt, 300, 0, 400, 200);
         progress.gridLayoutGroup = icons.Add<GridLayoutGroup>();
-        progress.levelIcons = B.Many(10, i => B.Img("ChapterLevelIcon" + i, icons.transform, i * 40 - 180, 0, 30, 30));
-        progress.lockedLevelSprite = B.Art;
-        progress.completedLevelSprite = B.Art;
+        progress.levelIcons = Builder.Many(10, i => Builder.Image("ChapterLevelIcon" + i, icons.transform, i * 40 - 180, 0, 30, 30));
+        progress.lockedLevelSprite = Builder.Art;
+        progress.completedLevelSprite = Builder.Art;
 
-        var burned = B.Go("AllShapesBurned", ct).Add<AllShapesBurned>();
-        burned.message = B.Txt("AllShapesBurnedText", ct, "", "ALL_SHAPES_BURNED", 0, 300).gameObject;
+        var burned = Builder.NewObject("AllShapesBurned", ct).Add<AllShapesBurned>();
+        burned.message = Builder.Text("AllShapesBurnedText", ct, "", "ALL_SHAPES_BURNED", 0, 300).gameObject;
         burned.message.Add<TextRevealEffect>();
-        B.Go("LevelCompleteMessage").Add<LevelCompleteMessage>().messagePrefab = Prefabs.LevelCompleteMessage;
-        var fire = B.Go("FireSound").Add<FireSoundController>();
-        fire.audioSource = B.Audio(fire.gameObject, "fire_loop");
+        Builder.NewObject("LevelCompleteMessage").Add<LevelCompleteMessage>().messagePrefab = Prefabs.LevelCompleteMessage;
+        var fire = Builder.NewObject("FireSound").Add<FireSoundController>();
+        fire.audioSource = Builder.Audio(fire.gameObject, "fire_loop");
         fire.audioSource.loop = true;
-        B.Go("Helper").Add<Helper>().fingerTutorialPrefab = Prefabs.FingerTutorial;
+        Builder.NewObject("Helper").Add<Helper>().fingerTutorialPrefab = Prefabs.FingerTutorial;
     }
 
     static void BackgroundPreview()
     {
-        B.Cam();
-        B.Go("BackgroundPreview").Add<BackgroundPreview>();
+        Builder.Camera();
+        Builder.NewObject("BackgroundPreview").Add<BackgroundPreview>();
         UnitySingleton<BackgroundParticles>.TouchInstance();
     }
 
     static void Challenge()
     {
-        B.Cam();
-        B.Events();
-        var fm = B.Go("FireManager").Add<FireManager>();
-        var challenge = B.Go("Challenge").Add<Challenge>();
+        Builder.Camera();
+        Builder.Events();
+        var fm = Builder.NewObject("FireManager").Add<FireManager>();
+        var challenge = Builder.NewObject("Challenge").Add<Challenge>();
         challenge.levelList = Assets.JourneyLevels;
         challenge.fireManager = fm;
     }
 
     static void LevelShowcase()
     {
-        var cam = B.Cam();
+        var cam = Builder.Camera();
         cam.orthographicSize = 30;
-        var showcase = B.Go("LevelShowcase").Add<LevelShowcase>();
+        var showcase = Builder.NewObject("LevelShowcase").Add<LevelShowcase>();
         showcase.levelNoPrefab = Prefabs.LevelNoLabel;
         showcase.levelList = Assets.JourneyLevels;
         showcase.lastLevel = Assets.JourneyLevels.NumberOfLevels;
@@ -211,19 +211,19 @@ public static class Scenes
 
     static void CinematicFadeIn()
     {
-        var cam = B.Cam();
-        var canvas = B.Canvas("CinematicCanvas");
+        var cam = Builder.Camera();
+        var canvas = Builder.Canvas("CinematicCanvas");
         var ct = canvas.transform;
         // The solving touches go through the default group's fire manager.
-        B.Go("FireManager").Add<FireManager>().numberOfFires = 999;
-        var cinematic = B.Go("CinematicFadeIn").Add<CinematicFadeIn>();
+        Builder.NewObject("FireManager").Add<FireManager>().numberOfFires = 999;
+        var cinematic = Builder.NewObject("CinematicFadeIn").Add<CinematicFadeIn>();
         cinematic.cam = cam;
         cinematic.levelList = Assets.CinematicLevels;
-        cinematic.fadeInImages = B.Many(2, i => B.Img("FadeInImage" + (i + 1), ct, 0, 400 - i * 800, 1080, 300));
+        cinematic.fadeInImages = Builder.Many(2, i => Builder.Image("FadeInImage" + (i + 1), ct, 0, 400 - i * 800, 1080, 300));
         cinematic.quoteText = new[]
         {
-            B.Txt("Quote1", ct, "Every line burns in its own time.", null, 0, 300),
-            B.Txt("Quote2", ct, "One spark is enough.", null, 0, -300)
+            Builder.Text("Quote1", ct, "Every line burns in its own time.", null, 0, 300),
+            Builder.Text("Quote2", ct, "One spark is enough.", null, 0, -300)
         };
         foreach (var image in cinematic.fadeInImages)
             image.color = new Color(1, 1, 1, 0);
@@ -233,7 +233,7 @@ public static class Scenes
 
     static void ScreenShotAutomatic()
     {
-        B.Cam();
-        B.Go("ScreenShotAutomatic").Add<ScreenShotAutomatic>().levelList = Assets.JourneyLevels;
+        Builder.Camera();
+        Builder.NewObject("ScreenShotAutomatic").Add<ScreenShotAutomatic>().levelList = Assets.JourneyLevels;
     }
 }

@@ -8,12 +8,12 @@ using UnityEngine;
 public class LinePoint
 {
     public readonly ShapeBehaviour shape;
-    internal readonly Vector2 local;
-    internal readonly List<LineSegment> segments = new List<LineSegment>();
-    internal bool lit;
-    internal int litStep;
+    public readonly Vector2 local;
+    public readonly List<LineSegment> segments = new List<LineSegment>();
+    public bool lit;
+    public int litStep;
 
-    internal LinePoint(ShapeBehaviour shape, Vector2 local)
+    public LinePoint(ShapeBehaviour shape, Vector2 local)
     {
         this.shape = shape;
         this.local = local;
@@ -31,19 +31,22 @@ public class LinePoint
 }
 
 /// <summary>
-/// Piece of line between two neighbouring points. fa and fb are the burnt fractions from each end.
+/// Piece of line between two neighbouring points. startBurnt and endBurnt are the burnt fractions
+/// from each end.
 /// </summary>
-internal class LineSegment
+public class LineSegment
 {
-    public readonly LinePoint a, b;
-    public float fa, fb;
+    public readonly LinePoint start;
+    public readonly LinePoint end;
+    public float startBurnt;
+    public float endBurnt;
     public bool done;
 
-    public LineSegment(LinePoint a, LinePoint b)
+    public LineSegment(LinePoint start, LinePoint end)
     {
-        this.a = a;
-        this.b = b;
-        a.segments.Add(this);
-        b.segments.Add(this);
+        this.start = start;
+        this.end = end;
+        start.segments.Add(this);
+        end.segments.Add(this);
     }
 }

@@ -25,8 +25,8 @@ public class ShapeBehaviour : MonoBehaviour
     public bool nonFlammable;
     public bool secondaryLine;
 
-    internal readonly List<LinePoint> points = new List<LinePoint>();
-    internal readonly List<LineSegment> alive = new List<LineSegment>();
+    public readonly List<LinePoint> points = new List<LinePoint>();
+    public readonly List<LineSegment> alive = new List<LineSegment>();
     readonly List<List<LineSegment>> edgeSegments = new List<List<LineSegment>>();
     bool built;
     bool cleared;
@@ -66,8 +66,12 @@ public class ShapeBehaviour : MonoBehaviour
         {
             int ia = shape.edges[i], ib = shape.edges[i + 1];
             Vector2 pa = shape.nodes[ia].pos, pb = shape.nodes[ib].pos;
-            var start = nodePoints[ia] ?? (nodePoints[ia] = NewPoint(pa));
-            var end = nodePoints[ib] ?? (nodePoints[ib] = NewPoint(pb));
+            if (nodePoints[ia] == null)
+                nodePoints[ia] = NewPoint(pa);
+            if (nodePoints[ib] == null)
+                nodePoints[ib] = NewPoint(pb);
+            var start = nodePoints[ia];
+            var end = nodePoints[ib];
 
             // Evenly spaced, at most PointSpacing apart in local units.
             int n = Mathf.Max(1, Mathf.CeilToInt((pb - pa).magnitude / PointSpacing));
@@ -97,7 +101,7 @@ public class ShapeBehaviour : MonoBehaviour
         return matrix.MultiplyPoint3x4(p.local);
     }
 
-    internal void Ignite(LinePoint p)
+    public void Ignite(LinePoint p)
     {
         if (p.lit || !isActiveAndEnabled)
             return;
@@ -121,18 +125,18 @@ public class ShapeBehaviour : MonoBehaviour
     {
         if (s.done || distance <= 0)
             return;
-        float length = Mathf.Max((World(s.b) - World(s.a)).magnitude, 0.0001f);
-        if (from == s.a)
-            s.fa += distance / length;
+        float length = Mathf.Max((World(s.end) - World(s.start)).magnitude, 0.0001f);
+        if (from == s.start)
+            s.startBurnt += distance / length;
         else
-            s.fb += distance / length;
+            s.endBurnt += distance / length;
 
-        if (s.fa + s.fb >= 1)
+        if (s.startBurnt + s.endBurnt >= 1)
         {
             s.done = true;
-            var other = from == s.a ? s.b : s.a;
+            var other = from == s.start ? s.end : s.start;
             if (!other.lit)
-                Light(other, (s.fa + s.fb - 1) * length);
+                Light(other, (s.startBurnt + s.endBurnt - 1) * length);
         }
     }
 
@@ -149,10 +153,10 @@ public class ShapeBehaviour : MonoBehaviour
         {
             var s = alive[i];
             // Points lit during this step already got their share through the carry-over.
-            if (s.a.lit && s.a.litStep < step)
-                Advance(s, s.a, distance);
-            if (s.b.lit && s.b.litStep < step)
-                Advance(s, s.b, distance);
+            if (s.start.lit && s.start.litStep < step)
+                Advance(s, s.start, distance);
+            if (s.end.lit && s.end.litStep < step)
+                Advance(s, s.end, distance);
         }
         alive.RemoveAll(s => s.done);
 
@@ -161,11 +165,11 @@ public class ShapeBehaviour : MonoBehaviour
         var particles = ParticleController.Instance;
         foreach (var s in alive)
         {
-            Vector2 a = World(s.a), b = World(s.b);
-            if (s.a.lit)
-                particles.EmitBurningParticles(Vector2.Lerp(a, b, s.fa), b - a, FireType);
-            if (s.b.lit)
-                particles.EmitBurningParticles(Vector2.Lerp(b, a, s.fb), a - b, FireType);
+            Vector2 a = World(s.start), b = World(s.end);
+            if (s.start.lit)
+                particles.EmitBurningParticles(Vector2.Lerp(a, b, s.startBurnt), b - a, FireType);
+            if (s.end.lit)
+                particles.EmitBurningParticles(Vector2.Lerp(b, a, s.endBurnt), a - b, FireType);
         }
     }
 
@@ -220,8 +224,8 @@ public class ShapeBehaviour : MonoBehaviour
                     run = false;
                     continue;
                 }
-                Vector2 a = World(s.a), b = World(s.b);
-                if (s.fa == 0 && s.fb == 0)
+                Vector2 a = World(s.start), b = World(s.end);
+                if (s.startBurnt == 0 && s.endBurnt == 0)
                 {
                     if (!run)
                         runStart = a;
@@ -232,7 +236,7 @@ public class ShapeBehaviour : MonoBehaviour
                 if (run)
                     AddLine(drawer, type, runStart, runEnd);
                 run = false;
-                AddLine(drawer, type, Vector2.Lerp(a, b, s.fa), Vector2.Lerp(a, b, 1 - s.fb));
+                AddLine(drawer, type, Vector2.Lerp(a, b, s.startBurnt), Vector2.Lerp(a, b, 1 - s.endBurnt));
             }
             if (run)
                 AddLine(drawer, type, runStart, runEnd);
@@ -254,20 +258,20 @@ public class ShapeBehaviour : MonoBehaviour
         matrix = transform.localToWorldMatrix;
         float length = 0;
         foreach (var s in alive)
-            length += (World(s.b) - World(s.a)).magnitude * Mathf.Max(0, 1 - s.fa - s.fb);
+            length += (World(s.end) - World(s.start)).magnitude * Mathf.Max(0, 1 - s.startBurnt - s.endBurnt);
         return length;
     }
 
     /// <summary>
     /// Fire fronts: one per lit end of an unburnt segment.
     /// </summary>
-    internal int GetNumberOfBurningPoints()
+    public int GetNumberOfBurningPoints()
     {
         int n = 0;
         foreach (var s in alive)
         {
-            if (s.a.lit) n++;
-            if (s.b.lit) n++;
+            if (s.start.lit) n++;
+            if (s.end.lit) n++;
         }
         return n;
     }
@@ -276,7 +280,7 @@ public class ShapeBehaviour : MonoBehaviour
     /// A shape still growing (a generator's ring) can't be reached yet, so its own explosion
     /// never lights it.
     /// </summary>
-    internal LinePoint GetClosestPoint(Vector2 pos, ref float bestSqr)
+    public LinePoint GetClosestPoint(Vector2 pos, ref float bestSqr)
     {
         LinePoint best = null;
         if (growth != null && growth.enabled)

@@ -23,12 +23,12 @@ public class ShapeGroup
         return group;
     }
 
-    internal void Add(ShapeBehaviour shape)
+    public void Add(ShapeBehaviour shape)
     {
         shapes.Add(shape);
     }
 
-    internal void Remove(ShapeBehaviour shape)
+    public void Remove(ShapeBehaviour shape)
     {
         shapes.Remove(shape);
     }

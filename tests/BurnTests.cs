@@ -23,36 +23,36 @@ public class BurnTests
     {
         Isolated.Run(() =>
         {
-            G.Start("Game", 3);
-            var bottom = G.Shapes().Single(s => s.transform.position.y < -1);
+            Game.Start("Game", 3);
+            var bottom = Game.Shapes().Single(s => s.transform.position.y < -1);
 
             // Beside the non-flammable square, and just out of reach of the bottom one.
-            G.Tap(0.5f, 0.2f);
-            G.Tap(0, -2.21f);
-            Assert.Equal(1, G.Fires);
+            Game.Tap(0.5f, 0.2f);
+            Game.Tap(0, -2.21f);
+            Assert.Equal(1, Game.Fires);
 
             // A press that went to a button stays with the button.
             Input.SimulateMousePosition(Camera.main.WorldToScreenPoint(new Vector3(0, -1.7f)));
             Input.SimulateMouseButton(0, true);
-            Assert.True(EventSystem.SimulateClick(G.Find<Button>("HintButton")));
+            Assert.True(EventSystem.SimulateClick(Game.Find<Button>("HintButton")));
             Simulation.Step();
             Input.SimulateMouseButton(0, false);
             Simulation.Step();
-            Assert.Equal(1, G.Fires);
-            Object.Destroy(G.Find("HintMenu(Clone)"));
+            Assert.Equal(1, Game.Fires);
+            Object.Destroy(Game.Find("HintMenu(Clone)"));
 
             CustomSceneManager.TransitionOutEvent.RegisterCoroutine(HoldTransition);
             CustomSceneManager.DoTransition(new TransitionInfo(TransitionInfo.Direction.LeftToRight, "Game", "Game"));
-            G.Tap(0, -2.19f);
-            Assert.Equal(1, G.Fires);
+            Game.Tap(0, -2.19f);
+            Assert.Equal(1, Game.Fires);
             CustomSceneManager.TransitionOutEvent.UnregisterCoroutine(HoldTransition);
-            G.WaitFor(() => !CustomSceneManager.TransitionFlag, 2, "the transition");
+            Game.WaitFor(() => !CustomSceneManager.TransitionFlag, 2, "the transition");
 
-            bottom = G.Shapes().Single(s => s.transform.position.y < -1);
+            bottom = Game.Shapes().Single(s => s.transform.position.y < -1);
             float length = bottom.GetLength();
-            G.Tap(0, -2.19f);
-            Assert.Equal(0, G.Fires);
-            G.Wait(0.1f);
+            Game.Tap(0, -2.19f);
+            Assert.Equal(0, Game.Fires);
+            Game.Wait(0.1f);
             Assert.True(bottom.GetLength() < length);
         });
     }
@@ -62,7 +62,7 @@ public class BurnTests
     {
         Isolated.Run(() =>
         {
-            G.Start("Game", 5);
+            Game.Start("Game", 5);
             var fires = ShapeGroup.GetShapeGroup(ShapeGroup.Id.Default).FireManager;
             Input.SimulateMousePosition(Camera.main.WorldToScreenPoint(new Vector3(1.2f, -1.5f)));
             Input.SimulateMouseButton(0, true);
@@ -81,24 +81,24 @@ public class BurnTests
     {
         Isolated.Run(() =>
         {
-            G.Start("Game", 1);
-            var square = G.Shapes().Single();
+            Game.Start("Game", 1);
+            var square = Game.Shapes().Single();
             Assert.Equal(6.4f, square.GetLength(), 2);
-            G.Tap(0, -0.8f);
-            G.Wait(0.5f);
+            Game.Tap(0, -0.8f);
+            Game.Wait(0.5f);
             // Two fronts at 2 units a second, a fixed step behind the frame at most.
             Assert.InRange(square.GetLength(), 6.4f - 2.1f, 6.4f - 1.8f);
             Assert.Equal(2, ShapeGroup.GetShapeGroup(ShapeGroup.Id.Default).GetNumberOfBurningPoints());
 
             GameState.pauseCounter++;
             float paused = square.GetLength();
-            G.Wait(0.5f);
+            Game.Wait(0.5f);
             Assert.Equal(paused, square.GetLength());
             GameState.pauseCounter--;
 
-            G.Wait(1.2f);
+            Game.Wait(1.2f);
             Assert.True(square == null);
-            Assert.Equal(1, G.Count<Explosion>());
+            Assert.Equal(1, Game.Count<Explosion>());
         });
     }
 
@@ -107,22 +107,22 @@ public class BurnTests
     {
         Isolated.Run(() =>
         {
-            G.Start("Game", 3);
-            var middle = G.Shapes().Single(s => s.nonFlammable);
+            Game.Start("Game", 3);
+            var middle = Game.Shapes().Single(s => s.nonFlammable);
             float length = middle.GetLength();
-            G.TapHint(0);
-            G.WaitFor(() => middle == null || middle.GetLength() < length, 5, "the explosion to light the non-flammable square");
-            G.WaitFor(() => G.Shapes().Length == 0, 5, "every shape to burn");
+            Game.TapHint(0);
+            Game.WaitFor(() => middle == null || middle.GetLength() < length, 5, "the explosion to light the non-flammable square");
+            Game.WaitFor(() => Game.Shapes().Length == 0, 5, "every shape to burn");
             Assert.Equal(4, TornevelData.LastUnlockedLevel(TornevelData.PackIdJourney));
 
-            G.Do("scene Game journey_pack 4");
-            G.TapHint(0);
-            G.WaitFor(() => G.Exists("GeneratedShape"), 3, "the generated ring");
-            var ring = G.Find("GeneratedShape").GetComponent<ShapeBehaviour>();
+            Game.Do("scene Game journey_pack 4");
+            Game.TapHint(0);
+            Game.WaitFor(() => Game.Exists("GeneratedShape"), 3, "the generated ring");
+            var ring = Game.Find("GeneratedShape").GetComponent<ShapeBehaviour>();
             Assert.Equal(30, ring.shape.nodes.Count);
-            G.Wait(0.3f);
+            Game.Wait(0.3f);
             Assert.True(ring == null || ring.transform.localScale.x > 1.05f);
-            G.WaitFor(() => G.Shapes().Length == 0, 6, "every shape to burn");
+            Game.WaitFor(() => Game.Shapes().Length == 0, 6, "every shape to burn");
         });
     }
 
@@ -132,24 +132,24 @@ public class BurnTests
         Isolated.Run(() =>
         {
             // The ring reaches nothing: no fire, nothing burning, no explosion left.
-            G.Start("Game", 5);
-            G.Tap(-1, 2);
-            G.WaitFor(() => G.Shapes().Length == 1 && Explosion.NumberOfExplotion == 0, 4, "the explosion to fade");
-            G.WaitFor(() => CustomSceneManager.TransitionFlag, 2, "the game over");
-            G.WaitFor(() => !CustomSceneManager.TransitionFlag, 3, "the replay");
+            Game.Start("Game", 5);
+            Game.Tap(-1, 2);
+            Game.WaitFor(() => Game.Shapes().Length == 1 && Explosion.NumberOfExplotion == 0, 4, "the explosion to fade");
+            Game.WaitFor(() => CustomSceneManager.TransitionFlag, 2, "the game over");
+            Game.WaitFor(() => !CustomSceneManager.TransitionFlag, 3, "the replay");
             Assert.Equal(5, CustomSceneManager.CurrentLevel);
-            Assert.Equal(2, G.Shapes().Length);
+            Assert.Equal(2, Game.Shapes().Length);
             Assert.Equal(1, TornevelData.LastUnlockedLevel(TornevelData.PackIdJourney));
 
             // Only non-flammable shapes with nothing burning: lost with a fire still in hand.
-            G.Do("scene Game journey_pack 1");
+            Game.Do("scene Game journey_pack 1");
             var level = Object.FindObjectOfType<Level>();
-            G.Shapes().Single().nonFlammable = true;
-            G.WaitFor(() => CustomSceneManager.TransitionFlag, 2, "the game over");
-            Assert.Equal(1, G.Fires);
-            G.WaitFor(() => !CustomSceneManager.TransitionFlag, 3, "the replay");
+            Game.Shapes().Single().nonFlammable = true;
+            Game.WaitFor(() => CustomSceneManager.TransitionFlag, 2, "the game over");
+            Assert.Equal(1, Game.Fires);
+            Game.WaitFor(() => !CustomSceneManager.TransitionFlag, 3, "the replay");
             Assert.True(level == null);
-            Assert.False(G.Shapes().Single().nonFlammable);
+            Assert.False(Game.Shapes().Single().nonFlammable);
         });
     }
 }

@@ -14,15 +14,15 @@ public class ConsoleTests
     static void OpenLoggedIn()
     {
         var window = Object.Instantiate(Resources.Load("DevWindow") as GameObject).GetComponent<DevWindow>();
-        G.SetField(window, "login", true);
+        Game.SetField(window, "login", true);
     }
 
     static string Send(string line)
     {
-        G.Click("ClearButton");
-        G.Do("type CommandField " + line);
-        G.Click("SendButton");
-        return G.Text("DevOutput");
+        Game.Click("ClearButton");
+        Game.Do("type CommandField " + line);
+        Game.Click("SendButton");
+        return Game.Text("DevOutput");
     }
 
     [Fact]
@@ -30,7 +30,7 @@ public class ConsoleTests
     {
         Isolated.Run(() =>
         {
-            G.Start();
+            Game.Start();
             OpenLoggedIn();
             Assert.Equal("levels unlocked\n", Send("unlock_levels"));
             Assert.Equal(999, TornevelData.LastUnlockedLevel(TornevelData.PackIdJourney));
@@ -63,13 +63,13 @@ public class ConsoleTests
     {
         Isolated.Run(() =>
         {
-            G.Start();
+            Game.Start();
             OpenLoggedIn();
             var asset = GameThemeManager.Theme;
             Assert.Equal("Normal Line Color set to: " + Color.red + "\n", Send("set_line_color #ff0000"));
             Assert.Equal(Color.red, GameThemeManager.Theme.normalLineColor);
             Assert.NotEqual(Color.red, asset.normalLineColor);
-            Assert.Equal(Color.red, G.Find<MeshRenderer>("LineType 0").material.color);
+            Assert.Equal(Color.red, Game.Find<MeshRenderer>("LineType 0").material.color);
 
             Send("set_line_color2 #00ff00");
             Assert.Equal(Color.green, GameThemeManager.Theme.secondaryLineColor);
@@ -96,24 +96,24 @@ public class ConsoleTests
     {
         Isolated.Run(() =>
         {
-            G.Start();
+            Game.Start();
             OpenLoggedIn();
             Assert.Equal("Show Inter, Ready: False\n", Send("show_inter"));
-            Assert.True(G.Exists("FakeInter(Clone)"));
-            G.Click("CloseInterButton");
+            Assert.True(Game.Exists("FakeInter(Clone)"));
+            Game.Click("CloseInterButton");
 
             Assert.Equal("Show Rewarded, Ready: False\n", Send("show_rewarded"));
-            G.Click("GiveRewardButton");
-            Assert.EndsWith("Rewarded resultTrue\n", G.Text("DevOutput"));
+            Game.Click("GiveRewardButton");
+            Assert.EndsWith("Rewarded resultTrue\n", Game.Text("DevOutput"));
 
             Assert.Equal("Test notifications will be send \n", Send("send_notification"));
-            Assert.True(G.Logged("Notification 1 scheduled for"));
-            Assert.False(G.Logged("Notifications cancelled"));
+            Assert.True(Game.Logged("Notification 1 scheduled for"));
+            Assert.False(Game.Logged("Notifications cancelled"));
             Assert.True(Application.quitRequested);
 
-            G.Do("type CommandField background");
-            G.Click("SendButton");
-            Assert.Equal("BackgroundPreview", G.Scene);
+            Game.Do("type CommandField background");
+            Game.Click("SendButton");
+            Assert.Equal("BackgroundPreview", Game.Scene);
         });
     }
 }

@@ -43,7 +43,7 @@ public class FlowTests
     {
         Isolated.Run(() =>
         {
-            G.Start("PackMenu");
+            Game.Start("PackMenu");
             CustomSceneManager.TransitionOutEvent.RegisterCoroutine(ShortOut);
             CustomSceneManager.TransitionOutEvent.RegisterCoroutine(LongOut);
             CustomSceneManager.TransitionInEvent.RegisterCoroutine(SlowIn);
@@ -52,24 +52,24 @@ public class FlowTests
             Assert.Equal(4, CustomSceneManager.CurrentLevel);
             Assert.Equal(TornevelData.PackIdExpert, CustomSceneManager.CurrentPack);
             CustomSceneManager.DoTransition(new TransitionInfo(TransitionInfo.Direction.LeftToRight, "PackMenu", "Game"));
-            Assert.True(G.Logged("Transition to Game ignored"));
+            Assert.True(Game.Logged("Transition to Game ignored"));
 
-            G.Wait(0.45f);
+            Game.Wait(0.45f);
             Assert.Equal(1, outEnded);
-            Assert.Equal("PackMenu", G.Scene);
-            G.WaitFor(() => G.Scene == "BackgroundPreview", 0.3f, "the scene load");
+            Assert.Equal("PackMenu", Game.Scene);
+            Game.WaitFor(() => Game.Scene == "BackgroundPreview", 0.3f, "the scene load");
             Assert.Equal(2, outEnded);
             Assert.True(CustomSceneManager.TransitionFlag);
-            G.WaitFor(() => !CustomSceneManager.TransitionFlag, 0.5f, "the incoming handler");
+            Game.WaitFor(() => !CustomSceneManager.TransitionFlag, 0.5f, "the incoming handler");
             Assert.Equal(1, inEnded);
 
             CustomSceneManager.TransitionOutEvent.UnregisterCoroutine(ShortOut);
             CustomSceneManager.TransitionOutEvent.UnregisterCoroutine(LongOut);
             CustomSceneManager.TransitionOutEvent.RegisterCoroutine(Cancel);
             CustomSceneManager.DoTransition(new TransitionInfo(TransitionInfo.Direction.LeftToRight, "BackgroundPreview", "Game", 2, TornevelData.PackIdJourney));
-            G.Wait(0.2f);
+            Game.Wait(0.2f);
             Assert.False(CustomSceneManager.TransitionFlag);
-            Assert.Equal("BackgroundPreview", G.Scene);
+            Assert.Equal("BackgroundPreview", Game.Scene);
             Assert.Equal(4, CustomSceneManager.CurrentLevel);
             Assert.Equal(TornevelData.PackIdExpert, CustomSceneManager.CurrentPack);
             Assert.Equal(1, inEnded);
@@ -83,27 +83,27 @@ public class FlowTests
         {
             TornevelData.UnlockLevel(TornevelData.PackIdJourney, 5);
             TornevelData.UnlockTheme(1);
-            G.Start("Game", 1);
-            G.TapHint(0);
-            G.WaitFor(() => G.Exists("TransitionLevelNo"), 6, "the transition screen");
-            G.Wait(0.05f);
-            Assert.False(G.Exists("ContinueButton"));
-            G.WaitFor(() => !CustomSceneManager.TransitionFlag, 3, "the next level");
+            Game.Start("Game", 1);
+            Game.TapHint(0);
+            Game.WaitFor(() => Game.Exists("TransitionLevelNo"), 6, "the transition screen");
+            Game.Wait(0.05f);
+            Assert.False(Game.Exists("ContinueButton"));
+            Game.WaitFor(() => !CustomSceneManager.TransitionFlag, 3, "the next level");
             Assert.Equal(2, CustomSceneManager.CurrentLevel);
             Assert.Equal(0, TornevelData.NumberOfCompletedLevels);
 
             // Level 5 again: the chapter is complete, its next gift is the pack.
-            G.Do("scene Game journey_pack 5");
-            G.Do("drag 1.2 -1.5 -1 0 0.5");
-            G.TapHint(0);
-            G.WaitFor(() => G.Exists("ClaimButton"), 10, "the gift's claim button");
+            Game.Do("scene Game journey_pack 5");
+            Game.Do("drag 1.2 -1.5 -1 0 0.5");
+            Game.TapHint(0);
+            Game.WaitFor(() => Game.Exists("ClaimButton"), 10, "the gift's claim button");
             Assert.True(TornevelData.IsPackUnlocked(TornevelData.PackIdExpert));
-            G.Click("ClaimButton");
-            G.WaitFor(() => G.Scene == "PackMenu", 1, "the pack menu");
-            G.Wait(0.5f);
+            Game.Click("ClaimButton");
+            Game.WaitFor(() => Game.Scene == "PackMenu", 1, "the pack menu");
+            Game.Wait(0.5f);
             Assert.False(CustomSceneManager.TransitionFlag);
-            Assert.False(G.Exists("ChapterGiftPopup(Clone)"));
-            Assert.False(G.Exists("LevelTransition(Clone)"));
+            Assert.False(Game.Exists("ChapterGiftPopup(Clone)"));
+            Assert.False(Game.Exists("LevelTransition(Clone)"));
         });
     }
 
@@ -112,25 +112,25 @@ public class FlowTests
     {
         Isolated.Run(() =>
         {
-            G.Start("Game", 1);
-            G.Click("HintButton");
-            var count = G.Find<RectTransform>("HintMenuCount");
+            Game.Start("Game", 1);
+            Game.Click("HintButton");
+            var count = Game.Find<RectTransform>("HintMenuCount");
             var rest = count.anchoredPosition;
-            G.Click("UseHintButton");
+            Game.Click("UseHintButton");
             Assert.NotEqual(rest, count.anchoredPosition);
-            G.Wait(0.4f);
+            Game.Wait(0.4f);
             Assert.Equal(rest, count.anchoredPosition);
             Assert.False(TornevelData.IsHintUnlocked(TornevelData.PackIdJourney, 1));
 
-            G.Click("RewardedHintButton");
-            G.Click("CloseRewardedButton");
+            Game.Click("RewardedHintButton");
+            Game.Click("CloseRewardedButton");
             Assert.Equal(0, TornevelData.NumberOfHints);
-            G.Click("RewardedHintButton");
-            G.Click("GiveRewardButton");
+            Game.Click("RewardedHintButton");
+            Game.Click("GiveRewardButton");
             Assert.Equal(1, TornevelData.NumberOfHints);
-            Assert.Equal("1", G.Text("HintMenuCount"));
+            Assert.Equal("1", Game.Text("HintMenuCount"));
             Assert.InRange(DalTimer.GetRemainingTime(RewardedHintButton.RewardedTimerKey).TotalMinutes, 59, 60);
-            Assert.True(G.Logged("GameAnalytics design: RewardedEnd:RewardedHintButton"));
+            Assert.True(Game.Logged("GameAnalytics design: RewardedEnd:RewardedHintButton"));
         });
     }
 
@@ -145,33 +145,33 @@ public class FlowTests
     [Fact]
     public void HintTutorialGivesTwoHintsOnlyTheFirstTime()
     {
-        var path = G.NewDataPath();
+        var path = Game.NewDataPath();
         Isolated.Run(() =>
         {
-            G.Register();
+            Game.Register();
             CustomSceneManager.CurrentLevel = TutorialLevel();
             HostSetup.Start("Game");
-            G.Click("TutorialHintButton");
-            G.Click("TutorialUseHintButton");
-            Assert.True(G.Exists("FingerTutorial(Clone)"));
-            G.TapHint(0);
-            G.WaitFor(() => G.Exists("ThanksButton"), 3, "the gift stage");
+            Game.Click("TutorialHintButton");
+            Game.Click("TutorialUseHintButton");
+            Assert.True(Game.Exists("FingerTutorial(Clone)"));
+            Game.TapHint(0);
+            Game.WaitFor(() => Game.Exists("ThanksButton"), 3, "the gift stage");
             Assert.True(GameState.Paused);
-            G.Wait(0.05f);
-            Assert.Equal("You got 2 free hints!", G.Text("TutorialFreeHintText"));
-            G.Click("ThanksButton");
+            Game.Wait(0.05f);
+            Assert.Equal("You got 2 free hints!", Game.Text("TutorialFreeHintText"));
+            Game.Click("ThanksButton");
             Assert.False(GameState.Paused);
             Assert.Equal(2, TornevelData.NumberOfHints);
             Assert.True(TornevelData.IsHintUnlocked(TornevelData.PackIdJourney, TutorialLevel()));
-            Assert.False(G.Exists("HintTutorial(Clone)"));
+            Assert.False(Game.Exists("HintTutorial(Clone)"));
         }, path);
         Isolated.Run(() =>
         {
-            G.Register();
+            Game.Register();
             CustomSceneManager.CurrentLevel = TutorialLevel();
             HostSetup.Start("Game");
             Assert.True(TornevelData.HintTutorialShowed);
-            Assert.False(G.Exists("HintTutorial(Clone)"));
+            Assert.False(Game.Exists("HintTutorial(Clone)"));
         }, path);
     }
 
@@ -181,25 +181,25 @@ public class FlowTests
         Isolated.Run(() =>
         {
             TornevelData.UnlockHint(TornevelData.PackIdJourney, 5);
-            G.Start("Game", 5);
+            Game.Start("Game", 5);
             var hint = Object.FindObjectOfType<Hint>();
             var handle = Object.FindObjectOfType<ShapeTransformControllerHint>();
             var shape = handle.shapeTransformController.shapeTransform;
-            Assert.True(G.Exists("ArrowContainer"));
+            Assert.True(Game.Exists("ArrowContainer"));
             Assert.False(hint.Active);
 
-            G.Do("drag 1.2 -1.5 -0.85 0.1 0.5");
+            Game.Do("drag 1.2 -1.5 -0.85 0.1 0.5");
             Assert.True(handle == null);
             Assert.Equal(new Vector3(-1, 0, 0), shape.position);
             Assert.True(hint.Active);
 
-            var button = G.Find<RectTransform>("HintButton");
+            var button = Game.Find<RectTransform>("HintButton");
             for (int load = 2; load <= 5; load++)
             {
                 Assert.Equal(Quaternion.identity, button.rotation);
-                G.Do("scene Game journey_pack 5");
-                button = G.Find<RectTransform>("HintButton");
-                G.Wait(0.1f);
+                Game.Do("scene Game journey_pack 5");
+                button = Game.Find<RectTransform>("HintButton");
+                Game.Wait(0.1f);
             }
             Assert.NotEqual(Quaternion.identity, button.rotation);
         });
@@ -208,33 +208,33 @@ public class FlowTests
     [Fact]
     public void DailyRewardPaysByTheDayWrapsAfterTheSeventhAndComesBackNextDay()
     {
-        var path = G.NewDataPath();
+        var path = Game.NewDataPath();
         Isolated.Run(() =>
         {
             TornevelData.DailyRewardCounter = 6;
-            G.Start();
-            G.Click("RewardButton");
-            G.Wait(0.6f);
-            G.Tap(0, 0.8f);
-            G.WaitFor(() => G.Exists("DoubleRewardButton"), 8, "the double reward offer");
+            Game.Start();
+            Game.Click("RewardButton");
+            Game.Wait(0.6f);
+            Game.Tap(0, 0.8f);
+            Game.WaitFor(() => Game.Exists("DoubleRewardButton"), 8, "the double reward offer");
             Assert.Equal(500, TornevelData.NumberOfDiamonds);
             Assert.Equal(0, TornevelData.DailyRewardCounter);
             // A closed ad pays nothing more.
-            G.Click("DoubleRewardButton");
-            G.Click("CloseRewardedButton");
-            G.WaitFor(() => G.Find<ShapeBehaviour>("GiftShape1") != null, 3, "the next gift");
-            G.Wait(1);
+            Game.Click("DoubleRewardButton");
+            Game.Click("CloseRewardedButton");
+            Game.WaitFor(() => Game.Find<ShapeBehaviour>("GiftShape1") != null, 3, "the next gift");
+            Game.Wait(1);
             Assert.Equal(500, TornevelData.NumberOfDiamonds);
             // Played yesterday as far as the next start knows.
             PlayerPrefs.SetString("DalDay.firstOpen", DateTime.Now.AddDays(-1).ToLongDateString());
         }, path);
         Isolated.Run(() =>
         {
-            G.Start();
-            Assert.Equal("Daily Reward", G.Find<DailyReward>("DailyRewardCanvas").dailyRewardText.text);
-            G.Click("RewardButton");
-            G.Wait(0.6f);
-            Assert.False(G.Find<ShapeBehaviour>("GiftShape1").nonFlammable);
+            Game.Start();
+            Assert.Equal("Daily Reward", Game.Find<DailyReward>("DailyRewardCanvas").dailyRewardText.text);
+            Game.Click("RewardButton");
+            Game.Wait(0.6f);
+            Assert.False(Game.Find<ShapeBehaviour>("GiftShape1").nonFlammable);
         }, path);
     }
 }

@@ -14,7 +14,7 @@ using Assert = Xunit.Assert;
 /// Test steps through the host's own wiring: its scenes and prefabs, its typed commands, the frame
 /// loop; and what a test reads back: objects by name, texts, the log.
 /// </summary>
-public static class G
+public static class Game
 {
     public static readonly List<string> Log = new List<string>();
 

@@ -22,48 +22,48 @@ public class JobTests
     [Fact]
     public void Job01_MainMenuOpensWithThemeParticlesAndFirstLaunchTutorial()
     {
-        var path = G.NewDataPath();
+        var path = Game.NewDataPath();
         Isolated.Run(() =>
         {
-            G.Start();
-            Assert.Equal("MainMenu", G.Scene);
-            Assert.Equal("Tap a line to burn it", G.Text("FirstTutorialText"));
+            Game.Start();
+            Assert.Equal("MainMenu", Game.Scene);
+            Assert.Equal("Tap a line to burn it", Game.Text("FirstTutorialText"));
             Assert.Contains("Classic", Object.FindObjectOfType<Background>().name);
             Assert.Contains("Classic", ParticleController.Instance.name);
-            Assert.Equal(GameThemeManager.Theme.mainMenuButtonColor, G.Find<Image>("RewardButton").color);
+            Assert.Equal(GameThemeManager.Theme.mainMenuButtonColor, Game.Find<Image>("RewardButton").color);
             TornevelData.FirstOpen = false;
-            G.Save();
+            Game.Save();
         }, path);
         Isolated.Run(() =>
         {
-            G.Start();
-            Assert.Null(G.Find("FirstTutorial"));
-            Assert.NotNull(G.Find("PlayShape"));
+            Game.Start();
+            Assert.Null(Game.Find("FirstTutorial"));
+            Assert.NotNull(Game.Find("PlayShape"));
         }, path);
     }
 
     [Fact]
     public void Job02_BurningThePlayShapeOpensLevelOneFirstThenThePackMenu()
     {
-        var path = G.NewDataPath();
+        var path = Game.NewDataPath();
         Isolated.Run(() =>
         {
-            G.Start();
-            G.Tap(-0.5f, -1);
-            G.WaitFor(() => G.Scene == "Game" && !CustomSceneManager.TransitionFlag, 8, "the Game scene");
+            Game.Start();
+            Game.Tap(-0.5f, -1);
+            Game.WaitFor(() => Game.Scene == "Game" && !CustomSceneManager.TransitionFlag, 8, "the Game scene");
             Assert.Equal(TornevelData.PackIdJourney, CustomSceneManager.CurrentPack);
             Assert.Equal(1, CustomSceneManager.CurrentLevel);
-            Assert.Equal("1", G.Text("LevelNo"));
+            Assert.Equal("1", Game.Text("LevelNo"));
             // FirstOpen reaches the disk with the game's next save: here, the finished level.
-            G.TapHint(0);
-            G.WaitFor(() => G.Exists("ContinueButton"), 6, "the transition screen");
+            Game.TapHint(0);
+            Game.WaitFor(() => Game.Exists("ContinueButton"), 6, "the transition screen");
         }, path);
         Isolated.Run(() =>
         {
-            G.Start();
+            Game.Start();
             Assert.False(TornevelData.FirstOpen);
-            G.Tap(-0.5f, -1);
-            G.WaitFor(() => G.Scene == "PackMenu", 8, "the PackMenu scene");
+            Game.Tap(-0.5f, -1);
+            Game.WaitFor(() => Game.Scene == "PackMenu", 8, "the PackMenu scene");
         }, path);
     }
 
@@ -72,33 +72,33 @@ public class JobTests
     {
         Isolated.Run(() =>
         {
-            G.Start("Game", 1);
+            Game.Start("Game", 1);
             FireManager.EventFireNumberChange.Register(n => fireSignal = n);
-            var shape = G.Shapes().Single();
+            var shape = Game.Shapes().Single();
             float length = shape.GetLength();
 
-            G.Tap(0, 3);
-            Assert.Equal(1, G.Fires);
-            G.Tap(0, -0.8f);
+            Game.Tap(0, 3);
+            Assert.Equal(1, Game.Fires);
+            Game.Tap(0, -0.8f);
             Assert.Equal(0, fireSignal);
-            G.Wait(0.3f);
+            Game.Wait(0.3f);
             Assert.True(shape.GetLength() < length - 1);
-            G.Tap(0, -0.8f);
+            Game.Tap(0, -0.8f);
             Assert.Equal(-1, fireSignal);
 
-            G.WaitFor(() => Explosion.NumberOfExplotion > 0, 3, "the explosion");
+            Game.WaitFor(() => Explosion.NumberOfExplotion > 0, 3, "the explosion");
             Assert.True(shape == null);
-            G.WaitFor(() => G.Exists("LevelCompleteText"), 2, "the level complete message");
-            G.WaitFor(() => G.Exists("ContinueButton"), 6, "the transition screen");
-            Assert.True(G.Exists("AllShapesBurnedText"));
+            Game.WaitFor(() => Game.Exists("LevelCompleteText"), 2, "the level complete message");
+            Game.WaitFor(() => Game.Exists("ContinueButton"), 6, "the transition screen");
+            Assert.True(Game.Exists("AllShapesBurnedText"));
             Assert.Equal(2, TornevelData.LastUnlockedLevel(TornevelData.PackIdJourney));
             Assert.Contains("journey_pack_last_level", File.ReadAllText(DalDataManager.FilePath));
 
-            G.Click("ContinueButton");
-            G.WaitFor(() => !CustomSceneManager.TransitionFlag, 3, "the next level");
+            Game.Click("ContinueButton");
+            Game.WaitFor(() => !CustomSceneManager.TransitionFlag, 3, "the next level");
             Assert.Equal(2, CustomSceneManager.CurrentLevel);
-            Assert.Equal(2, G.Shapes().Length);
-            Assert.Equal("2", G.Text("LevelNo"));
+            Assert.Equal(2, Game.Shapes().Length);
+            Assert.Equal("2", Game.Text("LevelNo"));
         });
     }
 
@@ -108,36 +108,36 @@ public class JobTests
         Isolated.Run(() =>
         {
             TornevelData.UnlockLevel(TornevelData.PackIdJourney, 10);
-            G.Start("Game", 10);
-            G.Do("drag 1.4 -2.2 -1.2 0.9 0.5");
-            G.Tap(-1.2f, 2.7f);
-            G.WaitFor(() => G.Exists("TransitionChapterTitle"), 10, "the transition screen");
-            Assert.Equal("Sparks", G.Text("TransitionChapterTitle"));
-            Assert.Equal("4/5", G.Text("TransitionChapterProgress"));
-            Assert.Equal("10", G.Text("TransitionLevelNo"));
+            Game.Start("Game", 10);
+            Game.Do("drag 1.4 -2.2 -1.2 0.9 0.5");
+            Game.Tap(-1.2f, 2.7f);
+            Game.WaitFor(() => Game.Exists("TransitionChapterTitle"), 10, "the transition screen");
+            Assert.Equal("Sparks", Game.Text("TransitionChapterTitle"));
+            Assert.Equal("4/5", Game.Text("TransitionChapterProgress"));
+            Assert.Equal("10", Game.Text("TransitionLevelNo"));
 
             // The chapter is complete: cascade, then the theme gift, unlocked and saved at once.
-            G.WaitFor(() => G.Exists("ClaimButton"), 8, "the gift's claim button");
-            Assert.Equal("11", G.Text("TransitionLevelNo"));
-            Assert.Equal("5/5", G.Text("TransitionChapterProgress"));
+            Game.WaitFor(() => Game.Exists("ClaimButton"), 8, "the gift's claim button");
+            Assert.Equal("11", Game.Text("TransitionLevelNo"));
+            Assert.Equal("5/5", Game.Text("TransitionChapterProgress"));
             Assert.True(TornevelData.IsThemeUnlocked(1));
             Assert.Contains("unlocked_themes", File.ReadAllText(DalDataManager.FilePath));
-            G.Click("ClaimButton");
+            Game.Click("ClaimButton");
             Assert.Equal(1, GameThemeManager.Theme.id);
-            G.WaitFor(() => !G.Exists("ClaimButton"), 1, "the popup to close");
+            Game.WaitFor(() => !Game.Exists("ClaimButton"), 1, "the popup to close");
 
-            G.Click("ShareButton");
-            Assert.True(G.Logged("Share: I burned level 10! Can you?"));
-            G.Click("ThemeButton");
-            Assert.True(G.Exists("ThemeMenu(Clone)"));
-            Assert.Equal("Game", G.Scene);
-            G.Wait(1);
+            Game.Click("ShareButton");
+            Assert.True(Game.Logged("Share: I burned level 10! Can you?"));
+            Game.Click("ThemeButton");
+            Assert.True(Game.Exists("ThemeMenu(Clone)"));
+            Assert.Equal("Game", Game.Scene);
+            Game.Wait(1);
             Assert.True(CustomSceneManager.TransitionFlag);
 
-            G.Click("ContinueButton");
-            G.WaitFor(() => !CustomSceneManager.TransitionFlag, 3, "the level menu after the pack's last level");
-            Assert.Equal("LevelMenu", G.Scene);
-            Assert.False(G.Exists("LevelTransition(Clone)"));
+            Game.Click("ContinueButton");
+            Game.WaitFor(() => !CustomSceneManager.TransitionFlag, 3, "the level menu after the pack's last level");
+            Assert.Equal("LevelMenu", Game.Scene);
+            Assert.False(Game.Exists("LevelTransition(Clone)"));
         });
     }
 
@@ -147,30 +147,30 @@ public class JobTests
         Isolated.Run(() =>
         {
             TornevelData.UnlockLevel(TornevelData.PackIdJourney, 7);
-            G.Start("LevelMenu");
-            G.Wait(0.1f);
+            Game.Start("LevelMenu");
+            Game.Wait(0.1f);
             Assert.False(Object.FindObjectOfType<VerticalLayoutGroup>().enabled);
-            Assert.Equal("5/5", G.Find<Chapter>("C0").progressTextMesh.text);
-            Assert.Equal("1/5", G.Find<Chapter>("C1").progressTextMesh.text);
-            Assert.Equal("Sparks", G.Find<Chapter>("C1").title.text);
-            Assert.True(G.Find<LevelButton>("3").completedFilled.enabled);
-            Assert.True(G.Find<LevelButton>("7").currentDashed.enabled);
-            var locked = G.Find<LevelButton>("9");
+            Assert.Equal("5/5", Game.Find<Chapter>("C0").progressTextMesh.text);
+            Assert.Equal("1/5", Game.Find<Chapter>("C1").progressTextMesh.text);
+            Assert.Equal("Sparks", Game.Find<Chapter>("C1").title.text);
+            Assert.True(Game.Find<LevelButton>("3").completedFilled.enabled);
+            Assert.True(Game.Find<LevelButton>("7").currentDashed.enabled);
+            var locked = Game.Find<LevelButton>("9");
             Assert.True(locked.unlockedStroked.enabled && !locked.levelNoText.enabled);
 
-            G.Click("9");
-            G.Wait(0.5f);
+            Game.Click("9");
+            Game.Wait(0.5f);
             Assert.False(CustomSceneManager.TransitionFlag);
-            G.Click("7");
-            G.WaitFor(() => G.Scene == "Game" && !CustomSceneManager.TransitionFlag, 3, "the Game scene");
+            Game.Click("7");
+            Game.WaitFor(() => Game.Scene == "Game" && !CustomSceneManager.TransitionFlag, 3, "the Game scene");
             Assert.Equal(7, CustomSceneManager.CurrentLevel);
             // Every button went back to the pool before the menu was destroyed.
-            Assert.Equal(0, G.Count<LevelButton>());
+            Assert.Equal(0, Game.Count<LevelButton>());
             Assert.Equal(700, LevelButtonPool.Instance.transform.childCount);
 
-            G.Do("scene LevelMenu");
-            G.Do("key Escape");
-            G.WaitFor(() => G.Scene == "PackMenu", 3, "the PackMenu scene");
+            Game.Do("scene LevelMenu");
+            Game.Do("key Escape");
+            Game.WaitFor(() => Game.Scene == "PackMenu", 3, "the PackMenu scene");
         });
     }
 
@@ -179,20 +179,20 @@ public class JobTests
     {
         Isolated.Run(() =>
         {
-            G.Start("Game", 5);
+            Game.Start("Game", 5);
             var handle = Object.FindObjectOfType<ShapeTransformController>();
             var moved = handle.shapeTransform;
-            G.Do("drag 1.2 -1.5 4 -7 0.5");
+            Game.Do("drag 1.2 -1.5 4 -7 0.5");
             Assert.Equal(2.75f, handle.transform.position.x, 2);
             Assert.Equal(-4.889f, handle.transform.position.y, 2);
             Assert.Equal((Vector2)handle.transform.position, (Vector2)moved.position);
 
-            G.Tap(-1, 2);
+            Game.Tap(-1, 2);
             Assert.True(handle == null);
 
-            G.Do("scene Game journey_pack 6");
+            Game.Do("scene Game journey_pack 6");
             var turned = Object.FindObjectOfType<ShapeTransformController>().shapeTransform;
-            G.Do("drag 1.6 -2.6 1.6 -2.6 1");
+            Game.Do("drag 1.6 -2.6 1.6 -2.6 1");
             Assert.InRange(turned.rotation.eulerAngles.z, 325f, 335f);
         });
     }
@@ -203,24 +203,24 @@ public class JobTests
         Isolated.Run(() =>
         {
             TornevelData.NumberOfHints = 1;
-            G.Start("Game", 1);
-            Assert.Equal("1", G.Text("HintCount"));
+            Game.Start("Game", 1);
+            Assert.Equal("1", Game.Text("HintCount"));
             var hint = Object.FindObjectOfType<Hint>();
             Assert.False(hint.hintBorder.activeSelf);
 
-            G.Click("HintButton");
-            G.Click("UseHintButton");
-            G.WaitFor(() => hint.hintBorder.activeSelf, 1, "the hint");
+            Game.Click("HintButton");
+            Game.Click("UseHintButton");
+            Game.WaitFor(() => hint.hintBorder.activeSelf, 1, "the hint");
             Assert.Equal(0, TornevelData.NumberOfHints);
             Assert.True(TornevelData.IsHintUnlocked(TornevelData.PackIdJourney, 1));
             Assert.Contains("journey_pack_hint", File.ReadAllText(DalDataManager.FilePath));
 
             // Replayed, the unlocked hint shows at once; tapped, it is used.
-            G.Do("scene Game journey_pack 1");
+            Game.Do("scene Game journey_pack 1");
             hint = Object.FindObjectOfType<Hint>();
-            G.Wait(0.05f);
+            Game.Wait(0.05f);
             Assert.True(hint.Active && hint.hintCenter.activeSelf);
-            G.TapHint(0);
+            Game.TapHint(0);
             Assert.False(hint.Active);
             Assert.False(hint.hintBorder.activeSelf);
         });
@@ -231,29 +231,29 @@ public class JobTests
     {
         Isolated.Run(() =>
         {
-            G.Start();
-            Assert.Equal("Daily Reward", G.Find<DailyReward>("DailyRewardCanvas").dailyRewardText.text);
-            G.Click("RewardButton");
-            G.Wait(0.6f);
-            var gift = G.Find<ShapeBehaviour>("GiftShape1");
+            Game.Start();
+            Assert.Equal("Daily Reward", Game.Find<DailyReward>("DailyRewardCanvas").dailyRewardText.text);
+            Game.Click("RewardButton");
+            Game.Wait(0.6f);
+            var gift = Game.Find<ShapeBehaviour>("GiftShape1");
             Assert.Equal(Vector3.zero, gift.transform.position);
-            G.Tap(-0.4f, 0.4f);
+            Game.Tap(-0.4f, 0.4f);
             Assert.Equal(0, TornevelData.DailyRewardLastDay);
             Assert.Equal(1, TornevelData.DailyRewardCounter);
 
-            G.WaitFor(() => G.Exists("DoubleRewardButton"), 8, "the double reward offer");
+            Game.WaitFor(() => Game.Exists("DoubleRewardButton"), 8, "the double reward offer");
             Assert.Equal(10, TornevelData.NumberOfDiamonds);
-            G.Click("DoubleRewardButton");
-            G.Click("GiveRewardButton");
-            G.WaitFor(() => G.Text("DailyRewardText") == "See you tomorrow!", 8, "see you tomorrow");
+            Game.Click("DoubleRewardButton");
+            Game.Click("GiveRewardButton");
+            Game.WaitFor(() => Game.Text("DailyRewardText") == "See you tomorrow!", 8, "see you tomorrow");
             Assert.Equal(20, TornevelData.NumberOfDiamonds);
             Assert.Contains("daily_reward_counter", File.ReadAllText(DalDataManager.FilePath));
 
             // Tomorrow's gift is out, but can't be lit today.
-            var next = G.Find<ShapeBehaviour>("GiftShape2");
+            var next = Game.Find<ShapeBehaviour>("GiftShape2");
             Assert.True(next.nonFlammable);
-            G.Tap(0, 0.8f);
-            G.Wait(0.5f);
+            Game.Tap(0, 0.8f);
+            Game.Wait(0.5f);
             Assert.Equal(1, TornevelData.DailyRewardCounter);
             Assert.Equal(20, TornevelData.NumberOfDiamonds);
         });
@@ -264,29 +264,29 @@ public class JobTests
     {
         Isolated.Run(() =>
         {
-            G.Start();
-            Assert.Equal("0", G.Text("DiamondCount"));
-            G.Click("SettingsButton");
-            G.Click("RestorePurchasesButton");
-            Assert.True(G.Logged("RestorePurchases FAIL. Not supported on this platform"));
-            G.Click("SupportButton");
+            Game.Start();
+            Assert.Equal("0", Game.Text("DiamondCount"));
+            Game.Click("SettingsButton");
+            Game.Click("RestorePurchasesButton");
+            Assert.True(Game.Logged("RestorePurchases FAIL. Not supported on this platform"));
+            Game.Click("SupportButton");
             Assert.StartsWith("https://", Application.lastOpenedUrl);
-            G.Click("CloseSettingsButton");
+            Game.Click("CloseSettingsButton");
 
-            G.Click("DiamondButton");
-            Assert.Equal("$1.99", G.Text("BuyDiamonds100Price"));
-            Assert.Equal("300", G.Text("BuyDiamonds300Number"));
-            Assert.True(EventSystem.SimulateClick(G.Find<Button>("BuyDiamonds100Button")));
-            Assert.Equal(1, G.Count<LoadingPopup>());
-            G.Wait(0.1f);
-            Assert.Equal(0, G.Count<LoadingPopup>());
+            Game.Click("DiamondButton");
+            Assert.Equal("$1.99", Game.Text("BuyDiamonds100Price"));
+            Assert.Equal("300", Game.Text("BuyDiamonds300Number"));
+            Assert.True(EventSystem.SimulateClick(Game.Find<Button>("BuyDiamonds100Button")));
+            Assert.Equal(1, Game.Count<LoadingPopup>());
+            Game.Wait(0.1f);
+            Assert.Equal(0, Game.Count<LoadingPopup>());
             Assert.Equal(0, TornevelData.NumberOfDiamonds);
 
             StandardPurchasingModule.TestPays();
-            G.Click("BuyDiamonds300Button");
-            G.Wait(0.1f);
+            Game.Click("BuyDiamonds300Button");
+            Game.Wait(0.1f);
             Assert.Equal(300, TornevelData.NumberOfDiamonds);
-            Assert.Equal("300", G.Text("DiamondCount"));
+            Assert.Equal("300", Game.Text("DiamondCount"));
             Assert.Contains("number_of_diamonds", File.ReadAllText(DalDataManager.FilePath));
         });
     }
@@ -294,59 +294,59 @@ public class JobTests
     [Fact]
     public void Job10_TheSavedThemeIsUsedAtStartAndThePreviewMovesToTheNext()
     {
-        var path = G.NewDataPath();
+        var path = Game.NewDataPath();
         Isolated.Run(() =>
         {
-            G.Start("BackgroundPreview");
+            Game.Start("BackgroundPreview");
             Assert.Equal(0, GameThemeManager.Theme.id);
-            G.Tap(0, 0);
+            Game.Tap(0, 0);
             Assert.Equal(1, TornevelData.ThemeId);
-            Assert.True(G.Logged("Game Theme changed to: Ember"));
+            Assert.True(Game.Logged("Game Theme changed to: Ember"));
             Assert.Contains("Ember", Object.FindObjectOfType<Background>().name);
-            G.Save();
+            Game.Save();
         }, path);
         Isolated.Run(() =>
         {
-            G.Start("Game", 1);
+            Game.Start("Game", 1);
             var theme = GameThemeManager.Theme;
             Assert.Equal("Ember", theme.themeName);
             Assert.Contains("Ember", ParticleController.Instance.name);
-            var icon = G.Find<Image>("ChapterLevelIcon0");
-            var line = G.Find<MeshRenderer>("LineType 0");
+            var icon = Game.Find<Image>("ChapterLevelIcon0");
+            var line = Game.Find<MeshRenderer>("LineType 0");
             Assert.Equal(theme.levelMenuLevelButtonColor, icon.color);
             Assert.Equal(theme.normalLineColor, line.material.color);
 
             GameThemeManager.SetTheme(0);
-            G.Wait(0.05f);
+            Game.Wait(0.05f);
             Assert.Equal(GameThemeManager.Theme.levelMenuLevelButtonColor, icon.color);
             Assert.NotEqual(theme.levelMenuLevelButtonColor, icon.color);
             Assert.Equal(GameThemeManager.Theme.normalLineColor, line.material.color);
             Assert.Contains("Classic", ParticleController.Instance.name);
-            Assert.Equal(1, G.Count<ParticleController>());
+            Assert.Equal(1, Game.Count<ParticleController>());
         }, path);
     }
 
     [Fact]
     public void Job11_TextsComeFromTheCsvInTheSavedLanguage()
     {
-        var path = G.NewDataPath();
+        var path = Game.NewDataPath();
         Isolated.Run(() =>
         {
-            G.Start();
+            Game.Start();
             Assert.Equal("en", TornevelData.LanguageCode);
-            Assert.Equal("Tap a line to burn it", G.Text("FirstTutorialText"));
+            Assert.Equal("Tap a line to burn it", Game.Text("FirstTutorialText"));
             TornevelData.LanguageCode = Localizer.Turkish;
-            G.Save();
+            Game.Save();
         }, path);
         Isolated.Run(() =>
         {
-            G.Start();
-            Assert.Equal("Yakmak için bir çizgiye dokun", G.Text("FirstTutorialText"));
+            Game.Start();
+            Assert.Equal("Yakmak için bir çizgiye dokun", Game.Text("FirstTutorialText"));
             var go = new GameObject("Localized");
             var localizer = go.AddComponent<TextMeshUILocalizer>();
             localizer.textId = "HINTS";
             localizer.parameters = new[] { "3" };
-            G.Wait(0.05f);
+            Game.Wait(0.05f);
             Assert.Equal("3 İpucu", go.GetComponent<TMPro.TextMeshProUGUI>().text);
         }, path);
     }
@@ -354,26 +354,26 @@ public class JobTests
     [Fact]
     public void Job12_ProgressHintsDiamondsAndSettingsAreReadBackOnTheNextStart()
     {
-        var path = G.NewDataPath();
+        var path = Game.NewDataPath();
         Isolated.Run(() =>
         {
-            G.Start();
+            Game.Start();
             TornevelData.UnlockLevel(TornevelData.PackIdJourney, 3);
             TornevelData.NumberOfHints = 4;
             TornevelData.NumberOfDiamonds = 50;
             TornevelData.SoundOn = false;
-            G.Save();
+            Game.Save();
         }, path);
         Isolated.Run(() =>
         {
-            G.Start();
-            Assert.Equal("50", G.Text("DiamondCount"));
-            G.Do("scene Game journey_pack 1");
-            Assert.Equal("4", G.Text("HintCount"));
-            Assert.Equal("2/5", G.Text("ChapterProgress"));
-            G.Tap(0, -0.8f);
+            Game.Start();
+            Assert.Equal("50", Game.Text("DiamondCount"));
+            Game.Do("scene Game journey_pack 1");
+            Assert.Equal("4", Game.Text("HintCount"));
+            Assert.Equal("2/5", Game.Text("ChapterProgress"));
+            Game.Tap(0, -0.8f);
             // Sound is off: no explosion sound effect is made.
-            Assert.Equal(0, G.Count<ExplotionSoundEffect>());
+            Assert.Equal(0, Game.Count<ExplotionSoundEffect>());
 
             DalDataManager.Reset();
             Assert.False(File.Exists(DalDataManager.FilePath));
@@ -387,29 +387,29 @@ public class JobTests
     {
         Isolated.Run(() =>
         {
-            G.Start("Game", 5);
-            G.Tap(-1, 2);
-            G.WaitFor(() => G.Exists("FakeInter(Clone)"), 8, "the interstitial");
-            Assert.True(G.Logged("GameAnalytics design: Interstitial"));
-            Assert.True(G.Exists("FakeBanner(Clone)"));
-            G.Click("CloseInterButton");
-            Assert.False(G.Exists("FakeInter(Clone)"));
-            G.WaitFor(() => !CustomSceneManager.TransitionFlag && G.Shapes().Length == 2, 3, "the replay");
+            Game.Start("Game", 5);
+            Game.Tap(-1, 2);
+            Game.WaitFor(() => Game.Exists("FakeInter(Clone)"), 8, "the interstitial");
+            Assert.True(Game.Logged("GameAnalytics design: Interstitial"));
+            Assert.True(Game.Exists("FakeBanner(Clone)"));
+            Game.Click("CloseInterButton");
+            Assert.False(Game.Exists("FakeInter(Clone)"));
+            Game.WaitFor(() => !CustomSceneManager.TransitionFlag && Game.Shapes().Length == 2, 3, "the replay");
 
             var ads = MaxSDKManager.Instance;
             ads.ShowRewarded(watched => rewarded = watched ? 1 : 2);
             Assert.False(ads.IsRewardedReady());
-            G.Click("CloseRewardedButton");
+            Game.Click("CloseRewardedButton");
             Assert.Equal(2, rewarded);
             ads.ShowRewarded(watched => rewarded = watched ? 1 : 2);
-            G.Click("GiveRewardButton");
+            Game.Click("GiveRewardButton");
             Assert.Equal(1, rewarded);
 
             // The second game over is not the fourth eligible call: no interstitial.
-            G.Tap(-1, 2);
-            G.WaitFor(() => CustomSceneManager.TransitionFlag, 8, "the game over");
-            G.Wait(1);
-            Assert.False(G.Exists("FakeInter(Clone)"));
+            Game.Tap(-1, 2);
+            Game.WaitFor(() => CustomSceneManager.TransitionFlag, 8, "the game over");
+            Game.Wait(1);
+            Assert.False(Game.Exists("FakeInter(Clone)"));
         });
     }
 
@@ -419,25 +419,25 @@ public class JobTests
         Isolated.Run(() =>
         {
             TornevelData.FirstOpen = false;
-            G.Register();
-            G.WaitForFirebase();
+            Game.Register();
+            Game.WaitForFirebase();
             HostSetup.Start("Game");
-            Assert.True(G.Logged("Firebase event: EventLevelStart ParameterLevelName=journey_pack, ParameterLevel=1"));
-            Assert.True(G.Logged("GameAnalytics progression: Start 1"));
-            Assert.False(G.Logged("Funnel"));
+            Assert.True(Game.Logged("Firebase event: EventLevelStart ParameterLevelName=journey_pack, ParameterLevel=1"));
+            Assert.True(Game.Logged("GameAnalytics progression: Start 1"));
+            Assert.False(Game.Logged("Funnel"));
 
             FirebaseSDKManager.FirstOpen();
-            G.TapHint(0);
-            Assert.True(G.Logged("Funnel BurnTap1"));
-            G.WaitFor(() => G.Logged("GameAnalytics progression: Complete journey_pack 1"), 5, "the complete event");
-            Assert.True(G.Logged("Firebase event: EventLevelDesign ParameterLevelAction=Level_PlayTime"));
+            Game.TapHint(0);
+            Assert.True(Game.Logged("Funnel BurnTap1"));
+            Game.WaitFor(() => Game.Logged("GameAnalytics progression: Complete journey_pack 1"), 5, "the complete event");
+            Assert.True(Game.Logged("Firebase event: EventLevelDesign ParameterLevelAction=Level_PlayTime"));
 
             var price = new ProductMetadata("$2.99", "", "", "USD", 2.99m);
             AnalyticsWrapper.SendPurchaseEvent("diamonds_300", "Test", price);
             AdjustSDKManager.SendAdjustPurchaseEvent("diamonds_300", price);
-            Assert.True(G.Logged("GameAnalytics business: USD 299 DiamondPack diamonds_300 Test"));
-            Assert.True(G.Logged("GameAnalytics resource: Source Diamond 300 DiamondPack diamonds_300"));
-            Assert.True(G.Logged("Adjust event: purchase 2.99 USD product_id=diamonds_300"));
+            Assert.True(Game.Logged("GameAnalytics business: USD 299 DiamondPack diamonds_300 Test"));
+            Assert.True(Game.Logged("GameAnalytics resource: Source Diamond 300 DiamondPack diamonds_300"));
+            Assert.True(Game.Logged("Adjust event: purchase 2.99 USD product_id=diamonds_300"));
         });
     }
 
@@ -446,22 +446,22 @@ public class JobTests
     {
         Isolated.Run(() =>
         {
-            G.Start();
+            Game.Start();
             foreach (var x in new[] { -1, 1, -1, -1, 1, 1 })
-                G.Tap(x, 2);
+                Game.Tap(x, 2);
             var console = Object.FindObjectOfType<DevWindow>();
             Assert.NotNull(console);
-            G.Do("type CommandField letmein");
-            G.Click("SendButton");
-            Assert.Equal("Wrong Password\n", G.Text("DevOutput"));
+            Game.Do("type CommandField letmein");
+            Game.Click("SendButton");
+            Assert.Equal("Wrong Password\n", Game.Text("DevOutput"));
 
-            G.SetField(console, "login", true);
-            G.Do("type CommandField HINT 3");
-            G.Click("SendButton");
+            Game.SetField(console, "login", true);
+            Game.Do("type CommandField HINT 3");
+            Game.Click("SendButton");
             Assert.Equal(3, TornevelData.NumberOfHints);
-            Assert.EndsWith("3 hints added\n", G.Text("DevOutput"));
-            G.Click("CloseDevButton");
-            Assert.Null(G.Find("DevWindow(Clone)"));
+            Assert.EndsWith("3 hints added\n", Game.Text("DevOutput"));
+            Game.Click("CloseDevButton");
+            Assert.Null(Game.Find("DevWindow(Clone)"));
         });
     }
 
@@ -470,10 +470,10 @@ public class JobTests
     {
         Isolated.Run(() =>
         {
-            G.Start("Game", 9);
+            Game.Start("Game", 9);
             Assert.StartsWith("solver started", Commands.Run("solve"));
-            G.WaitFor(() => G.Logged("Level: 9 Passed"), 20, "the solver");
-            Assert.False(G.Logged("failed"));
+            Game.WaitFor(() => Game.Logged("Level: 9 Passed"), 20, "the solver");
+            Assert.False(Game.Logged("failed"));
         });
     }
 
@@ -482,36 +482,36 @@ public class JobTests
     {
         Isolated.Run(() =>
         {
-            G.Start("PackMenu");
+            Game.Start("PackMenu");
             var particles = Object.Instantiate(GameThemeManager.Theme.particleControllerPrefab).GetComponent<ParticleController>();
             var shapeObject = ShapeGeneration.CreateShapeObject(Vector2.zero, ShapeGeneration.CreateCircle(3));
             var shape = shapeObject.GetComponent<ShapeBehaviour>().shape;
             shapeObject.AddComponent<ShapeTest>();
-            G.Wait(0.05f);
-            Assert.Equal(3 * 8, G.Find<MeshFilter>("LineType 0").mesh.vertexCount);
+            Game.Wait(0.05f);
+            Assert.Equal(3 * 8, Game.Find<MeshFilter>("LineType 0").mesh.vertexCount);
 
             ShapeGroup.GetShapeGroup(ShapeGroup.Id.Default).GetClosestLine(Vector2.up).StartFire();
-            G.Wait(0.1f);
+            Game.Wait(0.1f);
             Assert.True(particles.burningParticleSystem.particleCount > 0);
-            G.WaitFor(() => shapeObject.GetComponent<ShapeBehaviour>() == null, 5, "the burnt shape");
-            Assert.Equal(1, G.Count<Explosion>());
-            G.Wait(0.7f);
+            Game.WaitFor(() => shapeObject.GetComponent<ShapeBehaviour>() == null, 5, "the burnt shape");
+            Assert.Equal(1, Game.Count<Explosion>());
+            Game.Wait(0.7f);
             Assert.Same(shape, shapeObject.GetComponent<ShapeBehaviour>().shape);
 
             var tweened = new GameObject("Tweened").transform;
             particles.StartCoroutine(DalTween.Scale(tweened, 0.5f, 0, 2, 1, () => tweenDone = true));
-            G.Wait(0.25f);
+            Game.Wait(0.25f);
             Assert.Equal(2f, tweened.localScale.x, 1);
-            G.Wait(0.3f);
+            Game.Wait(0.3f);
             Assert.Equal(Vector3.one, tweened.localScale);
             Assert.True(tweenDone);
 
             var sprites = new[] { Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero), Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero) };
             var animated = new GameObject("Animated");
             animated.AddComponent<DalSpriteAnimation>().sprites = sprites;
-            G.Wait(0.15f);
+            Game.Wait(0.15f);
             Assert.Same(sprites[1], animated.GetComponent<SpriteRenderer>().sprite);
-            G.Wait(0.1f);
+            Game.Wait(0.1f);
             Assert.Same(sprites[0], animated.GetComponent<SpriteRenderer>().sprite);
         });
     }

@@ -46,7 +46,7 @@ public class LibraryTests
     {
         Isolated.Run(() =>
         {
-            G.Start("Game", 1);
+            Game.Start("Game", 1);
             var free = new GameObject("FreeHint");
             free.AddComponent<Popup>();
             var freeHint = free.AddComponent<FreeHintPopup>();
@@ -56,14 +56,14 @@ public class LibraryTests
             Assert.Equal(3, TornevelData.NumberOfHints);
 
             var offer = InGameFreeHint();
-            G.Wait(1.05f);
-            Assert.Equal("4", G.Text("Countdown"));
-            G.Click("WatchButton");
-            G.Click("GiveRewardButton");
+            Game.Wait(1.05f);
+            Assert.Equal("4", Game.Text("Countdown"));
+            Game.Click("WatchButton");
+            Game.Click("GiveRewardButton");
             Assert.True(TornevelData.IsHintUnlocked(TornevelData.PackIdJourney, 1));
             Assert.True(InGameFreeHintPopup.userUsedARewardedGift);
             Assert.True(Object.FindObjectOfType<Hint>().Active);
-            G.Wait(0.3f);
+            Game.Wait(0.3f);
             Assert.True(offer == null);
 
             // No rewarded ad ready: an interstitial, and the hint all the same; unwatched, it ends.
@@ -71,11 +71,11 @@ public class LibraryTests
             TornevelData.UnlockHint(TornevelData.PackIdJourney, 1);
             CustomSceneManager.CurrentLevel = 2;
             InGameFreeHint();
-            G.Click("WatchButton");
-            Assert.True(G.Exists("FakeInter(Clone)"));
+            Game.Click("WatchButton");
+            Assert.True(Game.Exists("FakeInter(Clone)"));
             Assert.True(TornevelData.IsHintUnlocked(TornevelData.PackIdJourney, 2));
             offer = InGameFreeHint();
-            G.Wait(5.3f);
+            Game.Wait(5.3f);
             Assert.True(offer == null && free == null);
         });
     }
@@ -85,7 +85,7 @@ public class LibraryTests
     {
         Isolated.Run(() =>
         {
-            G.Start("Game", 1);
+            Game.Start("Game", 1);
             var go = new GameObject("DiamondsPopup");
             var popup = go.AddComponent<DiamondsPopup>();
             popup.levelCompleteContainer = new GameObject("LevelDiamonds");
@@ -98,14 +98,14 @@ public class LibraryTests
             popup.chapterCompletedDiamonds = new[] { Part<Image>(go, "C1").rectTransform, Part<Image>(go, "C2").rectTransform };
             popup.StartCoroutine(Sequence(popup));
 
-            G.WaitFor(() => popup.levelCompletedDiamonds[1].localScale.x > 1.05f, 1.5f, "the level diamonds");
+            Game.WaitFor(() => popup.levelCompletedDiamonds[1].localScale.x > 1.05f, 1.5f, "the level diamonds");
             Assert.True(popup.levelCompleteContainer.activeSelf);
             Assert.False(popup.chapterCompleteContainer.activeSelf);
-            G.WaitFor(() => popup.chapterCompleteContainer.activeSelf, 1, "the chapter diamonds");
+            Game.WaitFor(() => popup.chapterCompleteContainer.activeSelf, 1, "the chapter diamonds");
             Assert.Equal(Vector3.zero, popup.levelCompletedDiamonds[0].localScale);
-            G.WaitFor(() => popup.chapterCompletedDiamonds[1].localScale.x > 1.05f, 1, "the chapter diamonds");
+            Game.WaitFor(() => popup.chapterCompletedDiamonds[1].localScale.x > 1.05f, 1, "the chapter diamonds");
             Assert.False(sequenceDone);
-            G.WaitFor(() => sequenceDone, 1, "the end of the sequence");
+            Game.WaitFor(() => sequenceDone, 1, "the end of the sequence");
         });
     }
 
@@ -114,7 +114,7 @@ public class LibraryTests
     {
         Isolated.Run(() =>
         {
-            G.Start("Game", 1);
+            Game.Start("Game", 1);
             var texture = new Texture2D(64, 64);
             var pixels = new Color[64 * 64];
             for (int y = 20; y < 40; y++)
@@ -132,9 +132,9 @@ public class LibraryTests
             int sprayed = fire.particleCount;
             Assert.True(sprayed > 0);
             burner.StartCoroutine(burner.Burn(0.2f));
-            G.Wait(0.05f);
+            Game.Wait(0.05f);
             Assert.True(image.fillAmount < 1);
-            G.Wait(0.3f);
+            Game.Wait(0.3f);
             Assert.Equal(0, image.fillAmount);
             burner.Reset();
             Assert.Equal(1, image.fillAmount);
@@ -147,22 +147,22 @@ public class LibraryTests
         Isolated.Run(() =>
         {
             TornevelData.UnlockLevel(TornevelData.PackIdJourney, 5);
-            G.Start("Game", 3);
-            var fireSound = G.Find<AudioSource>("FireSound");
+            Game.Start("Game", 3);
+            var fireSound = Game.Find<AudioSource>("FireSound");
             Assert.False(fireSound.isPlaying);
-            G.TapHint(0);
-            G.Wait(0.1f);
+            Game.TapHint(0);
+            Game.Wait(0.1f);
             Assert.True(fireSound.isPlaying);
             // Each explosion plays higher; the effects end themselves after two seconds.
-            G.WaitFor(() => G.Count<ExplotionSoundEffect>() >= 3, 6, "three sound effects");
-            G.Wait(0.05f);
+            Game.WaitFor(() => Game.Count<ExplotionSoundEffect>() >= 3, 6, "three sound effects");
+            Game.Wait(0.05f);
             var pitches = System.Array.ConvertAll(Object.FindObjectsOfType<ExplotionSoundEffect>(), e => e.GetComponent<AudioSource>().pitch);
             Assert.True(pitches.Length > 2 && System.Linq.Enumerable.Max(pitches) > 1.15f);
-            G.WaitFor(() => G.Shapes().Length == 0, 5, "the level to burn");
-            G.Wait(0.6f);
+            Game.WaitFor(() => Game.Shapes().Length == 0, 5, "the level to burn");
+            Game.Wait(0.6f);
             Assert.False(fireSound.isPlaying);
-            G.Wait(2);
-            Assert.Equal(0, G.Count<ExplotionSoundEffect>());
+            Game.Wait(2);
+            Assert.Equal(0, Game.Count<ExplotionSoundEffect>());
 
             TornevelData.SoundOn = false;
             SoundManager.Instance.PlaySuccess();
@@ -173,17 +173,17 @@ public class LibraryTests
 
             TornevelData.VibrationOn = false;
             VibrationManager.Instance.TriggerSuccess();
-            Assert.False(G.Logged("Vibration: success"));
+            Assert.False(Game.Logged("Vibration: success"));
 
             // The level button click outlives the menu for two seconds.
-            G.WaitFor(() => !CustomSceneManager.TransitionFlag, 3, "the next level");
-            G.Do("scene LevelMenu");
-            G.Click("1");
-            var click = G.Find<AudioSource>("LevelButtonSound");
+            Game.WaitFor(() => !CustomSceneManager.TransitionFlag, 3, "the next level");
+            Game.Do("scene LevelMenu");
+            Game.Click("1");
+            var click = Game.Find<AudioSource>("LevelButtonSound");
             Assert.True(click.isPlaying);
-            G.WaitFor(() => G.Scene == "Game", 3, "the Game scene");
+            Game.WaitFor(() => Game.Scene == "Game", 3, "the Game scene");
             Assert.True(click != null);
-            G.Wait(2);
+            Game.Wait(2);
             Assert.True(click == null);
         });
     }
@@ -193,22 +193,22 @@ public class LibraryTests
     {
         Isolated.Run(() =>
         {
-            G.Start();
-            var button = G.Find("DiamondButton").transform;
+            Game.Start();
+            var button = Game.Find("DiamondButton").transform;
             DiamondMenuButton.NotEnoughDiamondsEvent.Fire();
-            G.Wait(0.05f);
+            Game.Wait(0.05f);
             Assert.NotEqual(Quaternion.identity, button.rotation);
-            G.Wait(1);
+            Game.Wait(1);
             Assert.NotEqual(Quaternion.identity, button.rotation);
             TornevelData.NumberOfDiamonds = 5;
-            G.Wait(0.05f);
+            Game.Wait(0.05f);
             Assert.Equal(Quaternion.identity, button.rotation);
 
             DiamondMenuButton.PunchDiamondButton.Fire();
-            G.Wait(0.05f);
+            Game.Wait(0.05f);
             Assert.NotEqual(Vector3.one, button.localScale);
             DiamondMenuButton.PunchDiamondButton.Fire();
-            G.Wait(0.3f);
+            Game.Wait(0.3f);
             Assert.Equal(Vector3.one, button.localScale);
         });
     }

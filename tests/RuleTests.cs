@@ -294,7 +294,7 @@ public class RuleTests
     {
         Isolated.Run(() =>
         {
-            G.Register();
+            Game.Register();
             var levels = CustomSceneManager.LevelList(TornevelData.PackIdJourney);
             Assert.Equal(10, levels.NumberOfLevels);
             var third = levels.GetLevelInfo(3);
@@ -304,7 +304,7 @@ public class RuleTests
             Assert.Same(third.LevelData, levels.GetLevelInfo(3).LevelData);
             Assert.Null(levels.GetLevelInfo(0));
             Assert.Null(levels.GetLevelInfo(11));
-            Assert.True(G.Logged("Index out of bounds! Level Idx10"));
+            Assert.True(Game.Logged("Index out of bounds! Level Idx10"));
             Assert.Equal(0, CustomSceneManager.LevelList(TornevelData.PackIdExpert).NumberOfLevels);
 
             var chapters = CustomSceneManager.ChapterList(TornevelData.PackIdJourney);
@@ -326,7 +326,7 @@ public class RuleTests
     {
         Isolated.Run(() =>
         {
-            G.Register();
+            Game.Register();
             Assert.Equal("I burned level 7! Can you?", Localizer.GetText("SHARE", "7", "8"));
             Assert.Equal("I burned level %s! Can you?", Localizer.GetText("SHARE"));
             Assert.Equal("[W]NO_SUCH_TEXT", Localizer.GetText("NO_SUCH_TEXT"));
@@ -348,7 +348,7 @@ public class RuleTests
     {
         Isolated.Run(() =>
         {
-            G.Register();
+            Game.Register();
             var gifts = ChapterGiftManager.Instance;
             CustomSceneManager.CurrentLevel = 6;
             Assert.Equal(ChapterGift.Type.Theme, gifts.GetNextGift().type);
@@ -369,25 +369,25 @@ public class RuleTests
     {
         Isolated.Run(() =>
         {
-            G.Start("PackMenu");
+            Game.Start("PackMenu");
             var first = VibrationManager.Instance;
             var second = new GameObject("Second").AddComponent<VibrationManager>();
             Assert.Same(first, VibrationManager.Instance);
-            G.Wait(0.05f);
+            Game.Wait(0.05f);
             Assert.True(second == null);
-            Assert.Equal(1, G.Count<VibrationManager>());
+            Assert.Equal(1, Game.Count<VibrationManager>());
 
-            G.Do("scene PackMenu");
+            Game.Do("scene PackMenu");
             Assert.True(first != null);
             Object.Destroy(first.gameObject);
-            G.Wait(0.05f);
+            Game.Wait(0.05f);
             Assert.NotNull(VibrationManager.Instance);
             Assert.NotSame(first, VibrationManager.Instance);
 
             // From Resources, and only when it is there; never made up when it must be in the scene.
             Assert.Equal("SoundManager(Clone)", SoundManager.Instance.name);
             Assert.Null(ParticleController.Instance);
-            Assert.True(G.Logged("no ParticleController in the scene"));
+            Assert.True(Game.Logged("no ParticleController in the scene"));
         });
     }
 }

@@ -9,11 +9,11 @@ using UnityEngine.UI;
 /// Small builders for what the editor would hold in scene and prefab files: objects, UI pieces,
 /// blank art and fields set by name.
 /// </summary>
-public static class B
+public static class Builder
 {
     public static Sprite Art;
 
-    public static GameObject Go(string name, Transform parent = null, params Type[] types)
+    public static GameObject NewObject(string name, Transform parent = null, params Type[] types)
     {
         var go = new GameObject(name, types);
         if (parent != null)
@@ -26,29 +26,29 @@ public static class B
         return go.AddComponent<T>();
     }
 
-    public static GameObject Ui(string name, Transform parent, float x = 0, float y = 0, float w = 200, float h = 100)
+    public static GameObject Element(string name, Transform parent, float x = 0, float y = 0, float w = 200, float h = 100)
     {
-        var go = Go(name, parent, typeof(RectTransform));
+        var go = NewObject(name, parent, typeof(RectTransform));
         var rt = (RectTransform)go.transform;
         rt.sizeDelta = new Vector2(w, h);
         rt.anchoredPosition = new Vector2(x, y);
         return go;
     }
 
-    public static RectTransform Rt(this GameObject go)
+    public static RectTransform GetRectTransform(this GameObject go)
     {
         return (RectTransform)go.transform;
     }
 
     public static Canvas Canvas(string name, Transform parent = null)
     {
-        var go = Ui(name, parent, 0, 0, 1080, 1920);
+        var go = Element(name, parent, 0, 0, 1080, 1920);
         return go.Add<Canvas>();
     }
 
-    public static Image Img(string name, Transform parent, float x = 0, float y = 0, float w = 100, float h = 100)
+    public static Image Image(string name, Transform parent, float x = 0, float y = 0, float w = 100, float h = 100)
     {
-        var image = Ui(name, parent, x, y, w, h).Add<Image>();
+        var image = Element(name, parent, x, y, w, h).Add<Image>();
         image.sprite = Art;
         return image;
     }
@@ -56,30 +56,29 @@ public static class B
     /// <summary>
     /// A Text; with a text id it gets a TextLocalizer that fills it in Start.
     /// </summary>
-    public static Text Txt(string name, Transform parent, string text = "", string textId = null, float x = 0, float y = 0)
+    public static Text Text(string name, Transform parent, string text = "", string textId = null, float x = 0, float y = 0)
     {
-        var t = Ui(name, parent, x, y, 400, 80).Add<Text>();
+        var t = Element(name, parent, x, y, 400, 80).Add<Text>();
         t.text = text;
         if (textId != null)
             t.gameObject.Add<TextLocalizer>().textId = textId;
         return t;
     }
 
-    public static TextMeshProUGUI Tmp(string name, Transform parent, string text = "", string textId = null, float x = 0, float y = 0)
+    public static TextMeshProUGUI TextMesh(string name, Transform parent, string textId = null, float x = 0, float y = 0)
     {
-        var t = Ui(name, parent, x, y, 400, 80).Add<TextMeshProUGUI>();
-        t.text = text;
+        var t = Element(name, parent, x, y, 400, 80).Add<TextMeshProUGUI>();
         if (textId != null)
             t.gameObject.Add<TextMeshUILocalizer>().textId = textId;
         return t;
     }
 
-    public static Button Btn(string name, Transform parent, string textId = null, float x = 0, float y = 0)
+    public static Button Button(string name, Transform parent, string textId = null, float x = 0, float y = 0)
     {
-        var image = Img(name, parent, x, y, 300, 120);
+        var image = Image(name, parent, x, y, 300, 120);
         var button = image.gameObject.Add<Button>();
         if (textId != null)
-            Txt(name + "Label", image.transform, "", textId);
+            Text(name + "Label", image.transform, "", textId);
         return button;
     }
 
@@ -88,7 +87,7 @@ public static class B
     /// </summary>
     public static Button CloseButton(string name, GameObject popup)
     {
-        var button = Btn(name, popup.transform);
+        var button = Button(name, popup.transform);
         button.onClick.AddPersistentListener(popup, "SetActive", "false");
         return button;
     }
@@ -131,9 +130,9 @@ public static class B
         return prefab;
     }
 
-    public static Camera Cam()
+    public static Camera Camera()
     {
-        var go = Go("Main Camera");
+        var go = NewObject("Main Camera");
         go.tag = "MainCamera";
         go.transform.position = new Vector3(0, 0, -10);
         return go.Add<Camera>();
@@ -141,12 +140,12 @@ public static class B
 
     public static EventSystem Events()
     {
-        return Go("EventSystem").Add<EventSystem>();
+        return NewObject("EventSystem").Add<EventSystem>();
     }
 
     public static ShapeBehaviour ShapeObject(string name, Shape shape, Vector2 pos, ShapeGroup.Id group = ShapeGroup.Id.Default, float scale = 1, Transform parent = null)
     {
-        var go = Go(name, parent);
+        var go = NewObject(name, parent);
         go.transform.position = pos;
         go.transform.localScale = new Vector3(scale, scale, 1);
         var sb = go.Add<ShapeBehaviour>();
