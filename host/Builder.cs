@@ -11,6 +11,11 @@ using UnityEngine.UI;
 /// </summary>
 public static class Builder
 {
+    /// <summary>
+    /// The scenes' camera size: one level, 5.5 x 9.777778 world units, fills the 1080 x 1920 screen.
+    /// </summary>
+    public const float LevelViewSize = 4.888889f;
+
     public static Sprite Art;
 
     public static GameObject NewObject(string name, Transform parent = null, params Type[] types)
@@ -135,7 +140,9 @@ public static class Builder
         var go = NewObject("Main Camera");
         go.tag = "MainCamera";
         go.transform.position = new Vector3(0, 0, -10);
-        return go.Add<Camera>();
+        var camera = go.Add<Camera>();
+        camera.orthographicSize = LevelViewSize;
+        return camera;
     }
 
     public static EventSystem Events()

@@ -26,16 +26,28 @@ public static class Commands
         {
             switch (args[0])
             {
-                case "scene": return Scene(args);
-                case "tap": return Tap(F(args[1]), F(args[2]));
-                case "drag": return Drag(F(args[1]), F(args[2]), F(args[3]), F(args[4]), F(args[5]));
-                case "click": return Click(args[1]);
-                case "type": return Type(args[1], line.Trim().Split((char[])null, 3, StringSplitOptions.RemoveEmptyEntries).ElementAtOrDefault(2) ?? "");
-                case "key": return Key(args[1]);
-                case "wait": Simulation.Run(F(args[1])); return "";
-                case "look": return Look();
-                case "solve": return Solve(args.Length > 1 && args[1] == "all");
-                case "quit": Application.Quit(); return "";
+                case "scene":
+                    return Scene(args);
+                case "tap":
+                    return Tap(ParseNumber(args[1]), ParseNumber(args[2]));
+                case "drag":
+                    return Drag(ParseNumber(args[1]), ParseNumber(args[2]), ParseNumber(args[3]), ParseNumber(args[4]), ParseNumber(args[5]));
+                case "click":
+                    return Click(args[1]);
+                case "type":
+                    return Type(args[1], line.Trim().Split((char[])null, 3, StringSplitOptions.RemoveEmptyEntries).ElementAtOrDefault(2) ?? "");
+                case "key":
+                    return Key(args[1]);
+                case "wait":
+                    Simulation.Run(ParseNumber(args[1]));
+                    return "";
+                case "look":
+                    return Look();
+                case "solve":
+                    return Solve(args.Length > 1 && args[1] == "all");
+                case "quit":
+                    Application.Quit();
+                    return "";
             }
         }
         catch (IndexOutOfRangeException)
@@ -49,7 +61,7 @@ public static class Commands
         return "unknown command; " + Help;
     }
 
-    static float F(string s)
+    static float ParseNumber(string s)
     {
         return float.Parse(s, CultureInfo.InvariantCulture);
     }
@@ -152,7 +164,7 @@ public static class Commands
         var sb = new StringBuilder();
         sb.AppendLine("scene " + SceneManager.GetActiveScene().name + ", theme " + GameThemeManager.Theme.name + ", pack " + CustomSceneManager.CurrentPack
             + ", level " + CustomSceneManager.CurrentLevel + ", time " + Time.unscaledTime.ToString("0.00", CultureInfo.InvariantCulture)
-            + (Camera.main != null && Camera.main.orthographicSize != 4.888889f ? ", camera size " + Camera.main.orthographicSize.ToString("0.##", CultureInfo.InvariantCulture) : "")
+            + (Camera.main != null && Camera.main.orthographicSize != Builder.LevelViewSize ? ", camera size " + Camera.main.orthographicSize.ToString("0.##", CultureInfo.InvariantCulture) : "")
             + (Time.timeScale != 1 ? ", timeScale " + Time.timeScale.ToString(CultureInfo.InvariantCulture) : "") + (CustomSceneManager.TransitionFlag ? ", in transition" : ""));
         foreach (var fm in UnityEngine.Object.FindObjectsOfType<FireManager>())
             sb.AppendLine("fires " + fm.groupId + ": " + fm.numberOfFires);

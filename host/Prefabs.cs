@@ -194,11 +194,10 @@ public static class Prefabs
             menu.useHintButton = Builder.Button("UseHintButton", go.transform, "USE_HINT");
             foreach (BuyHintButton.Type type in System.Enum.GetValues(typeof(BuyHintButton.Type)))
             {
-                var button = Builder.Button("BuyHint" + (int)type + "Button", go.transform);
-                var buy = button.gameObject.Add<BuyHintButton>();
+                var buy = Builder.Button("BuyHint" + (int)type + "Button", go.transform).gameObject.Add<BuyHintButton>();
                 buy.type = type;
-                buy.priceTextMesh = Builder.Text("BuyHint" + (int)type + "Price", button.transform);
-                buy.hintsTextMesh = Builder.TextMesh("BuyHint" + (int)type + "Hints", button.transform);
+                buy.priceTextMesh = Builder.Text("BuyHint" + (int)type + "Price", buy.transform);
+                buy.hintsTextMesh = Builder.TextMesh("BuyHint" + (int)type + "Hints", buy.transform);
             }
             Builder.Button("RewardedHintButton", go.transform, "WATCH_AD").gameObject.Add<RewardedHintButton>();
             Builder.CloseButton("CloseHintMenuButton", go);
@@ -211,11 +210,10 @@ public static class Prefabs
             go.Add<Popup>();
             foreach (BuyDiamondsButton.Type type in System.Enum.GetValues(typeof(BuyDiamondsButton.Type)))
             {
-                var button = Builder.Button("BuyDiamonds" + (int)type + "Button", go.transform);
-                var buy = button.gameObject.Add<BuyDiamondsButton>();
+                var buy = Builder.Button("BuyDiamonds" + (int)type + "Button", go.transform).gameObject.Add<BuyDiamondsButton>();
                 buy.type = type;
-                buy.priceText = Builder.Text("BuyDiamonds" + (int)type + "Price", button.transform);
-                buy.diamondsNumberText = Builder.Text("BuyDiamonds" + (int)type + "Number", button.transform);
+                buy.priceText = Builder.Text("BuyDiamonds" + (int)type + "Price", buy.transform);
+                buy.diamondsNumberText = Builder.Text("BuyDiamonds" + (int)type + "Number", buy.transform);
             }
             Builder.CloseButton("CloseDiamondMenuButton", go);
             return go;

@@ -12,7 +12,11 @@ public static class Scenes
     public static void Register()
     {
         SceneManager.Register("MainMenu", MainMenu);
-        SceneManager.Register("PackMenu", () => { Builder.Camera(); Builder.Events(); });
+        SceneManager.Register("PackMenu", () =>
+        {
+            Builder.Camera();
+            Builder.Events();
+        });
         SceneManager.Register("LevelMenu", LevelMenu);
         SceneManager.Register("Game", Game);
         SceneManager.Register("BackgroundPreview", BackgroundPreview);
@@ -37,13 +41,22 @@ public static class Scenes
         return s;
     }
 
-    static void MainMenu()
+    /// <summary>
+    /// How the menu and game scenes start: the camera, the event system and a canvas that slides
+    /// with the transitions.
+    /// </summary>
+    static Canvas SlidingCanvas(string name)
     {
         Builder.Camera();
         Builder.Events();
-        var canvas = Builder.Canvas("MainMenuCanvas");
+        var canvas = Builder.Canvas(name);
         canvas.gameObject.Add<SlideCanvas>();
-        var ct = canvas.transform;
+        return canvas;
+    }
+
+    static void MainMenu()
+    {
+        var ct = SlidingCanvas("MainMenuCanvas").transform;
         var title = Builder.Text("Title", ct, "Burn", null, 0, 600);
 
         var play = Builder.ShapeObject("PlayShape", PlayShape(), new Vector2(0, -1));
@@ -116,11 +129,7 @@ public static class Scenes
 
     static void LevelMenu()
     {
-        Builder.Camera();
-        Builder.Events();
-        var canvas = Builder.Canvas("LevelMenuCanvas");
-        canvas.gameObject.Add<SlideCanvas>();
-        var ct = canvas.transform;
+        var ct = SlidingCanvas("LevelMenuCanvas").transform;
         var menu = Builder.NewObject("LevelMenu").Add<LevelMenu>();
         menu.chapterPrefab = Prefabs.Chapter;
         var view = Builder.Element("ScrollView", ct, 0, 0, 1080, 1600);
@@ -139,15 +148,11 @@ public static class Scenes
 
     static void Game()
     {
-        Builder.Camera();
-        Builder.Events();
+        var canvas = SlidingCanvas("GameUI");
+        canvas.gameObject.Add<GameUI>();
+        var ct = canvas.transform;
         var fm = Builder.NewObject("FireManager").Add<FireManager>();
         Builder.NewObject("Level").Add<Level>().fireManager = fm;
-
-        var canvas = Builder.Canvas("GameUI");
-        canvas.gameObject.Add<GameUI>();
-        canvas.gameObject.Add<SlideCanvas>();
-        var ct = canvas.transform;
 
         var hints = Builder.NewObject("HintManager", ct).Add<HintManager>();
         hints.hintMenuPrefab = Prefabs.HintMenu;

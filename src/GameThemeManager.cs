@@ -46,7 +46,8 @@ public class GameThemeManager : UnitySingleton<GameThemeManager>
             theme = value;
             themeId = value.id;
             TornevelData.ThemeId = value.id;
-            EventThemeChange?.Invoke();
+            if (EventThemeChange != null)
+                EventThemeChange();
         }
     }
 

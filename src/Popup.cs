@@ -37,6 +37,7 @@ public class Popup : MonoBehaviour
         });
 
         Destroy(gameObject);
-        onRemoved?.Invoke();
+        if (onRemoved != null)
+            onRemoved();
     }
 }

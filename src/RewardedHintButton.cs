@@ -37,6 +37,7 @@ public class RewardedHintButton : MonoBehaviour
         // SetupTimer saves the new hint count together with the timer.
         DalTimer.SetupTimer(RewardedTimerKey, DateTime.Now.AddHours(RewardedTimerHours));
         AnalyticsWrapper.SendRewardedEnd("RewardedHintButton");
-        if (RewardedHint != null) RewardedHint();
+        if (RewardedHint != null)
+            RewardedHint();
     }
 }

@@ -270,8 +270,10 @@ public class ShapeBehaviour : MonoBehaviour
         int n = 0;
         foreach (var s in alive)
         {
-            if (s.start.lit) n++;
-            if (s.end.lit) n++;
+            if (s.start.lit)
+                n++;
+            if (s.end.lit)
+                n++;
         }
         return n;
     }

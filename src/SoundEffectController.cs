@@ -14,10 +14,25 @@ public static class SoundEffectController
         ExplotionSoundEffect.ResetExplotionCounter();
     }
 
-    public static void TouchSound(Vector2 pos) { Spawn(pos, false); }
-    public static void ExpStartSound(Vector2 pos) { Spawn(pos, false); }
-    public static void ExpMergeSound(Vector2 pos) { Spawn(pos, false); }
-    public static void ExpEndSound(Vector2 pos) { Spawn(pos, true); }
+    public static void TouchSound(Vector2 pos)
+    {
+        Spawn(pos, false);
+    }
+
+    public static void ExpStartSound(Vector2 pos)
+    {
+        Spawn(pos, false);
+    }
+
+    public static void ExpMergeSound(Vector2 pos)
+    {
+        Spawn(pos, false);
+    }
+
+    public static void ExpEndSound(Vector2 pos)
+    {
+        Spawn(pos, true);
+    }
 
     static void Spawn(Vector2 pos, bool reverse)
     {

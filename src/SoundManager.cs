@@ -20,10 +20,25 @@ public class SoundManager : UnitySingleton<SoundManager>
         audioSource = GetComponent<AudioSource>();
     }
 
-    public void PlayTransitionIn() { Play(transitionInClip, 1); }
-    public void PlayTransitionOut() { Play(transitionOutClip, 1); }
-    public void PlayBurnShort(float pitch) { Play(burnShortClip, pitch); }
-    public void PlaySuccess() { Play(successClip, 1); }
+    public void PlayTransitionIn()
+    {
+        Play(transitionInClip, 1);
+    }
+
+    public void PlayTransitionOut()
+    {
+        Play(transitionOutClip, 1);
+    }
+
+    public void PlayBurnShort(float pitch)
+    {
+        Play(burnShortClip, pitch);
+    }
+
+    public void PlaySuccess()
+    {
+        Play(successClip, 1);
+    }
 
     void Play(AudioClip clip, float pitch)
     {

@@ -7,9 +7,20 @@ using UnityEngine;
 [UnitySingleton(UnitySingletonAttribute.Type.CreateOnNewGameObject)]
 public class VibrationManager : UnitySingleton<VibrationManager>
 {
-    public void TriggerLightImpact() { Vibrate("light impact"); }
-    public void TriggerMediumImpact() { Vibrate("medium impact"); }
-    public void TriggerSuccess() { Vibrate("success"); }
+    public void TriggerLightImpact()
+    {
+        Vibrate("light impact");
+    }
+
+    public void TriggerMediumImpact()
+    {
+        Vibrate("medium impact");
+    }
+
+    public void TriggerSuccess()
+    {
+        Vibrate("success");
+    }
 
     void Vibrate(string kind)
     {

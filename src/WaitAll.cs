@@ -68,7 +68,8 @@ public class WaitAll : CustomYieldInstruction
 
         void End()
         {
-            onEnd?.Invoke();
+            if (onEnd != null)
+                onEnd();
             onEnd = null;
         }
     }

@@ -15,10 +15,25 @@ namespace Pelnelin
         static readonly List<Action> handlers = new List<Action>();
         static readonly List<Func<IEnumerator>> coroutineHandlers = new List<Func<IEnumerator>>();
 
-        public static void Register(Action handler) { handlers.Add(handler); }
-        public static void Unregister(Action handler) { handlers.Remove(handler); }
-        public static void RegisterCoroutine(Func<IEnumerator> handler) { coroutineHandlers.Add(handler); }
-        public static void UnregisterCoroutine(Func<IEnumerator> handler) { coroutineHandlers.Remove(handler); }
+        public static void Register(Action handler)
+        {
+            handlers.Add(handler);
+        }
+
+        public static void Unregister(Action handler)
+        {
+            handlers.Remove(handler);
+        }
+
+        public static void RegisterCoroutine(Func<IEnumerator> handler)
+        {
+            coroutineHandlers.Add(handler);
+        }
+
+        public static void UnregisterCoroutine(Func<IEnumerator> handler)
+        {
+            coroutineHandlers.Remove(handler);
+        }
 
         /// <summary>
         /// Copies of the lists are walked, so handlers may register or unregister while it runs.
@@ -64,10 +79,25 @@ namespace Pelnelin
         static readonly List<Action<A>> handlers = new List<Action<A>>();
         static readonly List<Func<A, IEnumerator>> coroutineHandlers = new List<Func<A, IEnumerator>>();
 
-        public static void Register(Action<A> handler) { handlers.Add(handler); }
-        public static void Unregister(Action<A> handler) { handlers.Remove(handler); }
-        public static void RegisterCoroutine(Func<A, IEnumerator> handler) { coroutineHandlers.Add(handler); }
-        public static void UnregisterCoroutine(Func<A, IEnumerator> handler) { coroutineHandlers.Remove(handler); }
+        public static void Register(Action<A> handler)
+        {
+            handlers.Add(handler);
+        }
+
+        public static void Unregister(Action<A> handler)
+        {
+            handlers.Remove(handler);
+        }
+
+        public static void RegisterCoroutine(Func<A, IEnumerator> handler)
+        {
+            coroutineHandlers.Add(handler);
+        }
+
+        public static void UnregisterCoroutine(Func<A, IEnumerator> handler)
+        {
+            coroutineHandlers.Remove(handler);
+        }
 
         public static WaitAll Fire(A arg)
         {

@@ -20,20 +20,31 @@ namespace DG.Tweening
 
         internal void Advance(float dt)
         {
-            if (!started) { started = true; startup(); }
+            if (!started)
+            {
+                started = true;
+                startup();
+            }
             elapsed += dt;
-            if (elapsed >= duration) Finish();
-            else apply(DOTween.Evaluate(ease, elapsed / duration));
+            if (elapsed >= duration)
+                Finish();
+            else
+                apply(DOTween.Evaluate(ease, elapsed / duration));
         }
 
         // Sets the end value, then OnComplete, as DOTween's auto-kill does.
         internal void Finish()
         {
-            if (!started) { started = true; startup(); }
+            if (!started)
+            {
+                started = true;
+                startup();
+            }
             apply(DOTween.Evaluate(ease, 1f));
             active = false;
             DOTween.tweens.Remove(this);
-            onComplete?.Invoke();
+            if (onComplete != null)
+                onComplete();
         }
     }
 
@@ -43,17 +54,32 @@ namespace DG.Tweening
     {
         internal static readonly List<Tween> tweens = new List<Tween>();
 
-        static DOTween() { Simulation.OnFrame += Update; }
+        static DOTween()
+        {
+            Simulation.OnFrame += Update;
+        }
 
         static void Update()
         {
             foreach (var t in tweens.ToArray())
             {
-                if (!t.active) continue;
+                if (!t.active)
+                    continue;
                 // Like DOTween's safe mode: a tween whose target was destroyed dies quietly.
-                if (t.target == null) { t.active = false; tweens.Remove(t); continue; }
-                try { t.Advance(Time.deltaTime); }
-                catch (Exception e) { Debug.LogException(e); }
+                if (t.target == null)
+                {
+                    t.active = false;
+                    tweens.Remove(t);
+                    continue;
+                }
+                try
+                {
+                    t.Advance(Time.deltaTime);
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
             }
         }
 
@@ -69,30 +95,57 @@ namespace DG.Tweening
             const float s = 1.70158f;
             switch (ease)
             {
-                case Ease.Linear: return t;
-                case Ease.OutBack: t -= 1f; return t * t * ((s + 1f) * t + s) + 1f;
-                default: return -t * (t - 2f); // OutQuad, DOTween's default
+                case Ease.Linear:
+                    return t;
+                case Ease.OutBack:
+                    t -= 1f;
+                    return t * t * ((s + 1f) * t + s) + 1f;
+                default:
+                    return -t * (t - 2f); // OutQuad, DOTween's default
             }
         }
     }
 
     public static class TweenSettingsExtensions
     {
-        public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease; return t; }
-        public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
+        public static T SetEase<T>(this T t, Ease ease) where T : Tween
+        {
+            t.ease = ease;
+            return t;
+        }
+
+        public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
+        {
+            t.onComplete = action;
+            return t;
+        }
     }
 
     public static class TweenExtensions
     {
-        public static bool IsActive(this Tween t) { return t != null && t.active; }
-        public static bool IsPlaying(this Tween t) { return t != null && t.active; }
+        public static bool IsActive(this Tween t)
+        {
+            return t != null && t.active;
+        }
+
+        public static bool IsPlaying(this Tween t)
+        {
+            return t != null && t.active;
+        }
         // Jumps to the end value and kills the tween.
-        public static void Complete(this Tween t) { if (t != null && t.active) t.Finish(); }
+        public static void Complete(this Tween t)
+        {
+            if (t != null && t.active)
+                t.Finish();
+        }
     }
 
     public static class ShortcutExtensions
     {
-        public static Tweener DOScale(this Transform target, float endValue, float duration) { return target.DOScale(Vector3.one * endValue, duration); }
+        public static Tweener DOScale(this Transform target, float endValue, float duration)
+        {
+            return target.DOScale(Vector3.one * endValue, duration);
+        }
 
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
         {
@@ -132,7 +185,8 @@ namespace DG.Tweening
                 float f = Mathf.Clamp01(p) * n;
                 int k = Math.Min((int)f, n - 1);
                 var v = start + Vector2.Lerp(points[k], points[k + 1], f - k);
-                if (snapping) v = new Vector2(Mathf.Round(v.x), Mathf.Round(v.y));
+                if (snapping)
+                    v = new Vector2(Mathf.Round(v.x), Mathf.Round(v.y));
                 target.anchoredPosition = v;
             });
             t.ease = Ease.Linear;

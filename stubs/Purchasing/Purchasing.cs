@@ -37,10 +37,22 @@ namespace UnityEngine.Purchasing
     // Store-specific identifiers, filled by collection initializers: { { id, storeName }, ... }.
     public class IDs : IEnumerable<KeyValuePair<string, string>>
     {
-        readonly Dictionary<string, string> ids = new Dictionary<string, string>();
-        public void Add(string id, params string[] stores) { foreach (var s in stores) ids[s] = id; }
-        public IEnumerator<KeyValuePair<string, string>> GetEnumerator() { return ids.GetEnumerator(); }
-        IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
+        readonly Dictionary<string, string> identifiers = new Dictionary<string, string>();
+        public void Add(string id, params string[] stores)
+        {
+            foreach (var s in stores)
+                identifiers[s] = id;
+        }
+
+        public IEnumerator<KeyValuePair<string, string>> GetEnumerator()
+        {
+            return identifiers.GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
     }
 
     public class ProductDefinition
@@ -48,7 +60,12 @@ namespace UnityEngine.Purchasing
         public string id { get; }
         public string storeSpecificId { get; }
         internal ProductType type;
-        internal ProductDefinition(string id, string storeSpecificId, ProductType type) { this.id = id; this.storeSpecificId = storeSpecificId; this.type = type; }
+        internal ProductDefinition(string id, string storeSpecificId, ProductType type)
+        {
+            this.id = id;
+            this.storeSpecificId = storeSpecificId;
+            this.type = type;
+        }
     }
 
     public class ProductMetadata
@@ -58,7 +75,9 @@ namespace UnityEngine.Purchasing
         public decimal localizedPrice { get; }
         public ProductMetadata(string priceString, string title, string description, string currencyCode, decimal localizedPrice)
         {
-            localizedPriceString = priceString; isoCurrencyCode = currencyCode; this.localizedPrice = localizedPrice;
+            localizedPriceString = priceString;
+            isoCurrencyCode = currencyCode;
+            this.localizedPrice = localizedPrice;
         }
     }
 
@@ -69,20 +88,34 @@ namespace UnityEngine.Purchasing
         public bool availableToPurchase => true;
         public string receipt { get; internal set; }
         public bool hasReceipt { get { return !string.IsNullOrEmpty(receipt); } }
-        internal Product(ProductDefinition definition, ProductMetadata metadata) { this.definition = definition; this.metadata = metadata; }
+        internal Product(ProductDefinition definition, ProductMetadata metadata)
+        {
+            this.definition = definition;
+            this.metadata = metadata;
+        }
     }
 
     public class ProductCollection
     {
         public Product[] all { get; }
-        internal ProductCollection(Product[] all) { this.all = all; }
-        public Product WithID(string id) { return all.FirstOrDefault(p => p.definition.id == id); }
+        internal ProductCollection(Product[] all)
+        {
+            this.all = all;
+        }
+
+        public Product WithID(string id)
+        {
+            return all.FirstOrDefault(p => p.definition.id == id);
+        }
     }
 
     public class PurchaseEventArgs
     {
         public Product purchasedProduct { get; }
-        internal PurchaseEventArgs(Product product) { purchasedProduct = product; }
+        internal PurchaseEventArgs(Product product)
+        {
+            purchasedProduct = product;
+        }
     }
 
     public interface IPurchasingModule { }
@@ -93,7 +126,10 @@ namespace UnityEngine.Purchasing
         internal static bool pays;
         internal static string receiptOverride;
 
-        public static StandardPurchasingModule Instance() { return instance ?? (instance = new StandardPurchasingModule()); }
+        public static StandardPurchasingModule Instance()
+        {
+            return instance ?? (instance = new StandardPurchasingModule());
+        }
 
         // The stand-in's own test-only call: the next purchase (only that one) is paid. Its receipt is
         // the store's JSON, or receiptOverride as given (e.g. one the validator can't read).
@@ -108,14 +144,18 @@ namespace UnityEngine.Purchasing
     {
         internal readonly List<ProductDefinition> products = new List<ProductDefinition>();
         ConfigurationBuilder() { }
-        public static ConfigurationBuilder Instance(IPurchasingModule module) { return new ConfigurationBuilder(); }
+        public static ConfigurationBuilder Instance(IPurchasingModule module)
+        {
+            return new ConfigurationBuilder();
+        }
 
         // The stand-in store is a GooglePlay one.
         public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
         {
             string storeId = id;
             foreach (var kv in storeIDs)
-                if (kv.Key == GooglePlay.Name) storeId = kv.Value;
+                if (kv.Key == GooglePlay.Name)
+                    storeId = kv.Value;
             products.Add(new ProductDefinition(id, storeId, type));
             return this;
         }
@@ -126,14 +166,24 @@ namespace UnityEngine.Purchasing
         // Answers queued for the frame after the call, as the real store answers asynchronously.
         static readonly List<KeyValuePair<int, Action>> pending = new List<KeyValuePair<int, Action>>();
 
-        static UnityPurchasing() { Simulation.OnFrame += Update; }
+        static UnityPurchasing()
+        {
+            Simulation.OnFrame += Update;
+        }
 
         static void Update()
         {
             foreach (var a in pending.Where(a => a.Key < Simulation.frame).ToArray())
             {
                 pending.Remove(a);
-                try { a.Value(); } catch (Exception e) { Debug.LogException(e); }
+                try
+                {
+                    a.Value();
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
             }
         }
 
@@ -142,7 +192,8 @@ namespace UnityEngine.Purchasing
             // A listener destroyed meanwhile (e.g. by a test reset) gets nothing.
             pending.Add(new KeyValuePair<int, Action>(Simulation.frame, () =>
             {
-                if (listener is Object o && o == null) return;
+                if (listener is Object o && o == null)
+                    return;
                 answer();
             }));
         }
@@ -163,7 +214,11 @@ namespace UnityEngine.Purchasing
         readonly IStoreListener listener;
         public ProductCollection products { get; }
 
-        public FakeStore(IStoreListener listener, ProductCollection products) { this.listener = listener; this.products = products; }
+        public FakeStore(IStoreListener listener, ProductCollection products)
+        {
+            this.listener = listener;
+            this.products = products;
+        }
 
         public void InitiatePurchase(Product product)
         {
@@ -199,6 +254,9 @@ namespace UnityEngine.Purchasing
         public T GetExtension<T>() where T : IStoreExtension { return (T)(object)this; }
 
         // Nothing was bought in earlier sessions of this store, so the restore finds nothing.
-        public void RestoreTransactions(Action<bool> callback) { UnityPurchasing.Later(listener, () => callback(true)); }
+        public void RestoreTransactions(Action<bool> callback)
+        {
+            UnityPurchasing.Later(listener, () => callback(true));
+        }
     }
 }

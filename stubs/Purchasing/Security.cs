@@ -24,14 +24,30 @@ namespace UnityEngine.Purchasing.Security
     }
 
     // The real key data is hidden data of the game and stays out: these hold none.
-    public static class GooglePlayTangle { public static byte[] Data() { return new byte[0]; } }
-    public static class AppleTangle { public static byte[] Data() { return new byte[0]; } }
+    public static class GooglePlayTangle
+    {
+        public static byte[] Data()
+        {
+            return new byte[0];
+        }
+    }
+
+    public static class AppleTangle
+    {
+        public static byte[] Data()
+        {
+            return new byte[0];
+        }
+    }
 
     public class CrossPlatformValidator
     {
         readonly string appId;
 
-        public CrossPlatformValidator(byte[] googlePublicKey, byte[] appleRootCert, string appBundleId) { appId = appBundleId; }
+        public CrossPlatformValidator(byte[] googlePublicKey, byte[] appleRootCert, string appBundleId)
+        {
+            appId = appBundleId;
+        }
 
         // Reads the stand-in store's receipt: {"Store":"fake","TransactionID":..,"Payload":"{productId, packageName, purchaseTime}"}.
         // Anything else, or a receipt for another app, throws an IAPSecurityException.
@@ -43,7 +59,8 @@ namespace UnityEngine.Purchasing.Security
             {
                 var receipt = JObject.Parse(unityIAPReceipt);
                 var payload = JObject.Parse((string)receipt["Payload"]);
-                if ((string)receipt["Store"] != "fake") throw new Exception("store not supported: " + receipt["Store"]);
+                if ((string)receipt["Store"] != "fake")
+                    throw new Exception("store not supported: " + receipt["Store"]);
                 result = new StoreReceipt
                 {
                     productID = (string)payload["productId"],

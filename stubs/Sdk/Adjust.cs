@@ -12,9 +12,21 @@ namespace com.adjust.sdk
         internal string currency;
         internal readonly List<string> callbackParameters = new List<string>();
 
-        public AdjustEvent(string eventToken) { this.eventToken = eventToken; }
-        public void setRevenue(double amount, string currency) { revenue = amount; this.currency = currency; }
-        public void addCallbackParameter(string key, string value) { callbackParameters.Add(key + "=" + value); }
+        public AdjustEvent(string eventToken)
+        {
+            this.eventToken = eventToken;
+        }
+
+        public void setRevenue(double amount, string currency)
+        {
+            revenue = amount;
+            this.currency = currency;
+        }
+
+        public void addCallbackParameter(string key, string value)
+        {
+            callbackParameters.Add(key + "=" + value);
+        }
     }
 
     public static class Adjust

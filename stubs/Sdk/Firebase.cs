@@ -11,7 +11,10 @@ namespace Firebase
 
     public sealed class FirebaseApp
     {
-        public static DependencyTask CheckAndFixDependenciesAsync() { return DependencyTask.Done(); }
+        public static DependencyTask CheckAndFixDependenciesAsync()
+        {
+            return DependencyTask.Done();
+        }
     }
 
     // A task already completed with Available. Its ContinueWith runs the continuation at once on the
@@ -29,8 +32,14 @@ namespace Firebase
 
         public new Task ContinueWith(Action<Task<DependencyStatus>> continuationAction)
         {
-            try { continuationAction(this); }
-            catch (Exception e) { return Task.FromException(e); }
+            try
+            {
+                continuationAction(this);
+            }
+            catch (Exception e)
+            {
+                return Task.FromException(e);
+            }
             return Task.CompletedTask;
         }
     }
@@ -42,10 +51,28 @@ namespace Firebase.Analytics
     {
         internal readonly string name;
         internal readonly object value;
-        public Parameter(string parameterName, string parameterValue) { name = parameterName; value = parameterValue; }
-        public Parameter(string parameterName, long parameterValue) { name = parameterName; value = parameterValue; }
-        public Parameter(string parameterName, double parameterValue) { name = parameterName; value = parameterValue; }
-        public override string ToString() { return name + "=" + System.Convert.ToString(value, CultureInfo.InvariantCulture); }
+        public Parameter(string parameterName, string parameterValue)
+        {
+            name = parameterName;
+            value = parameterValue;
+        }
+
+        public Parameter(string parameterName, long parameterValue)
+        {
+            name = parameterName;
+            value = parameterValue;
+        }
+
+        public Parameter(string parameterName, double parameterValue)
+        {
+            name = parameterName;
+            value = parameterValue;
+        }
+
+        public override string ToString()
+        {
+            return name + "=" + System.Convert.ToString(value, CultureInfo.InvariantCulture);
+        }
     }
 
     public static class FirebaseAnalytics

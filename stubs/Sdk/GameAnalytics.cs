@@ -12,7 +12,8 @@ namespace GameAnalyticsSDK
         static void Log(string kind, params object[] fields)
         {
             var parts = new string[fields.Length];
-            for (int i = 0; i < fields.Length; i++) parts[i] = System.Convert.ToString(fields[i], CultureInfo.InvariantCulture);
+            for (int i = 0; i < fields.Length; i++)
+                parts[i] = System.Convert.ToString(fields[i], CultureInfo.InvariantCulture);
             Debug.Log("GameAnalytics " + kind + ": " + string.Join(" ", parts));
         }
 
@@ -26,12 +27,19 @@ namespace GameAnalyticsSDK
             Log("resource", flowType, currency, amount, itemType, itemId);
         }
 
-        public static void NewProgressionEvent(GAProgressionStatus progressionStatus, string progression01) { Log("progression", progressionStatus, progression01); }
+        public static void NewProgressionEvent(GAProgressionStatus progressionStatus, string progression01)
+        {
+            Log("progression", progressionStatus, progression01);
+        }
+
         public static void NewProgressionEvent(GAProgressionStatus progressionStatus, string progression01, string progression02)
         {
             Log("progression", progressionStatus, progression01, progression02);
         }
 
-        public static void NewDesignEvent(string eventName, float eventValue) { Log("design", eventName, eventValue); }
+        public static void NewDesignEvent(string eventName, float eventValue)
+        {
+            Log("design", eventName, eventValue);
+        }
     }
 }

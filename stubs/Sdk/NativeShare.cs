@@ -5,8 +5,17 @@ public class NativeShare
 {
     string text = string.Empty, title = string.Empty;
 
-    public NativeShare SetText(string text) { this.text = text; return this; }
-    public NativeShare SetTitle(string title) { this.title = title; return this; }
+    public NativeShare SetText(string text)
+    {
+        this.text = text;
+        return this;
+    }
+
+    public NativeShare SetTitle(string title)
+    {
+        this.title = title;
+        return this;
+    }
 
     public void Share()
     {

@@ -6,7 +6,10 @@ namespace UnityEngine.EventSystems
 {
     public abstract class UIBehaviour : MonoBehaviour
     {
-        public virtual bool IsActive() { return this != null && gameObject.activeInHierarchy && enabled; }
+        public virtual bool IsActive()
+        {
+            return this != null && gameObject.activeInHierarchy && enabled;
+        }
     }
 
     public class EventSystem : UIBehaviour
@@ -17,16 +20,27 @@ namespace UnityEngine.EventSystems
 
         public static EventSystem current => systems.Count > 0 ? systems[0] : null;
 
-        void OnEnable() { systems.Add(this); }
-        void OnDisable() { systems.Remove(this); }
+        void OnEnable()
+        {
+            systems.Add(this);
+        }
 
-        public bool IsPointerOverGameObject(int pointerId = -1) { return Simulation.frame == pointerOverFrame; }
+        void OnDisable()
+        {
+            systems.Remove(this);
+        }
+
+        public bool IsPointerOverGameObject(int pointerId = -1)
+        {
+            return Simulation.frame == pointerOverFrame;
+        }
 
         // The stand-in's own click, as a pointer press and release on the button: only an active, enabled
         // and interactable button takes it. The pointer then counts as over UI during the next Step().
         public static bool SimulateClick(Button button)
         {
-            if (!button.IsActive() || !button.interactable) return false;
+            if (!button.IsActive() || !button.interactable)
+                return false;
             pointerOverFrame = Simulation.frame + 1;
             button.onClick.Invoke();
             return true;

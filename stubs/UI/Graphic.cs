@@ -17,7 +17,8 @@ namespace UnityEngine.UI
                 for (var t = transform; t != null; t = t.parent)
                 {
                     var c = t.GetComponent<Canvas>();
-                    if (c != null) return c;
+                    if (c != null)
+                        return c;
                 }
                 return null;
             }

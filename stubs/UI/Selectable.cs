@@ -40,7 +40,8 @@ namespace UnityEngine.UI
             get
             {
                 float hidden = content.rect.height - ((RectTransform)transform).rect.height;
-                if (hidden <= 0) return content.anchoredPosition.y > 0 ? 0f : 1f;
+                if (hidden <= 0)
+                    return content.anchoredPosition.y > 0 ? 0f : 1f;
                 return 1f - content.anchoredPosition.y / hidden;
             }
             set

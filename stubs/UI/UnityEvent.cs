@@ -30,19 +30,24 @@ namespace UnityEngine.Events
             persistentCalls.Add(new PersistentCall { target = target, methodName = methodName, argument = argument });
         }
 
-        public void AddListener(UnityAction call) { Calls.Add(call); }
+        public void AddListener(UnityAction call)
+        {
+            Calls.Add(call);
+        }
 
         // Persistent listeners first, each whose target still exists (like Unity, whatever its enabled state).
         public void Invoke()
         {
             foreach (var call in persistentCalls.ToArray())
             {
-                if (call.target == null) continue;
+                if (call.target == null)
+                    continue;
                 var method = call.target.GetType().GetMethods().First(m => m.Name == call.methodName && m.GetParameters().Length == (call.argument == null ? 0 : 1));
                 method.Invoke(call.target, call.argument == null ? null
                     : new[] { Convert.ChangeType(call.argument, method.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) });
             }
-            foreach (var call in Calls.ToArray()) call();
+            foreach (var call in Calls.ToArray())
+                call();
         }
     }
 }

@@ -34,6 +34,7 @@ namespace UnityEngine
                 return p;
             }
         }
+
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
         public static bool isMobilePlatform => false;
         public static string identifier => "com.example.game";
@@ -48,14 +49,25 @@ namespace UnityEngine
         // Sends OnApplicationQuit to the live scripts; the host ends the run when it sees quitRequested.
         public static void Quit()
         {
-            if (quitRequested) return;
+            if (quitRequested)
+                return;
             quitRequested = true;
             Debug.Log("Application.Quit");
             Simulation.QuitMessage();
         }
 
-        internal static void Raise(string condition, string stackTrace, LogType type) => logMessageReceived?.Invoke(condition, stackTrace, type);
-        internal static void Clear() { logMessageReceived = null; quitRequested = false; lastOpenedUrl = null; }
+        internal static void Raise(string condition, string stackTrace, LogType type)
+        {
+            if (logMessageReceived != null)
+                logMessageReceived(condition, stackTrace, type);
+        }
+
+        internal static void Clear()
+        {
+            logMessageReceived = null;
+            quitRequested = false;
+            lastOpenedUrl = null;
+        }
     }
 
     public static class Debug
@@ -65,12 +77,31 @@ namespace UnityEngine
             Console.WriteLine(type == LogType.Log ? message : "[" + type + "] " + message);
             Application.Raise(message, stackTrace, type);
         }
-        static string Text(object message) => message == null ? "Null" : message.ToString();
 
-        public static void Log(object message, Object context = null) => Write(LogType.Log, Text(message));
-        public static void LogWarning(object message, Object context = null) => Write(LogType.Warning, Text(message));
-        public static void LogError(object message, Object context = null) => Write(LogType.Error, Text(message));
-        internal static void LogException(Exception e, Object context = null) => Write(LogType.Exception, e.GetType().Name + ": " + e.Message, e.StackTrace ?? "");
+        static string Text(object message)
+        {
+            return message == null ? "Null" : message.ToString();
+        }
+
+        public static void Log(object message, Object context = null)
+        {
+            Write(LogType.Log, Text(message));
+        }
+
+        public static void LogWarning(object message, Object context = null)
+        {
+            Write(LogType.Warning, Text(message));
+        }
+
+        public static void LogError(object message, Object context = null)
+        {
+            Write(LogType.Error, Text(message));
+        }
+
+        internal static void LogException(Exception e, Object context = null)
+        {
+            Write(LogType.Exception, e.GetType().Name + ": " + e.Message, e.StackTrace ?? "");
+        }
     }
 
     public static class Screen

@@ -10,7 +10,10 @@ namespace UnityEngine
     public sealed class RequireComponent : Attribute
     {
         public Type m_Type0;
-        public RequireComponent(Type t0) { m_Type0 = t0; }
+        public RequireComponent(Type t0)
+        {
+            m_Type0 = t0;
+        }
     }
 
     [AttributeUsage(AttributeTargets.Class, Inherited = true)] public sealed class DisallowMultipleComponent : Attribute { }

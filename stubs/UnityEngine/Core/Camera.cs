@@ -4,14 +4,15 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public float orthographicSize = 4.888889f;
+        public float orthographicSize = 5f;
 
         public static Camera main
         {
             get
             {
                 foreach (var c in Simulation.components)
-                    if (c is Camera cam && !c.destroyed && cam.enabledRaw && c.go.activeInHierarchy && c.go.tag == "MainCamera") return cam;
+                    if (c is Camera cam && !c.destroyed && cam.enabledRaw && c.owner.activeInHierarchy && c.owner.tag == "MainCamera")
+                        return cam;
                 return null;
             }
         }
@@ -23,8 +24,17 @@ namespace UnityEngine
             var local = new Vector3((v.x - 0.5f) * 2 * orthographicSize * aspect, (v.y - 0.5f) * 2 * orthographicSize, v.z);
             return transform.position + transform.rotation * local;
         }
-        public Vector3 ScreenToViewportPoint(Vector3 p) => new Vector3(p.x / Screen.width, p.y / Screen.height, p.z);
-        public Vector3 ScreenToWorldPoint(Vector3 p) => ViewportToWorldPoint(ScreenToViewportPoint(p));
+
+        public Vector3 ScreenToViewportPoint(Vector3 p)
+        {
+            return new Vector3(p.x / Screen.width, p.y / Screen.height, p.z);
+        }
+
+        public Vector3 ScreenToWorldPoint(Vector3 p)
+        {
+            return ViewportToWorldPoint(ScreenToViewportPoint(p));
+        }
+
         public Vector3 WorldToScreenPoint(Vector3 w)
         {
             var local = Quaternion.Inverse(transform.rotation) * (w - transform.position);

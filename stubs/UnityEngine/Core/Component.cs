@@ -7,16 +7,33 @@ namespace UnityEngine
 {
     public class Component : Object
     {
-        internal GameObject go;
+        internal GameObject owner;
         internal bool awoken, onEnabled, started;
 
-        public GameObject gameObject => go;
-        public Transform transform => go?.transform;
-        public override string name { get => go != null ? go.name : base.name; set { if (go != null) go.name = value; else base.name = value; } }
+        public GameObject gameObject => owner;
+        public Transform transform => owner?.transform;
+        public override string name
+        {
+            get => owner != null ? owner.name : base.name;
+            set
+            {
+                if (owner != null)
+                    owner.name = value;
+                else
+                    base.name = value;
+            }
+        }
         internal virtual bool EnabledForLifecycle => true;
 
-        public T GetComponent<T>() => go.GetComponent<T>();
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
+        public T GetComponent<T>()
+        {
+            return owner.GetComponent<T>();
+        }
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        {
+            return owner.GetComponentsInChildren<T>(includeInactive);
+        }
     }
 
     public class Behaviour : Component
@@ -29,22 +46,28 @@ namespace UnityEngine
             get => enabledRaw;
             set
             {
-                if (enabledRaw == value) return;
+                if (enabledRaw == value)
+                    return;
                 enabledRaw = value;
-                if (go == null || isAsset || go.held || !go.activeInHierarchy) return;
-                if (value) Simulation.ActivateComponent(this);
-                else Simulation.Disable(this);
+                if (owner == null || isAsset || owner.held || !owner.activeInHierarchy)
+                    return;
+                if (value)
+                    Simulation.ActivateComponent(this);
+                else
+                    Simulation.Disable(this);
             }
         }
-        public bool isActiveAndEnabled => enabledRaw && go != null && go.activeInHierarchy;
+
+        public bool isActiveAndEnabled => enabledRaw && owner != null && owner.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine)
         {
-            if (routine == null) throw new NullReferenceException("routine is null");
-            if (destroyed || isAsset || !go.activeInHierarchy)
+            if (routine == null)
+                throw new NullReferenceException("routine is null");
+            if (destroyed || isAsset || !owner.activeInHierarchy)
             {
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
                 return null;
@@ -54,13 +77,15 @@ namespace UnityEngine
 
         public void StopCoroutine(Coroutine routine)
         {
-            if (routine != null && routine.owner == this) routine.Stop();
+            if (routine != null && routine.owner == this)
+                routine.Stop();
         }
 
         internal void StopAllCoroutines()
         {
             foreach (var c in Simulation.coroutines.ToArray())
-                if (c.owner == this) c.Stop();
+                if (c.owner == this)
+                    c.Stop();
         }
     }
 
@@ -73,11 +98,15 @@ namespace UnityEngine
             return so;
         }
 
-        internal static ScriptableObject Construct(Type type) => (ScriptableObject)Activator.CreateInstance(type, true);
+        internal static ScriptableObject Construct(Type type)
+        {
+            return (ScriptableObject)Activator.CreateInstance(type, true);
+        }
 
         internal void Created()
         {
-            if (isAsset) return;
+            if (isAsset)
+                return;
             Simulation.Call(this, "Awake");
             Simulation.Call(this, "OnEnable");
         }

@@ -7,7 +7,15 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     public class YieldInstruction { }
-    public sealed class WaitForSeconds : YieldInstruction { internal readonly float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
+    public sealed class WaitForSeconds : YieldInstruction
+    {
+        internal readonly float seconds;
+
+        public WaitForSeconds(float seconds)
+        {
+            this.seconds = seconds;
+        }
+    }
     public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     // Like Unity's, an IEnumerator: a yielded one runs as a nested routine, polled once a frame.
@@ -15,7 +23,11 @@ namespace UnityEngine
     {
         public abstract bool keepWaiting { get; }
         public object Current => null;
-        public bool MoveNext() => keepWaiting;
+        public bool MoveNext()
+        {
+            return keepWaiting;
+        }
+
         public virtual void Reset() { }
     }
 
@@ -23,14 +35,20 @@ namespace UnityEngine
     {
         readonly float waitTime;
         double until = -1;
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
+        public WaitForSecondsRealtime(float time)
+        {
+            waitTime = time;
+        }
+
         public override bool keepWaiting
         {
             get
             {
-                if (until < 0) until = Time.unscaledTimeD + waitTime;
+                if (until < 0)
+                    until = Time.unscaledTimeD + waitTime;
                 bool wait = Time.unscaledTimeD < until - 1e-6;
-                if (!wait) until = -1;
+                if (!wait)
+                    until = -1;
                 return wait;
             }
         }
@@ -62,24 +80,32 @@ namespace UnityEngine
 
         internal void Stop()
         {
-            if (done) return;
+            if (done)
+                return;
             done = true;
             wait = Wait.None;
             Simulation.coroutines.Remove(this);
-            foreach (var w in waiters.ToArray()) if (!w.done && w.waitingOn == this) w.Advance();
+            foreach (var w in waiters.ToArray())
+                if (!w.done && w.waitingOn == this)
+                    w.Advance();
             waiters.Clear();
         }
 
         // Whether this waiting coroutine may resume now, in the given phase.
         internal bool Due(Wait phase)
         {
-            if (done || wait != phase) return false;
+            if (done || wait != phase)
+                return false;
             switch (phase)
             {
-                case Wait.Frame: return stamp < Simulation.frame;
-                case Wait.Seconds: return stamp < Simulation.frame && Time.timeAsDouble >= until - 1e-6;
-                case Wait.Fixed: return stamp < Simulation.fixedStep;
-                default: return true;
+                case Wait.Frame:
+                    return stamp < Simulation.frame;
+                case Wait.Seconds:
+                    return stamp < Simulation.frame && Time.timeAsDouble >= until - 1e-6;
+                case Wait.Fixed:
+                    return stamp < Simulation.fixedStep;
+                default:
+                    return true;
             }
         }
 
@@ -91,24 +117,51 @@ namespace UnityEngine
             {
                 var top = stack.Peek();
                 bool more;
-                try { more = top.MoveNext(); }
-                catch (Exception e) { Debug.LogException(e); Stop(); return; }
-                if (done) return;
+                try
+                {
+                    more = top.MoveNext();
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                    Stop();
+                    return;
+                }
+                if (done)
+                    return;
                 if (!more)
                 {
                     stack.Pop();
-                    if (stack.Count == 0) { Stop(); return; }
+                    if (stack.Count == 0)
+                    {
+                        Stop();
+                        return;
+                    }
                     continue;
                 }
                 var y = top.Current;
                 stamp = Simulation.frame;
                 switch (y)
                 {
-                    case WaitForSeconds w: wait = Wait.Seconds; until = Time.timeAsDouble + w.seconds; return;
-                    case WaitForFixedUpdate _: wait = Wait.Fixed; stamp = Simulation.fixedStep; return;
-                    case Coroutine co when !co.done: wait = Wait.Routine; waitingOn = co; co.waiters.Add(this); return;
-                    case IEnumerator e: stack.Push(e); continue;
-                    default: wait = Wait.Frame; return;
+                    case WaitForSeconds w:
+                        wait = Wait.Seconds;
+                        until = Time.timeAsDouble + w.seconds;
+                        return;
+                    case WaitForFixedUpdate _:
+                        wait = Wait.Fixed;
+                        stamp = Simulation.fixedStep;
+                        return;
+                    case Coroutine co when !co.done:
+                        wait = Wait.Routine;
+                        waitingOn = co;
+                        co.waiters.Add(this);
+                        return;
+                    case IEnumerator e:
+                        stack.Push(e);
+                        continue;
+                    default:
+                        wait = Wait.Frame;
+                        return;
                 }
             }
         }

@@ -28,40 +28,76 @@ namespace UnityEngine
         static readonly Gyroscope gyroscope = new Gyroscope();
 
         public static Vector3 mousePosition { get; private set; }
-        public static bool GetMouseButtonDown(int button) => down[button];
-        public static bool GetMouseButtonUp(int button) => up[button];
-        public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
+        public static bool GetMouseButtonDown(int button)
+        {
+            return down[button];
+        }
+
+        public static bool GetMouseButtonUp(int button)
+        {
+            return up[button];
+        }
+
+        public static bool GetKeyDown(KeyCode key)
+        {
+            return keysDown.Contains(key);
+        }
+
         public static int touchCount => 0;
-        public static Touch GetTouch(int index) => throw new System.ArgumentException("Index out of bounds.");
+        public static Touch GetTouch(int index)
+        {
+            throw new System.ArgumentException("Index out of bounds.");
+        }
+
         public static Gyroscope gyro => gyroscope;
 
         // ---- host side ----
-        public static void SimulateMousePosition(Vector3 screenPos) => mousePosition = screenPos;
+        public static void SimulateMousePosition(Vector3 screenPos)
+        {
+            mousePosition = screenPos;
+        }
+
         public static void SimulateMouseButton(int button, bool isDown)
         {
-            if (held[button] == isDown) return;
+            if (held[button] == isDown)
+                return;
             held[button] = isDown;
-            if (isDown) nextDown[button] = true; else nextUp[button] = true;
+            if (isDown)
+                nextDown[button] = true;
+            else
+                nextUp[button] = true;
         }
-        public static void SimulateKeyDown(KeyCode key) => nextKeys.Add(key);
+
+        public static void SimulateKeyDown(KeyCode key)
+        {
+            nextKeys.Add(key);
+        }
 
         internal static void BeginFrame()
         {
-            for (int i = 0; i < 3; i++) { down[i] = nextDown[i]; up[i] = nextUp[i]; nextDown[i] = nextUp[i] = false; }
+            for (int i = 0; i < 3; i++)
+            {
+                down[i] = nextDown[i];
+                up[i] = nextUp[i];
+                nextDown[i] = nextUp[i] = false;
+            }
             keysDown.UnionWith(nextKeys);
             nextKeys.Clear();
         }
 
         internal static void EndFrame()
         {
-            for (int i = 0; i < 3; i++) down[i] = up[i] = false;
+            for (int i = 0; i < 3; i++)
+                down[i] = up[i] = false;
             keysDown.Clear();
         }
 
         internal static void Clear()
         {
-            for (int i = 0; i < 3; i++) held[i] = down[i] = up[i] = nextDown[i] = nextUp[i] = false;
-            keysDown.Clear(); nextKeys.Clear();
+            for (int i = 0; i < 3; i++)
+                held[i] = down[i] = up[i] = nextDown[i] = nextUp[i] = false;
+            keysDown.Clear();
+            nextKeys.Clear();
             mousePosition = Vector3.zero;
             gyroscope.enabled = false;
         }
@@ -69,6 +105,9 @@ namespace UnityEngine
 
     public static class Handheld
     {
-        public static void Vibrate() => Debug.Log("Vibrate");
+        public static void Vibrate()
+        {
+            Debug.Log("Vibrate");
+        }
     }
 }

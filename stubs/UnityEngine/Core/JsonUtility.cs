@@ -38,11 +38,20 @@ namespace UnityEngine
             ReferenceLoopHandling = ReferenceLoopHandling.Ignore,
         };
 
-        public static string ToJson(object obj) => JsonConvert.SerializeObject(obj, settings);
-        public static T FromJson<T>(string json) => JsonConvert.DeserializeObject<T>(json, settings);
+        public static string ToJson(object obj)
+        {
+            return JsonConvert.SerializeObject(obj, settings);
+        }
+
+        public static T FromJson<T>(string json)
+        {
+            return JsonConvert.DeserializeObject<T>(json, settings);
+        }
+
         public static void FromJsonOverwrite(string json, object objectToOverwrite)
         {
-            if (!string.IsNullOrEmpty(json)) JsonConvert.PopulateObject(json, objectToOverwrite, settings);
+            if (!string.IsNullOrEmpty(json))
+                JsonConvert.PopulateObject(json, objectToOverwrite, settings);
         }
     }
 }

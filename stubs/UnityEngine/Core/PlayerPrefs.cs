@@ -18,16 +18,33 @@ namespace UnityEngine
             get
             {
                 var path = FilePath;
-                if (values != null && loadedFrom == path) return values;
+                if (values != null && loadedFrom == path)
+                    return values;
                 loadedFrom = path;
                 return values = File.Exists(path) ? JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(path)) : new Dictionary<string, string>();
             }
         }
 
-        public static void SetString(string key, string value) { Values[key] = value ?? ""; Save(); }
-        public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out var v) ? v : defaultValue;
-        public static void Save() => File.WriteAllText(FilePath, JsonConvert.SerializeObject(Values, Formatting.Indented));
+        public static void SetString(string key, string value)
+        {
+            Values[key] = value ?? "";
+            Save();
+        }
 
-        internal static void Drop() { values = null; loadedFrom = null; }
+        public static string GetString(string key, string defaultValue = "")
+        {
+            return Values.TryGetValue(key, out var v) ? v : defaultValue;
+        }
+
+        public static void Save()
+        {
+            File.WriteAllText(FilePath, JsonConvert.SerializeObject(Values, Formatting.Indented));
+        }
+
+        internal static void Drop()
+        {
+            values = null;
+            loadedFrom = null;
+        }
     }
 }

@@ -8,7 +8,11 @@ namespace UnityEngine
 {
     public class TextAsset : Object
     {
-        public TextAsset(string text) { this.text = text; }
+        public TextAsset(string text)
+        {
+            this.text = text;
+        }
+
         public string text { get; }
     }
 
@@ -17,15 +21,20 @@ namespace UnityEngine
         static readonly Dictionary<string, Object> registry = new Dictionary<string, Object>();
         static readonly string dataFolder = Path.Combine(AppContext.BaseDirectory, "Resources");
 
-        public static void Register(string path, Object asset) => registry[path] = asset;
+        public static void Register(string path, Object asset)
+        {
+            registry[path] = asset;
+        }
 
         public static Object Load(string path)
         {
-            if (registry.TryGetValue(path, out var obj)) return obj;
+            if (registry.TryGetValue(path, out var obj))
+                return obj;
             foreach (var ext in new[] { ".json", ".csv" })
             {
                 var file = Path.Combine(dataFolder, path + ext);
-                if (!File.Exists(file)) continue;
+                if (!File.Exists(file))
+                    continue;
                 var asset = Simulation.Asset(() => new TextAsset(File.ReadAllText(file)));
                 asset.name = Path.GetFileName(path);
                 return registry[path] = asset;
@@ -33,8 +42,14 @@ namespace UnityEngine
             return null;
         }
 
-        public static T Load<T>(string path) where T : Object => Load(path) as T;
+        public static T Load<T>(string path) where T : Object
+        {
+            return Load(path) as T;
+        }
 
-        internal static void Clear() => registry.Clear();
+        internal static void Clear()
+        {
+            registry.Clear();
+        }
     }
 }

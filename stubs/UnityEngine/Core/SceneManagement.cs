@@ -9,7 +9,11 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         readonly string sceneName;
-        internal Scene(string name) { sceneName = name; }
+        internal Scene(string name)
+        {
+            sceneName = name;
+        }
+
         public string name => sceneName;
     }
 
@@ -25,7 +29,10 @@ namespace UnityEngine.SceneManagement
             scenes.Add((name, build));
         }
 
-        public static Scene GetActiveScene() => active;
+        public static Scene GetActiveScene()
+        {
+            return active;
+        }
 
         public static void LoadScene(string sceneName)
         {
@@ -39,11 +46,13 @@ namespace UnityEngine.SceneManagement
 
         internal static void LoadPending()
         {
-            if (pending == null) return;
+            if (pending == null)
+                return;
             var name = pending;
             pending = null;
             foreach (var g in Simulation.gameObjects.ToArray())
-                if (!g.destroyed && g.transform.parent == null && !g.dontDestroyOnLoad) Object.DestroyNow(g);
+                if (!g.destroyed && g.transform.parent == null && !g.dontDestroyOnLoad)
+                    Object.DestroyNow(g);
             int index = scenes.FindIndex(s => s.name == name);
             active = new Scene(name);
             Simulation.Build(scenes[index].build);

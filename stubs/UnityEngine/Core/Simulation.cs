@@ -26,14 +26,21 @@ namespace UnityEngine
         public static T Asset<T>(Func<T> build)
         {
             assetDepth++;
-            try { return build(); }
-            finally { assetDepth--; }
+            try
+            {
+                return build();
+            }
+            finally
+            {
+                assetDepth--;
+            }
         }
 
         public static void Run(float seconds)
         {
             int n = (int)Math.Ceiling(seconds / FrameTime - 1e-4);
-            for (int i = 0; i < n; i++) Step();
+            for (int i = 0; i < n; i++)
+                Step();
         }
 
         public static void Step()
@@ -46,7 +53,11 @@ namespace UnityEngine
             Input.BeginFrame();
 
             foreach (var c in components.ToArray())
-                if (c.onEnabled && !c.started && !c.destroyed) { c.started = true; Call(c, "Start"); }
+                if (c.onEnabled && !c.started && !c.destroyed)
+                {
+                    c.started = true;
+                    Call(c, "Start");
+                }
 
             while (Time.fixedTimeD + Time.fixedDeltaTime <= Time.timeD + 1e-6)
             {
@@ -58,19 +69,32 @@ namespace UnityEngine
                     Broadcast("FixedUpdate");
                     Resume(Coroutine.Wait.Fixed);
                 }
-                finally { Time.inFixed = false; }
+                finally
+                {
+                    Time.inFixed = false;
+                }
             }
             Broadcast("Update");
             Resume(Coroutine.Wait.Frame);
             Resume(Coroutine.Wait.Seconds);
-            try { OnFrame?.Invoke(); } catch (Exception e) { Debug.LogException(e); }
+            try
+            {
+                if (OnFrame != null)
+                    OnFrame();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+            }
             Broadcast("LateUpdate");
             for (int guard = 0; guard < 100; guard++)
             {
                 var due = pendingDestroys.Where(p => p.at <= Time.timeD + 1e-6).ToList();
-                if (due.Count == 0) break;
+                if (due.Count == 0)
+                    break;
                 pendingDestroys.RemoveAll(p => p.at <= Time.timeD + 1e-6);
-                foreach (var p in due) Object.DestroyNow(p.obj);
+                foreach (var p in due)
+                    Object.DestroyNow(p.obj);
             }
             Input.EndFrame();
         }
@@ -78,12 +102,15 @@ namespace UnityEngine
         static void Broadcast(string message)
         {
             foreach (var c in components.ToArray())
-                if (c.onEnabled && c.started && !c.destroyed) Call(c, message);
+                if (c.onEnabled && c.started && !c.destroyed)
+                    Call(c, message);
         }
 
         static void Resume(Coroutine.Wait phase)
         {
-            foreach (var c in coroutines.ToArray()) if (c.Due(phase)) c.Advance();
+            foreach (var c in coroutines.ToArray())
+                if (c.Due(phase))
+                    c.Advance();
         }
 
         public static void Reset()
@@ -92,47 +119,82 @@ namespace UnityEngine
             {
                 var roots = gameObjects.Where(g => !g.destroyed && g.transform.parent == null).ToList();
                 var rest = tracked.Where(o => !o.destroyed).ToList();
-                if (roots.Count == 0 && rest.Count == 0) break;
-                foreach (var g in roots) Object.DestroyNow(g);
-                foreach (var o in rest) Object.DestroyNow(o is GameObject g ? g.transform.root.gameObject : o);
+                if (roots.Count == 0 && rest.Count == 0)
+                    break;
+                foreach (var g in roots)
+                    Object.DestroyNow(g);
+                foreach (var o in rest)
+                    Object.DestroyNow(o is GameObject g ? g.transform.root.gameObject : o);
             }
-            foreach (var c in coroutines.ToArray()) c.Stop();
-            gameObjects.Clear(); components.Clear(); pendingDestroys.Clear(); tracked.Clear(); heldObjects.Clear();
+            foreach (var c in coroutines.ToArray())
+                c.Stop();
+            gameObjects.Clear();
+            components.Clear();
+            pendingDestroys.Clear();
+            tracked.Clear();
+            heldObjects.Clear();
             frame = fixedStep = assetDepth = buildDepth = 0;
-            SceneManager.Clear(); Resources.Clear(); Time.Clear(); Input.Clear(); PlayerPrefs.Drop(); Application.Clear();
+            SceneManager.Clear();
+            Resources.Clear();
+            Time.Clear();
+            Input.Clear();
+            PlayerPrefs.Drop();
+            Application.Clear();
         }
 
         // ---- creation, activation ----
         internal static void Created(GameObject go)
         {
-            if (go.isAsset) return;
+            if (go.isAsset)
+                return;
             gameObjects.Add(go);
-            if (buildDepth > 0) { go.held = true; heldObjects.Add(go); }
+            if (buildDepth > 0)
+            {
+                go.held = true;
+                heldObjects.Add(go);
+            }
         }
 
         internal static void Build(Action build)
         {
             buildDepth++;
-            try { build(); }
-            catch (Exception e) { Debug.LogException(e); }
-            finally { buildDepth--; }
+            try
+            {
+                build();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+            }
+            finally
+            {
+                buildDepth--;
+            }
             var held = heldObjects.ToList();
             heldObjects.Clear();
-            foreach (var g in held) g.held = false;
-            foreach (var g in held) ActivateComponents(g);
+            foreach (var g in held)
+                g.held = false;
+            foreach (var g in held)
+                ActivateComponents(g);
         }
 
         internal static void ActivateComponents(GameObject go)
         {
-            foreach (var c in go.components.ToArray()) ActivateComponent(c);
+            foreach (var c in go.components.ToArray())
+                ActivateComponent(c);
         }
 
         // Awake if not yet, then OnEnable if enabled, when its object is active in the hierarchy.
         internal static void ActivateComponent(Component c)
         {
-            var go = c.go;
-            if (c.destroyed || c.isAsset || go.held || !go.activeInHierarchy || c is Transform) return;
-            if (!c.awoken) { c.awoken = true; Call(c, "Awake"); }
+            var go = c.owner;
+            if (c.destroyed || c.isAsset || go.held || !go.activeInHierarchy || c is Transform)
+                return;
+            if (!c.awoken)
+            {
+                c.awoken = true;
+                Call(c, "Awake");
+            }
             if (!c.destroyed && !c.onEnabled && c.EnabledForLifecycle && go.activeInHierarchy)
             {
                 c.onEnabled = true;
@@ -142,7 +204,11 @@ namespace UnityEngine
 
         internal static void Disable(Component c)
         {
-            if (c.onEnabled) { c.onEnabled = false; Call(c, "OnDisable"); }
+            if (c.onEnabled)
+            {
+                c.onEnabled = false;
+                Call(c, "OnDisable");
+            }
         }
 
         internal static void Deactivate(GameObject go)
@@ -150,24 +216,35 @@ namespace UnityEngine
             foreach (var c in go.components.ToArray())
             {
                 Disable(c);
-                if (c is MonoBehaviour mb) mb.StopAllCoroutines();
+                if (c is MonoBehaviour mb)
+                    mb.StopAllCoroutines();
             }
         }
 
         // The subtree of go changed its activeInHierarchy: run the lifecycle on the objects whose state changed.
         internal static void ActiveChanged(GameObject go, bool nowActive)
         {
-            if (go.isAsset) return;
-            if (nowActive) ActivateComponents(go); else Deactivate(go);
+            if (go.isAsset)
+                return;
+            if (nowActive)
+                ActivateComponents(go);
+            else
+                Deactivate(go);
             foreach (var ch in go.transform.children.ToArray())
-                if (ch.gameObject.activeSelfRaw) ActiveChanged(ch.gameObject, nowActive);
+                if (ch.gameObject.activeSelfRaw)
+                    ActiveChanged(ch.gameObject, nowActive);
         }
 
-        internal static IEnumerable<Object> FindLive(Type type) => components.Where(c => !c.destroyed && type.IsInstanceOfType(c) && c.go.activeInHierarchy).ToList();
+        internal static IEnumerable<Object> FindLive(Type type)
+        {
+            return components.Where(c => !c.destroyed && type.IsInstanceOfType(c) && c.owner.activeInHierarchy).ToList();
+        }
 
         internal static void QuitMessage()
         {
-            foreach (var c in components.ToArray()) if (c.awoken && !c.destroyed) Call(c, "OnApplicationQuit");
+            foreach (var c in components.ToArray())
+                if (c.awoken && !c.destroyed)
+                    Call(c, "OnApplicationQuit");
         }
 
         // ---- messages by reflection ----
@@ -175,7 +252,8 @@ namespace UnityEngine
 
         static MethodInfo Find(Type type, string name)
         {
-            if (methods.TryGetValue((type, name), out var m)) return m;
+            if (methods.TryGetValue((type, name), out var m))
+                return m;
             for (var t = type; t != null && m == null; t = t.BaseType)
                 m = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
             return methods[(type, name)] = m;
@@ -184,11 +262,20 @@ namespace UnityEngine
         internal static void Call(Object target, string name)
         {
             var m = Find(target.GetType(), name);
-            if (m == null) return;
+            if (m == null)
+                return;
             object result;
-            try { result = m.Invoke(target, null); }
-            catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); return; }
-            if (result is IEnumerator routine && target is MonoBehaviour mb && mb.gameObject.activeInHierarchy) mb.StartCoroutine(routine);
+            try
+            {
+                result = m.Invoke(target, null);
+            }
+            catch (TargetInvocationException e)
+            {
+                Debug.LogException(e.InnerException ?? e);
+                return;
+            }
+            if (result is IEnumerator routine && target is MonoBehaviour mb && mb.gameObject.activeInHierarchy)
+                mb.StartCoroutine(routine);
         }
     }
 

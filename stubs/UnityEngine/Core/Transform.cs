@@ -23,13 +23,26 @@ namespace UnityEngine
 
         // ---- hierarchy ----
         public Transform parent { get => parentRaw; set => SetParent(value, true); }
-        internal Transform root { get { var t = this; while (t.parentRaw != null) t = t.parentRaw; return t; } }
+        internal Transform root
+        {
+            get
+            {
+                var t = this;
+                while (t.parentRaw != null)
+                    t = t.parentRaw;
+                return t;
+            }
+        }
         public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
+        public Transform GetChild(int index)
+        {
+            return children[index];
+        }
 
         public void SetParent(Transform p, bool worldPositionStays)
         {
-            if (p == parentRaw) return;
+            if (p == parentRaw)
+                return;
             bool was = gameObject.activeInHierarchy;
             Vector3 pos = position, scale = lossyScale;
             Quaternion rot = rotation;
@@ -39,11 +52,16 @@ namespace UnityEngine
                 position = pos;
                 rotation = rot;
                 var ps = p != null ? p.lossyScale : Vector3.one;
-                localScl = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
+                localScl = new Vector3(Divide(scale.x, ps.x), Divide(scale.y, ps.y), Divide(scale.z, ps.z));
             }
-            if (was != gameObject.activeInHierarchy) Simulation.ActiveChanged(gameObject, !was);
+            if (was != gameObject.activeInHierarchy)
+                Simulation.ActiveChanged(gameObject, !was);
         }
-        static float Div(float a, float b) => b == 0 ? a : a / b;
+
+        static float Divide(float a, float b)
+        {
+            return b == 0 ? a : a / b;
+        }
 
         internal void SetParentRaw(Transform p)
         {
@@ -62,11 +80,13 @@ namespace UnityEngine
             get => parentRaw == null ? localPos : parentRaw.TransformPoint(localPos);
             set => localPos = parentRaw == null ? value : parentRaw.InverseTransformPoint(value);
         }
+
         public Quaternion rotation
         {
             get => parentRaw == null ? localRot : parentRaw.rotation * localRot;
             set => localRot = parentRaw == null ? value : Quaternion.Inverse(parentRaw.rotation) * value;
         }
+
         public Vector3 eulerAngles => rotation.eulerAngles;
         Vector3 lossyScale => parentRaw == null ? localScl : Vector3.Scale(parentRaw.lossyScale, localScl);
 
@@ -78,10 +98,18 @@ namespace UnityEngine
                 return parentRaw == null ? m : parentRaw.localToWorldMatrix * m;
             }
         }
+
         public Matrix4x4 worldToLocalMatrix => localToWorldMatrix.inverse;
 
-        public Vector3 TransformPoint(Vector3 p) => localToWorldMatrix.MultiplyPoint3x4(p);
-        Vector3 InverseTransformPoint(Vector3 p) => worldToLocalMatrix.MultiplyPoint3x4(p);
+        public Vector3 TransformPoint(Vector3 p)
+        {
+            return localToWorldMatrix.MultiplyPoint3x4(p);
+        }
+
+        Vector3 InverseTransformPoint(Vector3 p)
+        {
+            return worldToLocalMatrix.MultiplyPoint3x4(p);
+        }
     }
 
     public class RectTransform : Transform
@@ -91,7 +119,8 @@ namespace UnityEngine
         internal override void CopyLocal(Transform src)
         {
             base.CopyLocal(src);
-            if (src is RectTransform r) sizeDelta = r.sizeDelta;
+            if (src is RectTransform r)
+                sizeDelta = r.sizeDelta;
         }
 
         // Plain: anchors and pivot at the centre, so the anchored position is the local position's xy and the
@@ -101,6 +130,7 @@ namespace UnityEngine
             get => new Vector2(localPosition.x, localPosition.y);
             set => localPosition = new Vector3(value.x, value.y, localPosition.z);
         }
+
         public Rect rect => new Rect(-sizeDelta.x / 2, -sizeDelta.y / 2, sizeDelta.x, sizeDelta.y);
 
         public void GetWorldCorners(Vector3[] corners)

@@ -8,39 +8,56 @@ namespace UnityEngine
         int samples, frequency;
         public float length => (float)samples / frequency;
 
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
-            new AudioClip { name = name, samples = lengthSamples, frequency = frequency };
+        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
+        {
+            return new AudioClip { name = name, samples = lengthSamples, frequency = frequency };
+        }
     }
 
     public class AudioSource : Behaviour
     {
-        float vol = 1f;
+        float volumeLevel = 1f;
         double playEnd = double.NegativeInfinity, oneShotEnd = double.NegativeInfinity;
         bool playing;
         public AudioClip clip { get; set; }
-        public float volume { get => vol; set => vol = Mathf.Clamp01(value); }
+        public float volume { get => volumeLevel; set => volumeLevel = Mathf.Clamp01(value); }
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
 
         static double Now => Time.unscaledTime;
-        double EndOf(AudioClip c) => Math.Abs(pitch) < 1e-6f ? double.PositiveInfinity : Now + c.length / Math.Abs(pitch);
+        double EndOf(AudioClip c)
+        {
+            return Math.Abs(pitch) < 1e-6f ? double.PositiveInfinity : Now + c.length / Math.Abs(pitch);
+        }
 
         public bool isPlaying => playing && (loop || Now < playEnd) || Now < oneShotEnd;
 
         public void Play()
         {
-            if (!isActiveAndEnabled) { Debug.LogWarning("Can not play a disabled audio source"); return; }
+            if (!isActiveAndEnabled)
+            {
+                Debug.LogWarning("Can not play a disabled audio source");
+                return;
+            }
             playing = true;
             playEnd = EndOf(clip);
         }
 
         public void PlayOneShot(AudioClip c)
         {
-            if (!isActiveAndEnabled) { Debug.LogWarning("Can not play a disabled audio source"); return; }
+            if (!isActiveAndEnabled)
+            {
+                Debug.LogWarning("Can not play a disabled audio source");
+                return;
+            }
             oneShotEnd = Math.Max(oneShotEnd, EndOf(c));
         }
 
-        public void Stop() { playing = false; oneShotEnd = double.NegativeInfinity; }
+        public void Stop()
+        {
+            playing = false;
+            oneShotEnd = double.NegativeInfinity;
+        }
     }
 
     // Nothing is drawn: the gizmo calls have no effect.
@@ -54,7 +71,10 @@ namespace UnityEngine
     public static class Graphics
     {
         // No renderer: a blit only makes the destination the active target, as Unity leaves it.
-        public static void Blit(Texture source, RenderTexture dest, Material mat, int pass) => RenderTexture.active = dest;
+        public static void Blit(Texture source, RenderTexture dest, Material mat, int pass)
+        {
+            RenderTexture.active = dest;
+        }
     }
 
     public static class ScreenCapture
@@ -64,7 +84,7 @@ namespace UnityEngine
         {
             string path = System.IO.Path.Combine(Application.persistentDataPath, filename);
             using var f = System.IO.File.Create(path);
-            Png.Write(f, Screen.width, Screen.height);
+            PngWriter.Write(f, Screen.width, Screen.height);
         }
     }
 }

@@ -11,7 +11,7 @@ namespace UnityEngine
     public class Mesh : Object
     {
         Vector3[] verts = new Vector3[0];
-        Vector2[] uv0 = new Vector2[0];
+        Vector2[] textureCoordinates = new Vector2[0];
         int[] tris = new int[0];
 
         public int vertexCount => verts.Length;
@@ -22,33 +22,45 @@ namespace UnityEngine
             set
             {
                 foreach (int i in tris)
-                    if (i >= value.Length) { Debug.LogError("Mesh.vertices is too small. The supplied vertex array has less vertices than are referenced by the triangles array."); return; }
+                    if (i >= value.Length)
+                    {
+                        Debug.LogError("Mesh.vertices is too small. The supplied vertex array has less vertices than are referenced by the triangles array.");
+                        return;
+                    }
                 verts = (Vector3[])value.Clone();
             }
         }
+
         public int[] triangles
         {
             get => (int[])tris.Clone();
             set
             {
                 foreach (int i in value)
-                    if (i < 0 || i >= verts.Length) { Debug.LogError($"Failed setting triangles. Some indices are referencing out of bounds vertices. IndexCount: {value.Length}, VertexCount: {verts.Length}"); return; }
+                    if (i < 0 || i >= verts.Length)
+                    {
+                        Debug.LogError($"Failed setting triangles. Some indices are referencing out of bounds vertices. IndexCount: {value.Length}, VertexCount: {verts.Length}");
+                        return;
+                    }
                 tris = (int[])value.Clone();
             }
         }
-        public Vector2[] uv { get => (Vector2[])uv0.Clone(); set => uv0 = (Vector2[])value.Clone(); }
+
+        public Vector2[] uv { get => (Vector2[])textureCoordinates.Clone(); set => textureCoordinates = (Vector2[])value.Clone(); }
 
         public void Clear()
         {
-            verts = new Vector3[0]; uv0 = new Vector2[0]; tris = new int[0];
+            verts = new Vector3[0];
+            textureCoordinates = new Vector2[0];
+            tris = new int[0];
         }
     }
 
     public class MeshFilter : Component
     {
-        Mesh own;
-        // Like Unity: the first read of .mesh gives this filter its own mesh.
-        public Mesh mesh => own ??= new Mesh();
+        Mesh ownMesh;
+        // Like Unity: the first read of .mesh gives this filter its ownMesh mesh.
+        public Mesh mesh => ownMesh ??= new Mesh();
     }
 
     public class Renderer : Component
