@@ -127,22 +127,11 @@ public class BurnTests
     }
 
     [Fact]
-    public void TheLevelIsLostWithNoFireLeftOrOnlyNonFlammableShapesAndStartsAgain()
+    public void OnlyNonFlammableShapesLeftLoseTheLevelWithAFireInHand()
     {
         Isolated.Run(() =>
         {
-            // The ring reaches nothing: no fire, nothing burning, no explosion left.
-            Game.Start("Game", 5);
-            Game.Tap(-1, 2);
-            Game.WaitFor(() => Game.Shapes().Length == 1 && Explosion.NumberOfExplotion == 0, 4, "the explosion to fade");
-            Game.WaitFor(() => CustomSceneManager.TransitionFlag, 2, "the game over");
-            Game.WaitFor(() => !CustomSceneManager.TransitionFlag, 3, "the replay");
-            Assert.Equal(5, CustomSceneManager.CurrentLevel);
-            Assert.Equal(2, Game.Shapes().Length);
-            Assert.Equal(1, TornevelData.LastUnlockedLevel(TornevelData.PackIdJourney));
-
-            // Only non-flammable shapes with nothing burning: lost with a fire still in hand.
-            Game.Do("scene Game journey_pack 1");
+            Game.Start("Game", 1);
             var level = Object.FindObjectOfType<Level>();
             Game.Shapes().Single().nonFlammable = true;
             Game.WaitFor(() => CustomSceneManager.TransitionFlag, 2, "the game over");

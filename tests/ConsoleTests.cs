@@ -9,8 +9,6 @@ using Object = UnityEngine.Object;
 /// </summary>
 public class ConsoleTests
 {
-    static int rewardedAnswers;
-
     static void OpenLoggedIn()
     {
         var window = Object.Instantiate(Resources.Load("DevWindow") as GameObject).GetComponent<DevWindow>();
@@ -43,13 +41,12 @@ public class ConsoleTests
             Assert.Equal("language code set to: tr\n", Send("language TR"));
             Assert.Equal("tr", TornevelData.LanguageCode);
             Assert.Equal("missing hint Number\n", Send("hint many"));
-            Assert.Equal("4 hints added\n", Send("hint 4"));
-            Assert.Contains("\"number_of_hints\"", Send("data"));
+            Assert.Contains("\"journey_pack_last_level\"", Send("data"));
 
             // Saved as it went; reset clears it all.
-            Assert.Contains("number_of_hints", System.IO.File.ReadAllText(DalDataManager.FilePath));
+            Assert.Contains("journey_pack_last_level", System.IO.File.ReadAllText(DalDataManager.FilePath));
             Assert.Equal("reset data\n", Send("reset"));
-            Assert.Equal(0, TornevelData.NumberOfHints);
+            Assert.False(TornevelData.IsHintUnlocked(TornevelData.PackIdJourney, 10));
             Assert.Equal(1, TornevelData.LastUnlockedLevel(TornevelData.PackIdJourney));
 
             var help = Send("help");

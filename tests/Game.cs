@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -145,12 +145,12 @@ public static class Game
     }
 
     /// <summary>
-    /// Firebase events are dropped until its dependency check has answered.
+    /// What the store gave IAPManager for a product: its price and currency.
     /// </summary>
-    public static void WaitForFirebase()
+    public static ProductMetadata Product(string product)
     {
-        var firebase = Pelnelin.UnitySingleton<FirebaseSDKManager>.Instance;
-        Assert.True(SpinWait.SpinUntil(() => (bool)GetField(firebase, "firebaseReady"), 5000));
+        var store = (IStoreController)GetField(IAPManager.Instance, "storeController");
+        return store.products.WithID(product).metadata;
     }
 
     /// <summary>

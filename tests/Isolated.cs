@@ -31,7 +31,8 @@ public static class Isolated
     /// </summary>
     public static void Run(Action body, string dataPath = null)
     {
-        dataPath ??= Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+        if (dataPath == null)
+            dataPath = Game.NewDataPath();
         Directory.CreateDirectory(dataPath);
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
         var context = new Context();

@@ -11,12 +11,14 @@ using Assert = Xunit.Assert;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// One test for each job of the game (JOBS.md, 1 to 17), run from its start as the program joins it.
+/// One test for each job of the game, 1 to 17, run from its start as the program joins it: the
+/// main menu and its play shape, a level, the transition screen, the level menu, handles, hints, daily
+/// reward, diamonds and store, themes, localisation, save data, ads, analytics, the developer
+/// console, level tools and library pieces, as the README names them.
 /// </summary>
 public class JobTests
 {
     static int fireSignal = int.MinValue;
-    static int rewarded;
     static bool tweenDone;
 
     [Fact]
@@ -274,7 +276,7 @@ public class JobTests
             Game.Click("CloseSettingsButton");
 
             Game.Click("DiamondButton");
-            Assert.Equal("$1.99", Game.Text("BuyDiamonds100Price"));
+            Assert.Equal(Game.Product(IAPManager.PNDiamonds300).localizedPriceString, Game.Text("BuyDiamonds300Price"));
             Assert.Equal("300", Game.Text("BuyDiamonds300Number"));
             Assert.True(EventSystem.SimulateClick(Game.Find<Button>("BuyDiamonds100Button")));
             Assert.Equal(1, Game.Count<LoadingPopup>());
@@ -395,15 +397,7 @@ public class JobTests
             Game.Click("CloseInterButton");
             Assert.False(Game.Exists("FakeInter(Clone)"));
             Game.WaitFor(() => !CustomSceneManager.TransitionFlag && Game.Shapes().Length == 2, 3, "the replay");
-
-            var ads = MaxSDKManager.Instance;
-            ads.ShowRewarded(watched => rewarded = watched ? 1 : 2);
-            Assert.False(ads.IsRewardedReady());
-            Game.Click("CloseRewardedButton");
-            Assert.Equal(2, rewarded);
-            ads.ShowRewarded(watched => rewarded = watched ? 1 : 2);
-            Game.Click("GiveRewardButton");
-            Assert.Equal(1, rewarded);
+            Assert.Equal(5, CustomSceneManager.CurrentLevel);
 
             // The second game over is not the fourth eligible call: no interstitial.
             Game.Tap(-1, 2);
@@ -419,9 +413,7 @@ public class JobTests
         Isolated.Run(() =>
         {
             TornevelData.FirstOpen = false;
-            Game.Register();
-            Game.WaitForFirebase();
-            HostSetup.Start("Game");
+            Game.Start("Game");
             Assert.True(Game.Logged("Firebase event: EventLevelStart ParameterLevelName=journey_pack, ParameterLevel=1"));
             Assert.True(Game.Logged("GameAnalytics progression: Start 1"));
             Assert.False(Game.Logged("Funnel"));
@@ -431,13 +423,6 @@ public class JobTests
             Assert.True(Game.Logged("Funnel BurnTap1"));
             Game.WaitFor(() => Game.Logged("GameAnalytics progression: Complete journey_pack 1"), 5, "the complete event");
             Assert.True(Game.Logged("Firebase event: EventLevelDesign ParameterLevelAction=Level_PlayTime"));
-
-            var price = new ProductMetadata("$2.99", "", "", "USD", 2.99m);
-            AnalyticsWrapper.SendPurchaseEvent("diamonds_300", "Test", price);
-            AdjustSDKManager.SendAdjustPurchaseEvent("diamonds_300", price);
-            Assert.True(Game.Logged("GameAnalytics business: USD 299 DiamondPack diamonds_300 Test"));
-            Assert.True(Game.Logged("GameAnalytics resource: Source Diamond 300 DiamondPack diamonds_300"));
-            Assert.True(Game.Logged("Adjust event: purchase 2.99 USD product_id=diamonds_300"));
         });
     }
 

@@ -48,7 +48,7 @@ public class RuleTests
     [Fact]
     public void SaveStoreRoundTripsResetsAndRefusesAnythingButAString()
     {
-        var path = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+        var path = Game.NewDataPath();
         Isolated.Run(() =>
         {
             DalDataManager.SetInt("i", 3);
@@ -86,7 +86,7 @@ public class RuleTests
     [Fact]
     public void PlayerDataFileLayoutReadsBackAndResets()
     {
-        var path = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+        var path = Game.NewDataPath();
         Isolated.Run(() =>
         {
             Assert.True(DataManager.Data.firstOpen);

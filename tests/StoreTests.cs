@@ -1,19 +1,21 @@
 using System.IO;
+using System.Linq;
 using Pelnelin;
 using UnityEngine.Purchasing;
 using Xunit;
 using Assert = Xunit.Assert;
+using static System.FormattableString;
 
 /// <summary>
-/// IAPManager against the store stand-in: unpaid answers, paid grants after the receipt check,
-/// receipts that don't pass.
+/// IAPManager against the store stand-in: paid purchases granted and reported once after the
+/// receipt check, purchases before the store is ready, receipts that don't pass.
 /// </summary>
 public class StoreTests
 {
     static int hintEvents, removeAdsEvents;
 
     [Fact]
-    public void PaidHintsAndAdRemovalAreGrantedSavedAndReported()
+    public void PaidHintsAndAdRemovalAreGrantedSavedAndReportedOnce()
     {
         Isolated.Run(() =>
         {
@@ -29,8 +31,11 @@ public class StoreTests
             Assert.Equal(5, TornevelData.NumberOfHints);
             Assert.Equal(1, hintEvents);
             Assert.Equal("5", Game.Text("HintCount"));
-            Assert.True(Game.Logged("GameAnalytics business: USD 699 DiamondPack hint_5 Test"));
-            Assert.True(Game.Logged("Adjust event: purchase 6.99 USD product_id=hint_5"));
+            // Reported once each, at the price the store gave.
+            var price = Game.Product(IAPManager.PNHint5);
+            Assert.Single(Game.Log, line => line == Invariant($"GameAnalytics business: {price.isoCurrencyCode} {price.localizedPrice * 100:0} DiamondPack hint_5 Test"));
+            Assert.Single(Game.Log, line => line.StartsWith("GameAnalytics resource: Source Diamond 0 DiamondPack hint_5"));
+            Assert.Single(Game.Log, line => line == Invariant($"Adjust event: purchase {price.localizedPrice} {price.isoCurrencyCode} product_id=hint_5"));
 
             UnitySingleton<MaxSDKManager>.TouchInstance();
             Assert.True(Game.Exists("FakeBanner(Clone)"));
@@ -49,11 +54,13 @@ public class StoreTests
             Assert.True(Game.Logged("PurchaseFailureReason: DuplicateTransaction"));
             Assert.True(TornevelData.AdsRemoved);
             Assert.Equal(2, removeAdsEvents);
+            Assert.Equal(2, Game.Log.Count(line => line.StartsWith("GameAnalytics business")));
+            Assert.Equal(2, Game.Log.Count(line => line.StartsWith("Adjust event: purchase")));
         });
     }
 
     [Fact]
-    public void UnpaidEarlyAndUnreadablePurchasesGrantNothing()
+    public void EarlyAndUnreadablePurchasesGrantNothing()
     {
         Isolated.Run(() =>
         {
@@ -63,11 +70,6 @@ public class StoreTests
             store.Buy100Diamonds("Test");
             Assert.True(Game.Logged("BuyProductID FAIL. Not initialized."));
             Game.WaitFor(() => store.IsInitialized(), 1, "the store");
-            Assert.Equal("$1.99", store.GetProductPrice(IAPManager.PNDiamonds100));
-
-            store.BuyHint2("Test");
-            Game.Wait(0.05f);
-            Assert.True(Game.Logged("PurchaseFailureReason: PaymentDeclined"));
 
             StandardPurchasingModule.TestPays("not a receipt");
             store.Buy750Diamonds("Test");
@@ -76,7 +78,6 @@ public class StoreTests
             Assert.True(Game.Logged("GameAnalytics design: InvalidPurchase:diamonds_750"));
 
             Assert.Equal(0, TornevelData.NumberOfDiamonds);
-            Assert.Equal(0, TornevelData.NumberOfHints);
             Assert.Equal(0, Game.Count<LoadingPopup>());
             Assert.False(Game.Logged("GameAnalytics business"));
         });

@@ -79,22 +79,13 @@ public class ToolTests
         Isolated.Run(() =>
         {
             var folder = Application.persistentDataPath;
-            var previous = Directory.GetCurrentDirectory();
-            Directory.SetCurrentDirectory(folder);
-            try
-            {
-                Game.Start("ScreenShotAutomatic");
-                Game.Do("key Space");
-                Game.Wait(1);
-                var levels = Object.FindObjectOfType<ScreenShotAutomatic>().levelList.NumberOfLevels;
-                Assert.Equal(levels, Directory.GetFiles(folder, "level_*.png").Length);
-                Assert.True(File.Exists(Path.Combine(folder, "level_" + levels + ".png")));
-                Assert.Equal(levels, Game.Log.Count(line => line == "Capture"));
-            }
-            finally
-            {
-                Directory.SetCurrentDirectory(previous);
-            }
+            Game.Start("ScreenShotAutomatic");
+            Game.Do("key Space");
+            Game.Wait(1);
+            var levels = Object.FindObjectOfType<ScreenShotAutomatic>().levelList.NumberOfLevels;
+            Assert.Equal(levels, Directory.GetFiles(folder, "level_*.png").Length);
+            Assert.True(File.Exists(Path.Combine(folder, "level_" + levels + ".png")));
+            Assert.Equal(levels, Game.Log.Count(line => line == "Capture"));
         });
     }
 }
