@@ -11,7 +11,11 @@ public static class Program
     {
         Console.WriteLine(Commands.Help);
         // The stand-in logs only an exception's message; its stack trace follows it here.
-        Application.logMessageReceived += (c, st, t) => { if (t == LogType.Exception) Console.WriteLine(st); };
+        Application.logMessageReceived += (c, st, t) =>
+        {
+            if (t == LogType.Exception)
+                Console.WriteLine(st);
+        };
         HostSetup.RegisterAll();
         HostSetup.Start();
         string line;
