@@ -32,7 +32,7 @@ public class CinematicFadeIn : MonoBehaviour
             for(var j = -levelHeightCount; j <= levelHeightCount; j++)
             {
                 // Level numbers start at 1 in the bottom-left corner, where i = -5 and j = -5.
-                var no = (i + levelWidthCount) * levelWidthCount + (j + levelHeightCount) + 1;
+                var no = (i + levelWidthCount) * (2 * levelWidthCount + 1) + (j + levelHeightCount) + 1;
                 var container = new GameObject("Level" + no);
                 var levelData = levelList.GetLevelInfo(no).LevelData;
                 LevelDeserializer.DeserializeLevelParented(levelData, container.transform);

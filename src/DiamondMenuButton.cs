@@ -61,6 +61,9 @@ public class DiamondMenuButton : MonoBehaviour
     {
         DalEvent<NotEnoughDiamondsEvent>.Unregister(OnNotEnoughDiamonds);
         DalEvent<PunchDiamondButton>.Unregister(OnPunchDiamond);
+        // Disabling stops the shake coroutine, so its handle and the tilt are cleared here.
+        noDiamondEffect = null;
+        transform.rotation = Quaternion.Euler(0, 0, 0);
     }
 
     void OnNotEnoughDiamonds()

@@ -31,6 +31,10 @@ public class ExplotionSoundEffect : MonoBehaviour
                 explotionCounter++;
                 audioS.PlayOneShot(explotionClip);
             }
+            else
+            {
+                audioS.PlayOneShot(reversedExplotionClip);
+            }
         }
 
         // Survives scene loads so the sound is not cut off, and destroys itself after two seconds.

@@ -66,9 +66,8 @@ public static class GameAnalyticsWrapper
 
     public static void SendLevelStart()
     {
-        // Start reports the level alone, while Complete below also passes the pack, so the two
-        // events carry different progression paths.
-        GameAnalytics.NewProgressionEvent(GAProgressionStatus.Start, CustomSceneManager.CurrentLevel + string.Empty);
+        GameAnalytics.NewProgressionEvent(GAProgressionStatus.Start, CustomSceneManager.CurrentPack,
+            CustomSceneManager.CurrentLevel + string.Empty);
     }
 
     public static void SendLevelComplete()

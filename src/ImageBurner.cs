@@ -22,8 +22,8 @@ public class ImageBurner : MonoBehaviour
     }
 
     /// <summary>
-    /// Samples the sprite texture once per cell; startY and endY return the first and last rows
-    /// holding an emitting cell, or stay -1 if the sprite is fully transparent.
+    /// Samples the sprite texture once per cell; startY returns the first row holding an emitting
+    /// cell and endY the row after the last one, or both stay -1 if the sprite is fully transparent.
     /// </summary>
     static Cell[,] SetupCells(Image image, out int startY, out int endY)
     {
@@ -96,15 +96,15 @@ public class ImageBurner : MonoBehaviour
                     dir = -dir.normalized
                 };
 
-                // Rows are scanned bottom-up, so startY is the lowest and endY the highest row
-                // with an emitting cell.
+                // Rows are scanned bottom-up, so startY is the lowest row with an emitting cell and
+                // endY the row above the highest.
                 if (startY == -1 && emit)
                 {
                     startY = i;
                 }
                 if (startY != -1 && emit)
                 {
-                    endY = i;
+                    endY = i + 1;
                 }
             }
         }
@@ -119,7 +119,7 @@ public class ImageBurner : MonoBehaviour
         int startY, endY;
         var cells = SetupCells(image, out startY, out endY);
 
-        float stepLength = duration / (startY - endY);
+        float stepLength = duration / (endY - startY);
         // Repeats the row sweep ten times, emitting a particle per emitting cell on each pass.
         for (int j = 0; j < 10; j++)
         {
@@ -137,7 +137,7 @@ public class ImageBurner : MonoBehaviour
                 image.fillAmount = 1f - (float)(i - startY) / (endY - startY);
             }
 
-            yield return stepLength;
+            yield return new WaitForSeconds(stepLength);
         }
 
         // Leaves the image fully hidden whatever the last pass set.

@@ -29,8 +29,9 @@ public class LevelShowcase : MonoBehaviour {
 			levelNoTxt.transform.localPosition = Vector3.down * 3f;
 		}
 		
-		// Each entry must parse as an integer, or int.Parse throws. A 0 entry is skipped.
-		var csv = importantLevelsCSV.Split(',');
+		// Each entry must parse as an integer, or int.Parse throws. Empty entries (an empty
+		// field) are dropped and a 0 entry is skipped.
+		var csv = importantLevelsCSV.Split(new[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries);
 		foreach (var s in csv)
 		{
 			Debug.Log("Hey");

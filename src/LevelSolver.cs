@@ -125,7 +125,7 @@ public class LevelSolver : UnitySingleton<LevelSolver>
 					{
 						yield return WaitFixed( testParameter.delay );
 					}
-					touchSend	= SendTouchSignal( hints[i], testParameter.offset );
+					touchSend	|= SendTouchSignal( hints[i], testParameter.offset );
 				}
 			}
 			// Nothing was handled on this pass, so wait a physics step before polling the hints

@@ -17,8 +17,8 @@ public class LoadingPopup : MonoBehaviour
 
     public static void ShowLoadingPopup()
     {
-        // Each call instantiates a new copy of the "LoadingPopup" resource and keeps only the
-        // latest one, so only that one can be hidden.
+        // A popup still shown is replaced, so the one kept is the only one on screen.
+        HideLoadingPopup();
         loadingPopup = Instantiate(Resources.Load("LoadingPopup") as GameObject);
     }
 

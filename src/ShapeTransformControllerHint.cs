@@ -151,12 +151,12 @@ public class ShapeTransformControllerHint : MonoBehaviour
 
         float timer = 0;
         // The handle must reach target for the shape, kept at the same offset, to land on
-        // requiredPos.
-        var controllerToShape = (Vector2)shapeTransformController.shapeTransform.position - (Vector2)transform.position;
+        // requiredPos. Both are measured in the parent's local space, as requiredPos is.
+        var controllerToShape = (Vector2)shapeTransformController.shapeTransform.localPosition - (Vector2)transform.localPosition;
         var target = requiredPos - controllerToShape;
         while (true)
         {
-            var toTarget = target - (Vector2)transform.position;
+            var toTarget = target - (Vector2)transform.localPosition;
             hintArrowContainer.transform.rotation = Quaternion.Euler(0, 0, Vector2.SignedAngle(up, toTarget));
             hintArrow.transform.localPosition = arrowOffsetInter.InterpolatePingPong(timer);
             // Advanced by the fixed step because the loop resumes on WaitForFixedUpdate.
@@ -166,7 +166,7 @@ public class ShapeTransformControllerHint : MonoBehaviour
             if (toTarget.magnitude < .25f)
             {
                 Destroy(shapeTransformController.gameObject);
-                shapeTransformController.shapeTransform.transform.position = requiredPos;
+                shapeTransformController.shapeTransform.transform.localPosition = requiredPos;
                 yield break;
             }
             yield return wait;

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Tap and explosion sounds, each a short-lived ExplotionSoundEffect instance (prefab at
 /// Resources/ExplotionSoundEffect) whose pitch rises with the count since ResetCounter. End
-/// sounds are reversed ones, which the effect keeps silent.
+/// sounds play the effect's reversed clip.
 /// </summary>
 public static class SoundEffectController
 {

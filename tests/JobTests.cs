@@ -280,6 +280,8 @@ public class JobTests
             Assert.Equal("300", Game.Text("BuyDiamonds300Number"));
             Assert.True(EventSystem.SimulateClick(Game.Find<Button>("BuyDiamonds100Button")));
             Assert.Equal(1, Game.Count<LoadingPopup>());
+            // A second purchase started before the first answers replaces its popup.
+            Assert.True(EventSystem.SimulateClick(Game.Find<Button>("BuyDiamonds750Button")));
             Game.Wait(0.1f);
             Assert.Equal(0, Game.Count<LoadingPopup>());
             Assert.Equal(0, TornevelData.NumberOfDiamonds);
@@ -415,7 +417,7 @@ public class JobTests
             TornevelData.FirstOpen = false;
             Game.Start("Game");
             Assert.True(Game.Logged("Firebase event: EventLevelStart ParameterLevelName=journey_pack, ParameterLevel=1"));
-            Assert.True(Game.Logged("GameAnalytics progression: Start 1"));
+            Assert.True(Game.Logged("GameAnalytics progression: Start journey_pack 1"));
             Assert.False(Game.Logged("Funnel"));
 
             FirebaseSDKManager.FirstOpen();

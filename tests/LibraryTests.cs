@@ -13,6 +13,7 @@ using Object = UnityEngine.Object;
 public class LibraryTests
 {
     static bool sequenceDone;
+    static bool burnDone;
 
     static T Part<T>(GameObject parent, string name) where T : Component
     {
@@ -39,6 +40,12 @@ public class LibraryTests
     {
         yield return popup.GiveDiamonds(true);
         sequenceDone = true;
+    }
+
+    static IEnumerator BurnToTheEnd(ImageBurner burner, float duration)
+    {
+        yield return burner.Burn(duration);
+        burnDone = true;
     }
 
     [Fact]
@@ -131,10 +138,18 @@ public class LibraryTests
             burner.Burn();
             int sprayed = fire.particleCount;
             Assert.True(sprayed > 0);
-            burner.StartCoroutine(burner.Burn(0.2f));
+            // The last cell sprayed is on the top emitting row: 40 of 64, one above the opaque rows.
+            var corners = new Vector3[4];
+            image.rectTransform.GetWorldCorners(corners);
+            Assert.Equal(corners[0].y + (corners[2].y - corners[0].y) * 40 / 64, fire.transform.position.y, 3);
+            // Ten passes over the 22 emitting rows, each waiting 2 s / 22.
+            burner.StartCoroutine(BurnToTheEnd(burner, 2f));
             Game.Wait(0.05f);
             Assert.True(image.fillAmount < 1);
-            Game.Wait(0.3f);
+            Game.Wait(0.5f);
+            Assert.False(burnDone);
+            Game.Wait(1f);
+            Assert.True(burnDone);
             Assert.Equal(0, image.fillAmount);
             burner.Reset();
             Assert.Equal(1, image.fillAmount);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
@@ -245,6 +246,24 @@ public class RuleTests
             PlayerPrefs.SetString("DalDay.firstOpen", DateTime.Now.AddDays(-3).ToLongDateString());
             DalDay.Init();
             Assert.Equal(3, DalDay.GetCurrentDay());
+
+            // Written in one language and region, read in another.
+            var culture = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("tr-TR");
+                var target = new DateTime(2100, 1, 20);
+                DalTimer.SetupTimer("later", target);
+                PlayerPrefs.SetString("DalDay.firstOpen", "");
+                DalDay.Init();
+                CultureInfo.CurrentCulture = new CultureInfo("en-US");
+                Assert.InRange((target - DateTime.Now - DalTimer.GetRemainingTime("later")).TotalSeconds, -1, 1);
+                Assert.Equal(0, DalDay.GetCurrentDay());
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         });
     }
 

@@ -59,6 +59,7 @@ public class ToolTests
 
             Game.Do("scene CinematicFadeIn");
             Assert.True(Game.Count<Hint>() >= 121);
+            Assert.NotNull(Game.Find("Level121"));
             var cam = Camera.main;
             float size = cam.orthographicSize;
             Game.Do("key Space");

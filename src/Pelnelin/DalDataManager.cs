@@ -55,7 +55,7 @@ namespace Pelnelin
             string json = JsonUtility.ToJson(Cache.Serialize());
 
             BinaryFormatter bf = new BinaryFormatter();
-            FileStream fs = File.Create(FilePath);
+            using FileStream fs = File.Create(FilePath);
 
             bf.Serialize(fs, json);
             fs.Close();
@@ -73,7 +73,7 @@ namespace Pelnelin
 
                 BinaryFormatter bf = new BinaryFormatter();
                 bf.Binder = new StringOnlyBinder();
-                FileStream fs = File.Open(FilePath, FileMode.Open);
+                using FileStream fs = File.Open(FilePath, FileMode.Open);
                 string json = (string)bf.Deserialize(fs);
 
                 // Fields absent from the JSON keep the empty lists DalData starts with.

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 namespace Pelnelin
@@ -17,9 +18,9 @@ namespace Pelnelin
             // Only the first call with no stored date writes. Later calls leave the date as is.
             if (string.IsNullOrEmpty(firstOpenDate))
             {
-                // Long date text in the current culture carries no time of day, so the install
-                // counts from midnight.
-                firstOpenDate = DateTime.Now.ToLongDateString();
+                // Long date text in the invariant culture carries no time of day, so the install
+                // counts from midnight, and reads back the same in any language or region.
+                firstOpenDate = DateTime.Now.ToString("D", CultureInfo.InvariantCulture);
                 PlayerPrefs.SetString(FirstOpenDayKey, firstOpenDate);
                 PlayerPrefs.Save();
             }
@@ -40,7 +41,7 @@ namespace Pelnelin
             }
             
             var currentDate = DateTime.Now;
-            var installDate = Convert.ToDateTime(firstOpenDate);
+            var installDate = Convert.ToDateTime(firstOpenDate, CultureInfo.InvariantCulture);
 
             // Whole days since midnight of the install date. E.g. installed at 23:00 on one day
             // and checked at 09:00 the next gives 33 hours, which floors to 1.
