@@ -26,9 +26,9 @@ public class ChapterList : ScriptableObject
         /// The argument is the last unlocked level, which is not itself done; with firstLevel 21
         /// and last unlocked 25 this gives 4, clamped to 0..NumberOfLevels.
         /// </summary>
-        public int GetNumberOfCompletedLevels(int lastCompletedLevelNo)
+        public int GetNumberOfCompletedLevels(int lastUnlockedLevelNo)
         {
-            return Mathf.Max(0, Mathf.Min(lastCompletedLevelNo - firstLevel, NumberOfLevels));
+            return Mathf.Max(0, Mathf.Min(lastUnlockedLevelNo - firstLevel, NumberOfLevels));
         }
 
         public bool IsChapterComplete(int lastCompletedLevelNo)

@@ -24,7 +24,7 @@ public class CinematicFadeIn : MonoBehaviour
     {
         Instantiate(GameThemeManager.Theme.particleControllerPrefab);
 
-        var levelWidth3 = new Vector3(5.5f, 9.777778f, 1);
+        var levelSize = new Vector3(5.5f, 9.777778f, 1);
         const int levelWidthCount = 5;
         const int levelHeightCount = levelWidthCount;
         for (var i = -levelWidthCount; i <= levelWidthCount; i++)
@@ -38,7 +38,7 @@ public class CinematicFadeIn : MonoBehaviour
                 LevelDeserializer.DeserializeLevelParented(levelData, container.transform);
                 // Cells are spaced by one level's world size, so neighbouring levels touch edge to
                 // edge.
-                container.transform.position = new Vector2(i * levelWidth3.x, j*levelWidth3.y);
+                container.transform.position = new Vector2(i * levelSize.x, j*levelSize.y);
 
             }            
         }

@@ -36,7 +36,7 @@ public class DailyReward : MonoBehaviour
     /// One amount per day of the seven-day cycle, indexed by DailyRewardCounter, so this needs at
     /// least as many entries as dayImages.
     /// </summary>
-    private int[] DimondNumbers = { 10, 20, 50, 90 , 120, 200, 500};
+    private int[] DiamondNumbers = { 10, 20, 50, 90 , 120, 200, 500};
 
     bool rewardMode;
     
@@ -76,7 +76,7 @@ public class DailyReward : MonoBehaviour
                 dayFilledImages[i].fillAmount = 0;
                 dayTexts[i].enabled = true;
             }
-            numberOfDiamondTexts[i].text = DimondNumbers[i] + "";
+            numberOfDiamondTexts[i].text = DiamondNumbers[i] + "";
         }
         ShowDailyDiamondNumbers(false);
 
@@ -306,17 +306,17 @@ public class DailyReward : MonoBehaviour
 
         Vector2 dayCirclePos = dayImages[rewardIdx].rectTransform.position;
         Vector2 endPos = diamondButtonDiamondImageTransform.position;
-        var nDiamonds = DimondNumbers[rewardIdx];
+        var nDiamonds = DiamondNumbers[rewardIdx];
         var diamonds = new RectTransform[nDiamonds];
         var diamondsRandoms = new float[nDiamonds];
         var diamondExpPos = new Vector2[nDiamonds];
         // Diamonds burst out to between 60% and 100% of a fifth of the canvas width, spread evenly
         // around the circle.
         float radius = canvasSize.x / 5;
-        var constractionInter = new DalInterpolation(1,.8f,DalEasing.SmoothStop3);
+        var contractionInter = new DalInterpolation(1,.8f,DalEasing.SmoothStop3);
         yield return DalCoroutines.PlayAnimationLoop(.25f, nTime =>
         {
-            dayImages[rewardIdx].rectTransform.localScale = Vector3.one * constractionInter.Interpolate(nTime);
+            dayImages[rewardIdx].rectTransform.localScale = Vector3.one * contractionInter.Interpolate(nTime);
             return true;
         });
         SoundManager.Instance.PlaySuccess();
@@ -356,10 +356,10 @@ public class DailyReward : MonoBehaviour
 
                 // Each diamond's speed factor is between 1 and 3, so some diamonds arrive earlier
                 // in the flight than others.
-                var johnNTime = newNTime * (diamondsRandoms[i] + 2);
-                Vector2 pos = Vector3.Lerp(Vector3.Lerp(diamondExpPos[i], expMid, newNTime), endPos, johnNTime);
+                var diamondNTime = newNTime * (diamondsRandoms[i] + 2);
+                Vector2 pos = Vector3.Lerp(Vector3.Lerp(diamondExpPos[i], expMid, newNTime), endPos, diamondNTime);
                 diamonds[i].position = pos;
-                if(johnNTime >= .999f)
+                if(diamondNTime >= .999f)
                 {
                     DiamondMenuButton.PunchDiamondButton.Fire();
                     // The total is credited one diamond per arrival frame and capped at the start
@@ -390,14 +390,14 @@ public class DailyReward : MonoBehaviour
     {
         if (rewardMode)
         {
-            var lastDay = TornevelData.DailyRewardCounter;
+            var rewardIdx = TornevelData.DailyRewardCounter;
             // The claim is stored and saved before any reward animation, so quitting midway does
             // not allow a second claim that day.
             TornevelData.DailyRewardLastDay = DalDay.GetCurrentDay();
             // The counter wraps after day 7 (index 6) back to day 1.
             TornevelData.DailyRewardCounter = (TornevelData.DailyRewardCounter + 1) % 7;
             DalDataManager.Save();
-            StartCoroutine(GiveReward(lastDay));
+            StartCoroutine(GiveReward(rewardIdx));
         }
     }
 }

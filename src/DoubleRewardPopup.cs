@@ -16,7 +16,7 @@ public class DoubleRewardPopup : MonoBehaviour
     int result = 0;
 
     const int ResultCompleted = 1;
-    const int ResultInComplete = 2;
+    const int ResultIncomplete = 2;
 
     void Awake()
     {
@@ -31,7 +31,7 @@ public class DoubleRewardPopup : MonoBehaviour
         if (finished)
             result = ResultCompleted;
         else
-            result = ResultInComplete;
+            result = ResultIncomplete;
         Destroy(gameObject);
     }
 

@@ -155,8 +155,8 @@ public class Explosion : MonoBehaviour
         {
             timer += Time.deltaTime;
             // Maps the remaining time from 0.5 to 0, continuing where expansion stopped.
-            var nPArticleTime = 0.5f + (timer / duration) * 0.5f;
-            explosionInfo.remainingNormalizedTime = 1 - nPArticleTime;
+            var nParticleTime = 0.5f + (timer / duration) * 0.5f;
+            explosionInfo.remainingNormalizedTime = 1 - nParticleTime;
             yield return null;
         }
         explosionInfo.remainingNormalizedTime = 0;
@@ -177,8 +177,8 @@ public class Explosion : MonoBehaviour
 
         while (timer < duration)
         {
-            var nPArticleTime = 0.5f + (timer / duration) * 0.5f;
-            explosionInfo.remainingNormalizedTime = 1 - nPArticleTime;
+            var nParticleTime = 0.5f + (timer / duration) * 0.5f;
+            explosionInfo.remainingNormalizedTime = 1 - nParticleTime;
             timer += Time.deltaTime;
             yield return null;
         }

@@ -76,20 +76,20 @@ public class FireManager : MonoBehaviour
         Vector2 pos = Camera.main.ScreenToWorldPoint(screenPos);
 
         // Closest line uses true here, unlike the explosion contact search.
-        LinePoint closestFP = shapeGroup.GetClosestLine(pos, true);
-        if (closestFP != null)
+        LinePoint closestPoint = shapeGroup.GetClosestLine(pos, true);
+        if (closestPoint != null)
         {
-            float distance = (closestFP.pos - pos).magnitude;
+            float distance = (closestPoint.pos - pos).magnitude;
 
             if (distance < TouchRange)
             {
-                closestFP.StartFire();
+                closestPoint.StartFire();
                 // Decremented after the fire starts, and the new count is announced to listeners.
                 numberOfFires--;
                 DalEvent<EventFireNumberChange, int>.Fire(numberOfFires);
 
-                DalEvent<EventFireStarted, Vector2>.Fire(closestFP.pos);
-                SoundEffectController.TouchSound(closestFP.pos);
+                DalEvent<EventFireStarted, Vector2>.Fire(closestPoint.pos);
+                SoundEffectController.TouchSound(closestPoint.pos);
 
                 VibrationManager.Instance.TriggerMediumImpact();
 

@@ -226,7 +226,7 @@ public class FirebaseSDKManager : UnitySingleton<FirebaseSDKManager>
     /// Funnel steps are logged in the order the game calls them; this class does not enforce the
     /// step sequence.
     /// </summary>
-    public static void MainMenuPLayButton()
+    public static void MainMenuPlayButton()
     {
         if (!Instance.firebaseReady) return;
         if (!Instance.funnelActive) return;

@@ -7,7 +7,7 @@ public static class GameAnalyticsWrapper
     private const string GaItemTypeDiamondPack = "DiamondPack";
     private const string GaItemTypeTheme = "Theme";
     private const string GaItemTypeHint = "Hint";
-    private const string GaItemTypeOhers = "Other";
+    private const string GaItemTypeOthers = "Other";
 
     public static void SendPurchaseEvent(string productName, string className, ProductMetadata metaData)
     {
@@ -18,7 +18,7 @@ public static class GameAnalyticsWrapper
         // resource flow.
         if (productName == "remove_ads")
         {
-            GameAnalytics.NewBusinessEvent(metaData.isoCurrencyCode, priceInCents, GaItemTypeOhers, productName,
+            GameAnalytics.NewBusinessEvent(metaData.isoCurrencyCode, priceInCents, GaItemTypeOthers, productName,
                 className);
             return;
         }

@@ -34,7 +34,7 @@ public class Hint : MonoBehaviour
     {
         get
         {
-            return !used && ShapeTransformControllerHint.NumberOfInCompleteHint == 0
+            return !used && ShapeTransformControllerHint.NumberOfIncompleteHints == 0
                 && (previous == null || (previous.used && Time.time - previous.usedTime >= delay));
         }
     }

@@ -64,12 +64,12 @@ public class HintHighlight : MonoBehaviour
     IEnumerator DoHighlight()
     {
         var rotationInter = new DalInterpolation(-10, 10f, DalEasing.SmoothStart3Stop3);
-        yield return DalCoroutines.PlayAnimationLoopRepeat(0.2f, delegate (float nTime, int counter) 
+        yield return DalCoroutines.PlayAnimationLoopRepeat(0.2f, delegate (float nTime, int loopCounter) 
         {
-            var a = rotationInter.InterpolatePingPong(nTime, counter);
+            var angle = rotationInter.InterpolatePingPong(nTime, loopCounter);
             // Null check keeps the loop from touching a container that was never assigned or has
             // been destroyed.
-            if (hintContainer != null) hintContainer.rotation = Quaternion.Euler(0, 0, a);
+            if (hintContainer != null) hintContainer.rotation = Quaternion.Euler(0, 0, angle);
             // Unity's overloaded null test is true once the component is destroyed, so the
             // callback reports false after destruction or disabling.
             return this != null && enabled;

@@ -56,7 +56,7 @@ public class LevelButton : MonoBehaviour
         }
         else
         {
-            SetInComplete();
+            SetIncomplete();
         }
 
         levelNoText.text = "" + levelNo; 
@@ -93,7 +93,7 @@ public class LevelButton : MonoBehaviour
         levelNoText.color = GameThemeManager.Theme.levelMenuLevelButtonTextCompleted;
     }
 
-    void SetInComplete()
+    void SetIncomplete()
     {
         unlockedStroked.enabled = true;
         currentDashed.enabled = false;

@@ -112,25 +112,25 @@ public class LevelSolver : UnitySingleton<LevelSolver>
 
 		while (waitGameOver.keepWaiting && waitLevelComplete.keepWaiting)
 		{
-			bool				touchSend;
+			bool				touchSent;
 
-			touchSend			= false;
+			touchSent			= false;
 			for (int i = 0; i < hints.Length; i++)
 			{
 				if (hints[i].Active)
 				{
 					// The delay is only waited once per pass, before the first tap of that pass,
 					// not once per hint.
-					if (!touchSend && testParameter.delay > 0.0f)
+					if (!touchSent && testParameter.delay > 0.0f)
 					{
 						yield return WaitFixed( testParameter.delay );
 					}
-					touchSend	|= SendTouchSignal( hints[i], testParameter.offset );
+					touchSent	|= SendTouchSignal( hints[i], testParameter.offset );
 				}
 			}
 			// Nothing was handled on this pass, so wait a physics step before polling the hints
 			// again instead of spinning within one frame.
-			if (!touchSend)
+			if (!touchSent)
 			{
 				yield return waitFixed;
 			}

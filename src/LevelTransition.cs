@@ -76,18 +76,18 @@ public class LevelTransition : MonoBehaviour
 	public void Setup( Type type, int levelNo )
 	{
 		int							n;
-		int							nUnlocked;
+		int							nCompleted;
 
 		this.type = type;
 		this.levelNo = levelNo;
 
 		chapter						= CustomSceneManager.ChapterList( CustomSceneManager.CurrentPack ).GetChapterWithLevelNo( levelNo );
 		n							= chapter.NumberOfLevels;
-		nUnlocked		            = chapter.GetNumberOfCompletedLevels( TornevelData.LastUnlockedLevel(CustomSceneManager.CurrentPack) );
+		nCompleted		            = chapter.GetNumberOfCompletedLevels( TornevelData.LastUnlockedLevel(CustomSceneManager.CurrentPack) );
 
 		chapterIconImage.sprite		= chapter.chapterIcon;
 		chapterTitleText.text		= chapter.chapterName;
-		chapterProgressText.text	= nUnlocked + "/" + n;
+		chapterProgressText.text	= nCompleted + "/" + n;
 		levelNoText.text			= levelNo + "";
 
 		chapterCompleted			= chapter.IsChapterComplete( levelNo );
@@ -97,12 +97,12 @@ public class LevelTransition : MonoBehaviour
 		// With 4 of 6 done, it shows 3/6 and animates to 4/6.
 		if (type == Type.NewLevelComplete)
 		{
-			nUnlocked--;
-			chapterProgressText.text	= nUnlocked + "/" + n;
+			nCompleted--;
+			chapterProgressText.text	= nCompleted + "/" + n;
 			dashedCircleImage.rectTransform.localScale	= Vector3.zero;
 		}
 
-		SetupLevelIconImages( n, nUnlocked );
+		SetupLevelIconImages( n, nCompleted );
 	}
 
 	void OnEnable()
@@ -124,12 +124,12 @@ public class LevelTransition : MonoBehaviour
 	void OnThemeChanged()
 	{
 		int							n;
-		int							nUnlocked;
+		int							nCompleted;
 
 		n							= chapter.NumberOfLevels;
-		nUnlocked		            = chapter.GetNumberOfCompletedLevels( TornevelData.LastUnlockedLevel(CustomSceneManager.CurrentPack) );
+		nCompleted		            = chapter.GetNumberOfCompletedLevels( TornevelData.LastUnlockedLevel(CustomSceneManager.CurrentPack) );
 
-		SetupLevelIconImages( n, nUnlocked );
+		SetupLevelIconImages( n, nCompleted );
 	}
 
 	/// <summary>

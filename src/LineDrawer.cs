@@ -176,7 +176,7 @@ public class LineDrawer : Pelnelin.UnitySingleton<LineDrawer>
 				float				p1NormalAngle;
 				float				p2NormalAngle;
 				
-				float				P1width	, p2width;
+				float				p1width	, p2width;
 				
 				p1					= linePoints[i, j];
 				p2					= linePoints[i, j+1];
@@ -193,13 +193,13 @@ public class LineDrawer : Pelnelin.UnitySingleton<LineDrawer>
 				p1NormalAngle		= Vector2.SignedAngle( dirNormal, p1MeshVec );
 				p2NormalAngle		= Vector2.SignedAngle( dirNormal, p2MeshVec );
 				
-				P1width				= halfWidth * Mathf.Tan( p1NormalAngle * Mathf.Deg2Rad );
+				p1width				= halfWidth * Mathf.Tan( p1NormalAngle * Mathf.Deg2Rad );
 				p2width				= halfWidth * Mathf.Tan( p2NormalAngle * Mathf.Deg2Rad );
 				
 				// Near 90° the tangent blows up, so any shift larger than the full line width is
 				// dropped and the end stays square.
-				if( P1width > lineWidth || P1width < -lineWidth)
-					P1width = 0.0f;
+				if( p1width > lineWidth || p1width < -lineWidth)
+					p1width = 0.0f;
 				if( p2width > lineWidth || p2width < -lineWidth)
 					p2width = 0.0f;
 				
@@ -216,8 +216,8 @@ public class LineDrawer : Pelnelin.UnitySingleton<LineDrawer>
 				
 				normalWidth			= dirNormal * halfWidth;
 				
-				vertices[vi++]		= p1 + normalWidth - dir * P1width;
-				vertices[vi++]		= p1 - normalWidth + dir * P1width;
+				vertices[vi++]		= p1 + normalWidth - dir * p1width;
+				vertices[vi++]		= p1 - normalWidth + dir * p1width;
 				vertices[vi++]		= p2 - normalWidth + dir * p2width;
 				vertices[vi++]		= p2 + normalWidth - dir * p2width;
 				

@@ -22,7 +22,7 @@ public class Localizer : UnitySingleton<Localizer>
     public const string Turkish = "tr";
     public const string English = "en";
     public const string Spanish = "es";
-    public const string Portuguse = "pt";
+    public const string Portuguese = "pt";
     public const string French = "fr";
     public const string German = "de";
     public const string Chinese = "zh";
@@ -99,7 +99,7 @@ public class Localizer : UnitySingleton<Localizer>
             case SystemLanguage.German:      return German;
             case SystemLanguage.Japanese:    return Japanese;
             case SystemLanguage.Korean:      return Korean;
-            case SystemLanguage.Portuguese:  return Portuguse;
+            case SystemLanguage.Portuguese:  return Portuguese;
             case SystemLanguage.Russian:     return Russian;
             case SystemLanguage.Spanish:     return Spanish;
             case SystemLanguage.Turkish:     return Turkish;

@@ -81,7 +81,7 @@ public class MainMenu : MonoBehaviour
         // Holds the scene change until every running explosion has finished.
         while (Explosion.NumberOfExplotion != 0) // Wait for explosions
             yield return null;
-        FirebaseSDKManager.MainMenuPLayButton();
+        FirebaseSDKManager.MainMenuPlayButton();
         // The first play goes straight into the game with level 1 of "journey_pack"; later plays
         // open the pack menu.
         if (TornevelData.FirstOpen)

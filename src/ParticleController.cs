@@ -170,9 +170,9 @@ public class ParticleController : UnitySingleton<ParticleController>
                 // The stored angle picks a merge target by modulo; with one target every particle
                 // goes to it.
                 int index = (int)data.y % expInfo.mergePos.Length;
-                Vector2 dirVec = expInfo.mergePos[index];
+                Vector2 mergeTarget = expInfo.mergePos[index];
                 explosionParticles[i].remainingLifetime = expInfo.remainingNormalizedTime;
-                explosionParticles[i].position = Vector3.LerpUnclamped(dirVec, explosionParticles[i].position, expInfo.remainingNormalizedTime * 2);
+                explosionParticles[i].position = Vector3.LerpUnclamped(mergeTarget, explosionParticles[i].position, expInfo.remainingNormalizedTime * 2);
             }
             else
             {

@@ -12,7 +12,7 @@ public class ScreenShotAutomatic : UnitySingleton<ScreenShotAutomatic>
     {
         if (Input.GetKeyDown(KeyCode.Space))
         {
-            StartCoroutine(LoadNextLevel());
+            StartCoroutine(CaptureLevels());
         }
     }
 
@@ -20,7 +20,7 @@ public class ScreenShotAutomatic : UnitySingleton<ScreenShotAutomatic>
     /// For each level the scene is reloaded, the level is built, and a screenshot is taken once it
     /// has rendered.
     /// </summary>
-    IEnumerator LoadNextLevel()
+    IEnumerator CaptureLevels()
     {
         for(var i = 1; i <= levelList.NumberOfLevels; i++)
         {

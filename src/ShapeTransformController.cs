@@ -87,7 +87,7 @@ public class ShapeTransformController : MonoBehaviour
     IEnumerator TranslateTouchIndicatorEffect()
     {
         Vector2 localPos = touchSpriteRenderer.transform.localPosition;
-        var tranlateInter = new DalInterpolationV2(
+        var translateInterpolation = new DalInterpolationV2(
             localPos + Vector2.down * 0.05f,
             localPos + Vector2.up * 0.05f,
             DalEasing.SmoothStart2Stop2);
@@ -97,7 +97,7 @@ public class ShapeTransformController : MonoBehaviour
         {
             if (!control)
             {
-                touchSpriteRenderer.transform.localPosition = tranlateInter.InterpolatePingPong(timer);
+                touchSpriteRenderer.transform.localPosition = translateInterpolation.InterpolatePingPong(timer);
                 timer += Time.deltaTime;
             }
             return true;

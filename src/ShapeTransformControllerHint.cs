@@ -7,7 +7,7 @@ public class ShapeTransformControllerHint : MonoBehaviour
     /// <summary>
     /// Counts enabled hint components. It drops on disable, including destruction.
     /// </summary>
-    public static int NumberOfInCompleteHint = 0;
+    public static int NumberOfIncompleteHints = 0;
 
     public Vector2 requiredPos;
     public float requiredScale;
@@ -21,13 +21,13 @@ public class ShapeTransformControllerHint : MonoBehaviour
     void OnEnable()
     {
         DalEvent<Hint.EventShow>.Register(OnHintShow);
-        NumberOfInCompleteHint++;
+        NumberOfIncompleteHints++;
     }
 
     void OnDisable()
     {
         DalEvent<Hint.EventShow>.Unregister(OnHintShow);
-        NumberOfInCompleteHint--;
+        NumberOfIncompleteHints--;
     }
 
     void OnHintShow()
@@ -108,11 +108,11 @@ public class ShapeTransformControllerHint : MonoBehaviour
             // Rotation handles only turn one way, so the target is passed once the sweep since the
             // last sample exceeds the remaining angle to it. The rotation is then snapped to
             // requiredRotation.
-            var oldAngle = DalMath.ClockwiseAngle(reqVector, oldVector);
-            var newAngle = DalMath.ClockwiseAngle(currentVec, oldVector);
+            var remainingAngle = DalMath.ClockwiseAngle(reqVector, oldVector);
+            var sweptAngle = DalMath.ClockwiseAngle(currentVec, oldVector);
 
             // if required is behind current, it's complete
-            if (newAngle > oldAngle)
+            if (sweptAngle > remainingAngle)
             {
                 Destroy(shapeTransformController.gameObject);
                 shapeTransformController.shapeTransform.transform.rotation =

@@ -350,7 +350,7 @@ public class RuleTests
             Assert.Equal("I burned level %s! Can you?", Localizer.GetText("SHARE"));
             Assert.Equal("[W]NO_SUCH_TEXT", Localizer.GetText("NO_SUCH_TEXT"));
             Assert.Equal(Localizer.English, Localizer.GetLanguageCode(SystemLanguage.Dutch));
-            Assert.Equal(Localizer.Portuguse, Localizer.GetLanguageCode(SystemLanguage.Portuguese));
+            Assert.Equal(Localizer.Portuguese, Localizer.GetLanguageCode(SystemLanguage.Portuguese));
             TornevelData.LanguageCode = Localizer.GetLanguageCode(SystemLanguage.Turkish);
             Assert.Equal("7. seviyeyi yaktım! Sen de yakabilir misin?", Localizer.GetText("SHARE", "7"));
 
