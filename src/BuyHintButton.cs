@@ -22,7 +22,7 @@ public class BuyHintButton : MonoBehaviour {
 	{
 		GetComponent<Button>().onClick.AddListener(OnButtonClicked);
 		// The price is read once, when the button wakes.
-		priceTextMesh.text = GetProductPrice() + "";
+		priceTextMesh.text = GetProductPrice();
 		hintsTextMesh.text = Localizer.GetText("HINTS", (int)type + "");
 	}
 
@@ -31,10 +31,10 @@ public class BuyHintButton : MonoBehaviour {
 		switch (type)
 		{
 			// All four packs pass the same source string.
-			case Type.Hint2: UnitySingleton<IAPManager>.Instance.BuyHint2("BuyDiamondsButton");; break;
-			case Type.Hint5: UnitySingleton<IAPManager>.Instance.BuyHint5("BuyDiamondsButton");; break;
-			case Type.Hint12: UnitySingleton<IAPManager>.Instance.BuyHint12("BuyDiamondsButton");; break;
-			case Type.Hint30: UnitySingleton<IAPManager>.Instance.BuyHint30("BuyDiamondsButton");; break;
+			case Type.Hint2: UnitySingleton<IAPManager>.Instance.BuyHint2("BuyDiamondsButton"); break;
+			case Type.Hint5: UnitySingleton<IAPManager>.Instance.BuyHint5("BuyDiamondsButton"); break;
+			case Type.Hint12: UnitySingleton<IAPManager>.Instance.BuyHint12("BuyDiamondsButton"); break;
+			case Type.Hint30: UnitySingleton<IAPManager>.Instance.BuyHint30("BuyDiamondsButton"); break;
 		}
 	}
 

@@ -54,7 +54,7 @@ public class Challenge : MonoBehaviour
         var containerPosInter = new DalInterpolationV2(levelContainer.transform.position, Vector2.zero,
             DalEasing.SmoothStart3Stop3);
 
-        yield return DalCoroutines.PlayAnimationLoop(0.5f, nTime =>
+        yield return DalCoroutines.PlayAnimationLoop(duration, nTime =>
         {
             levelContainer.transform.position = containerPosInter.Interpolate(nTime);
             return true;

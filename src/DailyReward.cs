@@ -325,7 +325,7 @@ public class DailyReward : MonoBehaviour
             diamonds[i] = Instantiate(diamondImagePrefab, dayImages[rewardIdx].rectTransform.position, Quaternion.identity, dayImages[rewardIdx].rectTransform).GetComponent<RectTransform>();
             diamondsRandoms[i] = Random.Range(-1, 1f);
             var r = Random.Range(radius * .6f, radius);
-            diamondExpPos[i] = (Vector2)dayCirclePos + (Vector2)(Quaternion.Euler(0, 0, 360f / nDiamonds * i) * Vector3.up * r);
+            diamondExpPos[i] = dayCirclePos + (Vector2)(Quaternion.Euler(0, 0, 360f / nDiamonds * i) * Vector3.up * r);
         }
 
         var expInter = new DalInterpolation(2, 1, DalEasing.SmoothStop3);

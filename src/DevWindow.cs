@@ -466,10 +466,7 @@ public class DevWindow : MonoBehaviour
     {
         if (tokens.Length != 2)
         {
-            if (tokens.Length != 2)
-            {
-                SendOutput("Missing color code");
-            }
+            SendOutput("Missing color code");
 
             c = Color.magenta;
             return false;

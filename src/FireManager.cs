@@ -18,7 +18,7 @@ public class FireManager : MonoBehaviour
     /// <summary>
     /// Taps farther than 0.5 world units from the nearest line start no fire.
     /// </summary>
-    const float TouchRange = 0.5f;
+    public const float TouchRange = 0.5f;
 
     public ShapeGroup.Id groupId;
     ShapeGroup shapeGroup;

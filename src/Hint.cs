@@ -16,7 +16,7 @@ public class Hint : MonoBehaviour
     /// <summary>
     /// Same reach as a tap.
     /// </summary>
-    const float Range = 0.5f;
+    const float Range = FireManager.TouchRange;
 
     public GameObject hintBorder;
     public GameObject hintCenter;

@@ -80,7 +80,7 @@ public class ImageBurner : MonoBehaviour
                             // Summing offsets of opaque samples points toward the opaque mass;
                             // negated below, it points toward the transparent side, outward from
                             // the shape.
-                            dir += new Vector2(a * 1f, b * 1f);
+                            dir += new Vector2(a, b);
                         }
                     }
                 }

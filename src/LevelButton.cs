@@ -140,7 +140,7 @@ public class LevelButton : MonoBehaviour
         {
             // Spins the dashed ring at 15 degrees per second, clockwise.
             var rot1 = Quaternion.Euler(new Vector3(0, 0, -15f * Time.deltaTime));
-            currentDashed.transform.rotation = rot1 * currentDashed.transform.rotation; ;
+            currentDashed.transform.rotation = rot1 * currentDashed.transform.rotation;
 
             yield return null;
         }

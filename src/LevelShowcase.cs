@@ -11,7 +11,7 @@ public class LevelShowcase : MonoBehaviour {
 	public LevelList levelList;
 	public int lastLevel;
 
-	private Vector2 levelSize = new Vector3(5.5f, 9.777778f);
+	private Vector2 levelSize = new Vector2(5.5f, 9.777778f);
 	
 	public string importantLevelsCSV;
 	private List<int> importantLevels = new List<int>();

@@ -245,7 +245,6 @@ public class LevelSolver : UnitySingleton<LevelSolver>
 			packName = "journey_pack";
 		}
 		
-		TransitionInfo info = new TransitionInfo(TransitionInfo.Direction.LeftToRight, "Game", "Game", levelNo, packName);
-		return info;
+		return new TransitionInfo(TransitionInfo.Direction.LeftToRight, "Game", "Game", levelNo, packName);
 	}
 }

@@ -399,8 +399,8 @@ public class LevelTransition : MonoBehaviour
 
 		// Fewer than 15 levels gives 2 columns, and fewer than 10 gives 1. For example, 12 levels:
 		// 12/3 = 4 < 5 gives 2 columns, while 12/2 = 6 leaves it at 2.
-		rowsOfThree				= (int)(nLevels / 3);
-		rowsOfTwo				= (int)(nLevels / 2);
+		rowsOfThree				= nLevels / 3;
+		rowsOfTwo				= nLevels / 2;
 
 		gridLayoutGroup.constraintCount		= 3;
 		if (rowsOfThree < 5)

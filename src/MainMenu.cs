@@ -72,7 +72,7 @@ public class MainMenu : MonoBehaviour
     private void OnShapeCleared(ShapeBehaviour shape)
     {
         // Group 0 is the shape behind the main menu play button.
-        if (shape.groupId == 0) // Main menu play button is clicked
+        if (shape.groupId == ShapeGroup.Id.Default) // Main menu play button is clicked
             StartCoroutine(Play());
     }
 

@@ -181,7 +181,7 @@ public class ParticleController : UnitySingleton<ParticleController>
                 var particleSize = explosionParticles[i].GetCurrentSize(explotionParticleSystem);
                 // Placed on the ring with the inner edge of the particle on the radius, so the
                 // ring reads as its outer bound.
-                Vector2 pos = (Vector2)expInfo.center + dir * (expInfo.radius - particleSize / 2);
+                Vector2 pos = expInfo.center + dir * (expInfo.radius - particleSize / 2);
                 explosionParticles[i].position = pos;
                 explosionParticles[i].remainingLifetime = expInfo.remainingNormalizedTime;
             }

@@ -28,9 +28,9 @@ public static class ShapeGeneration
          #region default
 
         var rotationQuaternion = Quaternion.Euler(0, 0, 360f / numberOfPoints);
-        Vector2 centerPos = Vector3.zero;
+        Vector2 centerPos = Vector2.zero;
         Vector2 startNodeDir = Vector2.up;
-        #endregion ;
+        #endregion
 
         var shape = new Shape();
         var listNodes = new List<Node>();
@@ -82,10 +82,10 @@ public static class ShapeGeneration
         #region default
         var rotationQuaternion = Quaternion.Euler(0, 0, 360f / numberOfPoints);
         var linearDec = 1f / numberOfPoints;
-        Vector2 centerPos = Vector3.zero;
+        Vector2 centerPos = Vector2.zero;
         var currentRadius = 1f;
         var currentRotation = Quaternion.Euler(0, 0, 0);
-        #endregion ;
+        #endregion
 
         var shape = new Shape();
         var listNodes = new List<Node>();
@@ -126,7 +126,7 @@ public static class ShapeGeneration
         var insideR = 1f;
         var outsideR = insideR + radiusLinearDec * numberOfPoints / 6f;
 
-        #endregion ;
+        #endregion
 
         var shape = new Shape();
         var listInsideNodes = new List<Node>();
@@ -175,7 +175,7 @@ public static class ShapeGeneration
         var angle = 0f;
         var outsideRadius = 1f;
         var insideRadius = innerRadiusMultiplier * outsideRadius;
-        #endregion ;
+        #endregion
 
         var shape = new Shape();
         var listOutsideNodes = new List<Node>();

@@ -111,14 +111,12 @@ public class ShapeTransformController : MonoBehaviour
             360,
             DalEasing.SmoothStop2);
 
-        float timer = 0;
         yield return DalCoroutines.PlayAnimationLoopRepeat(1.5f, (nTime, counter) =>
         {
             if (!control)
             {
                 touchSpriteRenderer.transform.rotation = 
                 Quaternion.Euler(0, 0, rotationInterpolation.Interpolate(nTime));
-                timer += Time.deltaTime;
             }
             return true;
         });

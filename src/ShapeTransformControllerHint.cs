@@ -53,7 +53,7 @@ public class ShapeTransformControllerHint : MonoBehaviour
     {
         var wait = new WaitForFixedUpdate();
         // Sampled once per fixed step, matching the handle's tick rate.
-        var oldScale = shapeTransformController.shapeTransform.transform.localScale.x;
+        var oldScale = shapeTransformController.shapeTransform.localScale.x;
         yield return wait;
 
         while (true)
@@ -74,7 +74,7 @@ public class ShapeTransformControllerHint : MonoBehaviour
                 && currentScaleDif > oldScaleDif)
             {
                 Destroy(shapeTransformController.gameObject);
-                shapeTransformController.shapeTransform.transform.localScale =
+                shapeTransformController.shapeTransform.localScale =
                     new Vector3(requiredScale, requiredScale, 1);
                 yield break;
             }
@@ -115,8 +115,8 @@ public class ShapeTransformControllerHint : MonoBehaviour
             if (sweptAngle > remainingAngle)
             {
                 Destroy(shapeTransformController.gameObject);
-                shapeTransformController.shapeTransform.transform.rotation =
-                    Quaternion.Euler(0, 0, requiredRotation); ;
+                shapeTransformController.shapeTransform.rotation =
+                    Quaternion.Euler(0, 0, requiredRotation);
                 yield break;
             }
 
@@ -134,7 +134,7 @@ public class ShapeTransformControllerHint : MonoBehaviour
         if (transform.parent != null)
         {
             var m = transform.parent.worldToLocalMatrix;
-            requiredPos = transform.parent.worldToLocalMatrix.MultiplyPoint(requiredPos);
+            requiredPos = m.MultiplyPoint(requiredPos);
             up = m.MultiplyVector(Vector3.up);
             Debug.Log("Up: " + up);
         }
@@ -143,7 +143,7 @@ public class ShapeTransformControllerHint : MonoBehaviour
 
         hintArrowContainer.gameObject.SetActive(true);
 
-        var localPos = (Vector2)hintArrow.transform.localPosition;
+        var localPos = (Vector2)hintArrow.localPosition;
         var arrowOffsetInter = new DalInterpolationV2(
             localPos,
             localPos + Vector2.up * 0.25f,
@@ -157,8 +157,8 @@ public class ShapeTransformControllerHint : MonoBehaviour
         while (true)
         {
             var toTarget = target - (Vector2)transform.localPosition;
-            hintArrowContainer.transform.rotation = Quaternion.Euler(0, 0, Vector2.SignedAngle(up, toTarget));
-            hintArrow.transform.localPosition = arrowOffsetInter.InterpolatePingPong(timer);
+            hintArrowContainer.rotation = Quaternion.Euler(0, 0, Vector2.SignedAngle(up, toTarget));
+            hintArrow.localPosition = arrowOffsetInter.InterpolatePingPong(timer);
             // Advanced by the fixed step because the loop resumes on WaitForFixedUpdate.
             timer += Time.fixedDeltaTime;
 
@@ -166,7 +166,7 @@ public class ShapeTransformControllerHint : MonoBehaviour
             if (toTarget.magnitude < .25f)
             {
                 Destroy(shapeTransformController.gameObject);
-                shapeTransformController.shapeTransform.transform.localPosition = requiredPos;
+                shapeTransformController.shapeTransform.localPosition = requiredPos;
                 yield break;
             }
             yield return wait;

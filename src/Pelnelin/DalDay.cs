@@ -35,7 +35,7 @@ namespace Pelnelin
             if (string.IsNullOrEmpty(firstOpenDate))
             {
                 // Recovers by recording today as the install date, which then gives day 0.
-                Debug.LogWarning("DaDay wasn't initialized properly");
+                Debug.LogWarning("DalDay wasn't initialized properly");
                 Init();
                 firstOpenDate = PlayerPrefs.GetString(FirstOpenDayKey, null);
             }
@@ -45,8 +45,7 @@ namespace Pelnelin
 
             // Whole days since midnight of the install date. E.g. installed at 23:00 on one day
             // and checked at 09:00 the next gives 33 hours, which floors to 1.
-            int diffDays = Mathf.FloorToInt((float) (currentDate - installDate).TotalDays);
-            return diffDays;
+            return Mathf.FloorToInt((float) (currentDate - installDate).TotalDays);
         }
 
         /// <summary>
@@ -58,7 +57,7 @@ namespace Pelnelin
             if (string.IsNullOrEmpty(firstOpenDate))
             {
                 // Recovers by recording today as the install date.
-                Debug.LogWarning("DaDay wasn't initialized properly");
+                Debug.LogWarning("DalDay wasn't initialized properly");
                 Init();
                 firstOpenDate = PlayerPrefs.GetString(FirstOpenDayKey, null);
             }

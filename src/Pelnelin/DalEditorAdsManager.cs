@@ -54,7 +54,7 @@ namespace Pelnelin
 
         public void ShowRewarded(RewardedCallback rewardedCallback)
         {
-            var script = (GameObject.Instantiate(Resources.Load("FakeRewarded") as GameObject) as GameObject).GetComponent<DalFakeRewarded>();
+            var script = GameObject.Instantiate(Resources.Load("FakeRewarded") as GameObject).GetComponent<DalFakeRewarded>();
             rewarded = script.gameObject;
 
             // These run after the prefab's own destroy listener added in Awake. Destroy is
