@@ -47,8 +47,7 @@ public static class Builder
 
     public static Canvas Canvas(string name, Transform parent = null)
     {
-        var go = Element(name, parent, 0, 0, 1080, 1920);
-        return go.Add<Canvas>();
+        return Element(name, parent, 0, 0, 1080, 1920).Add<Canvas>();
     }
 
     public static Image Image(string name, Transform parent, float x = 0, float y = 0, float w = 100, float h = 100)

@@ -85,14 +85,14 @@ public static class Commands
         return "";
     }
 
-    static Vector3 Screen(float x, float y)
+    static Vector3 ScreenPoint(float x, float y)
     {
         return Camera.main.WorldToScreenPoint(new Vector3(x, y, 0));
     }
 
     static string Tap(float x, float y)
     {
-        Input.SimulateMousePosition(Screen(x, y));
+        Input.SimulateMousePosition(ScreenPoint(x, y));
         Input.SimulateMouseButton(0, true);
         Simulation.Step();
         Input.SimulateMouseButton(0, false);
@@ -102,13 +102,13 @@ public static class Commands
 
     static string Drag(float x1, float y1, float x2, float y2, float seconds)
     {
-        Input.SimulateMousePosition(Screen(x1, y1));
+        Input.SimulateMousePosition(ScreenPoint(x1, y1));
         Input.SimulateMouseButton(0, true);
         Simulation.Step();
         int n = Mathf.Max(1, Mathf.CeilToInt(seconds / Simulation.FrameTime));
         for (int i = 1; i <= n; i++)
         {
-            Input.SimulateMousePosition(Screen(Mathf.Lerp(x1, x2, (float)i / n), Mathf.Lerp(y1, y2, (float)i / n)));
+            Input.SimulateMousePosition(ScreenPoint(Mathf.Lerp(x1, x2, (float)i / n), Mathf.Lerp(y1, y2, (float)i / n)));
             Simulation.Step();
         }
         Input.SimulateMouseButton(0, false);

@@ -3,7 +3,7 @@ using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Everything the editor and the player would provide: art, prefabs, assets and scenes. Tests call
-/// RegisterAll after Simulation.Reset to drive the same wiring as the host.
+/// RegisterAll, each in a fresh load of the game, to drive the same wiring as the host.
 /// </summary>
 public static class HostSetup
 {

@@ -11,10 +11,10 @@ public static class Program
     {
         Console.WriteLine(Commands.Help);
         // The stand-in logs only an exception's message; its stack trace follows it here.
-        Application.logMessageReceived += (c, st, t) =>
+        Application.logMessageReceived += (condition, stackTrace, type) =>
         {
-            if (t == LogType.Exception)
-                Console.WriteLine(st);
+            if (type == LogType.Exception)
+                Console.WriteLine(stackTrace);
         };
         HostSetup.RegisterAll();
         HostSetup.Start();

@@ -101,8 +101,7 @@ public static class Scenes
         dr.dailyRewardText = Builder.Text("DailyRewardText", rt, "", null, 0, 700);
         dr.dayContainer = Builder.Element("Days", rt, 0, -500, 1000, 150).GetRectTransform();
         dr.dayContainer.localScale = Vector3.zero;
-        var days = dr.dayContainer.transform;
-        dr.dayImages = Builder.Many(7, i => Builder.Image("Day" + (i + 1), days, i * 140 - 420, 0));
+        dr.dayImages = Builder.Many(7, i => Builder.Image("Day" + (i + 1), dr.dayContainer, i * 140 - 420, 0));
         dr.dayFilledImages = Builder.Many(7, i => Builder.Image("Day" + (i + 1) + "Fill", dr.dayImages[i].transform));
         dr.dayTexts = Builder.Many(7, i => Builder.Text("Day" + (i + 1) + "Text", dr.dayImages[i].transform, "" + (i + 1)));
         dr.numberOfDiamondTexts = Builder.Many(7, i => Builder.Text("Day" + (i + 1) + "Diamonds", dr.dayImages[i].transform));
@@ -160,10 +159,10 @@ public static class Scenes
         hints.hintNumberText = Builder.Text("HintCount", hints.showHintButton.transform);
         Builder.NewObject("HintHighlight", ct).Add<HintHighlight>().hintContainer = hints.showHintButton.GetComponent<RectTransform>();
 
-        var levelNo = Builder.NewObject("LevelNoUI", ct).Add<LevelNoUI>();
-        levelNo.levelText = Builder.Text("LevelNo", ct, "", null, 0, 850);
-        levelNo.levelIcon = Builder.Image("LevelIcon", ct, -100, 850);
-        levelNo.chapterList = Assets.JourneyChapters;
+        var levelNoUI = Builder.NewObject("LevelNoUI", ct).Add<LevelNoUI>();
+        levelNoUI.levelText = Builder.Text("LevelNo", ct, "", null, 0, 850);
+        levelNoUI.levelIcon = Builder.Image("LevelIcon", ct, -100, 850);
+        levelNoUI.chapterList = Assets.JourneyChapters;
 
         var progress = Builder.Element("ChapterProgressPanel", ct, 0, 700, 1000, 200).Add<ChapterProgress>();
         var pt = progress.transform;
@@ -217,8 +216,7 @@ public static class Scenes
     static void CinematicFadeIn()
     {
         var cam = Builder.Camera();
-        var canvas = Builder.Canvas("CinematicCanvas");
-        var ct = canvas.transform;
+        var ct = Builder.Canvas("CinematicCanvas").transform;
         // The solving touches go through the default group's fire manager.
         Builder.NewObject("FireManager").Add<FireManager>().numberOfFires = 999;
         var cinematic = Builder.NewObject("CinematicFadeIn").Add<CinematicFadeIn>();

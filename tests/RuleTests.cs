@@ -11,7 +11,7 @@ using Assert = Xunit.Assert;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// The rules the jobs rest on: save data, progress, ads cadence and the library pieces.
+/// The rules the game rests on: save data, progress, ads cadence and the library pieces.
 /// </summary>
 public class RuleTests
 {

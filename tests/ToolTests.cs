@@ -83,10 +83,10 @@ public class ToolTests
             Game.Start("ScreenShotAutomatic");
             Game.Do("key Space");
             Game.Wait(1);
-            var levels = Object.FindObjectOfType<ScreenShotAutomatic>().levelList.NumberOfLevels;
-            Assert.Equal(levels, Directory.GetFiles(folder, "level_*.png").Length);
-            Assert.True(File.Exists(Path.Combine(folder, "level_" + levels + ".png")));
-            Assert.Equal(levels, Game.Log.Count(line => line == "Capture"));
+            var levelCount = Object.FindObjectOfType<ScreenShotAutomatic>().levelList.NumberOfLevels;
+            Assert.Equal(levelCount, Directory.GetFiles(folder, "level_*.png").Length);
+            Assert.True(File.Exists(Path.Combine(folder, "level_" + levelCount + ".png")));
+            Assert.Equal(levelCount, Game.Log.Count(line => line == "Capture"));
         });
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.AudioSource and AudioClip (Unity engine): silent; playback state follows the clip length in unscaled simulated time.
+// Stand-in for UnityEngine.AudioSource and AudioClip (Unity engine): silent; playback state follows the clip length in unscaled simulated time. Also Gizmos (no effect), Graphics (no-op renderer) and ScreenCapture (a blank placeholder image).
 using System;
 
 namespace UnityEngine

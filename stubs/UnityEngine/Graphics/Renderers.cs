@@ -59,7 +59,7 @@ namespace UnityEngine
     public class MeshFilter : Component
     {
         Mesh ownMesh;
-        // Like Unity: the first read of .mesh gives this filter its ownMesh mesh.
+        // Like Unity: the first read of .mesh gives this filter its own mesh.
         public Mesh mesh => ownMesh ??= new Mesh();
     }
 

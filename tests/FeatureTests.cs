@@ -11,18 +11,18 @@ using Assert = Xunit.Assert;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// One test for each job of the game, 1 to 17, run from its start as the program joins it: the
+/// One test for each part of the game, run from its start as the program joins it: the
 /// main menu and its play shape, a level, the transition screen, the level menu, handles, hints, daily
 /// reward, diamonds and store, themes, localisation, save data, ads, analytics, the developer
-/// console, level tools and library pieces, as the README names them.
+/// console, level tools and library pieces.
 /// </summary>
-public class JobTests
+public class FeatureTests
 {
     static int fireSignal = int.MinValue;
     static bool tweenDone;
 
     [Fact]
-    public void Job01_MainMenuOpensWithThemeParticlesAndFirstLaunchTutorial()
+    public void MainMenuOpensWithThemeParticlesAndFirstLaunchTutorial()
     {
         var path = Game.NewDataPath();
         Isolated.Run(() =>
@@ -45,7 +45,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job02_BurningThePlayShapeOpensLevelOneFirstThenThePackMenu()
+    public void BurningThePlayShapeOpensLevelOneFirstThenThePackMenu()
     {
         var path = Game.NewDataPath();
         Isolated.Run(() =>
@@ -70,7 +70,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job03_ATapBurnsTheLevelWhichCompletesUnlocksAndMovesOn()
+    public void ATapBurnsTheLevelWhichCompletesUnlocksAndMovesOn()
     {
         Isolated.Run(() =>
         {
@@ -105,7 +105,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job04_TransitionScreenAnimatesTheChapterGivesItsGiftAndWaitsForContinue()
+    public void TransitionScreenAnimatesTheChapterGivesItsGiftAndWaitsForContinue()
     {
         Isolated.Run(() =>
         {
@@ -144,7 +144,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job05_LevelMenuShowsChapterProgressAndOpensOnlyUnlockedLevels()
+    public void LevelMenuShowsChapterProgressAndOpensOnlyUnlockedLevels()
     {
         Isolated.Run(() =>
         {
@@ -177,7 +177,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job06_HandlesMoveWithinTheLevelTurnTheShapeAndGoAwayOnFire()
+    public void HandlesMoveWithinTheLevelTurnTheShapeAndGoAwayOnFire()
     {
         Isolated.Run(() =>
         {
@@ -200,7 +200,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job07_AHintIsSpentShownAgainForFreeAndUsedByTheTap()
+    public void AHintIsSpentShownAgainForFreeAndUsedByTheTap()
     {
         Isolated.Run(() =>
         {
@@ -229,7 +229,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job08_DailyRewardCreditsTheDaysDiamondsAndDoublesThemByAd()
+    public void DailyRewardCreditsTheDaysDiamondsAndDoublesThemByAd()
     {
         Isolated.Run(() =>
         {
@@ -262,7 +262,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job09_DiamondStoreShowsPricesAndGrantsOnlyPaidPurchases()
+    public void DiamondStoreShowsPricesAndGrantsOnlyPaidPurchases()
     {
         Isolated.Run(() =>
         {
@@ -296,7 +296,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job10_TheSavedThemeIsUsedAtStartAndThePreviewMovesToTheNext()
+    public void TheSavedThemeIsUsedAtStartAndThePreviewMovesToTheNext()
     {
         var path = Game.NewDataPath();
         Isolated.Run(() =>
@@ -331,7 +331,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job11_TextsComeFromTheCsvInTheSavedLanguage()
+    public void TextsComeFromTheCsvInTheSavedLanguage()
     {
         var path = Game.NewDataPath();
         Isolated.Run(() =>
@@ -356,7 +356,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job12_ProgressHintsDiamondsAndSettingsAreReadBackOnTheNextStart()
+    public void ProgressHintsDiamondsAndSettingsAreReadBackOnTheNextStart()
     {
         var path = Game.NewDataPath();
         Isolated.Run(() =>
@@ -387,7 +387,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job13_AdsFollowTheCadenceAndTheFakeAdsAnswer()
+    public void AdsFollowTheCadenceAndTheFakeAdsAnswer()
     {
         Isolated.Run(() =>
         {
@@ -410,7 +410,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job14_AnalyticsEventsGoOutOnceReadyAndFunnelStepsOnlyAfterFirstOpen()
+    public void AnalyticsEventsGoOutOnceReadyAndFunnelStepsOnlyAfterFirstOpen()
     {
         Isolated.Run(() =>
         {
@@ -429,7 +429,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job15_SixTapsOpenTheConsoleWhichRefusesAWrongPassword()
+    public void SixTapsOpenTheConsoleWhichRefusesAWrongPassword()
     {
         Isolated.Run(() =>
         {
@@ -453,7 +453,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job16_TheSolverPlaysALevelByItsHints()
+    public void TheSolverPlaysALevelByItsHints()
     {
         Isolated.Run(() =>
         {
@@ -465,7 +465,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job17_LibraryPiecesDrawBurnTweenAnimateAndPutABurntShapeBack()
+    public void LibraryPiecesDrawBurnTweenAnimateAndPutABurntShapeBack()
     {
         Isolated.Run(() =>
         {
